@@ -1,0 +1,103 @@
+using System;
+using System.Collections;
+
+namespace Sollanor.CallaDex
+{
+	public class HTMLElementShadowOperations
+	{
+		private static Random rand = new Random();
+
+		/// <summary>
+		/// Flips visibility of one random table, table row or frame not under an invisible
+		/// ancestor. With no candidates, index 0 is out of range and this throws.
+		/// </summary>
+		public static void Mutate(HTMLElementShadow s)
+		{
+			ArrayList mutationCandidates = GetMutationCandidates(s);
+			HTMLElementShadow ms = (HTMLElementShadow)mutationCandidates[rand.Next(mutationCandidates.Count)];
+			ms.Visible = !ms.Visible;
+		}
+
+		/// <summary>
+		/// The parents are cloned first, so s1 and s2 are left unchanged.
+		/// </summary>
+		public static void Crossover(HTMLElementShadow s1, HTMLElementShadow s2, out HTMLElementShadow child1, out HTMLElementShadow child2)
+		{
+			child1 = new HTMLElementShadow(s1);				//clone of parent 1 shadow
+			child2 = new HTMLElementShadow(s2);				//clone of parent 2 shadow
+			ArrayList c1GoodBoys = GetCrossoverCandidates(child1);
+			ArrayList c2GoodBoys = GetCrossoverCandidates(child2);
+
+			// Lower bound 1 skips index 0, the root, so a root is never swapped. For 5 candidates
+			// the index falls in 1 to 4.
+			int c1RandIndex = (rand.Next(1, c1GoodBoys.Count));
+			int c2RandIndex = (rand.Next(1, c2GoodBoys.Count));
+
+			HTMLElementShadow c1Mutator = (HTMLElementShadow)c1GoodBoys[c1RandIndex];
+			HTMLElementShadow c2Mutator = (HTMLElementShadow)c2GoodBoys[c2RandIndex];
+
+			HTMLElementShadow c1ParentOfMutator = c1Mutator.Parent;
+			HTMLElementShadow c2ParentOfMutator = c2Mutator.Parent;
+
+			// Each swapped subtree ends up under the other tree's parent, appended after its
+			// remaining children.
+			c1ParentOfMutator.Children.Remove(c1Mutator);
+			c2ParentOfMutator.Children.Remove(c2Mutator);
+
+			c1ParentOfMutator.Children.Add(c2Mutator);
+			c2ParentOfMutator.Children.Add(c1Mutator);
+			
+		}
+
+		// removing frames and tables
+		private static ArrayList GetMutationCandidates(HTMLElementShadow s)
+		{
+			ArrayList mGoodBoys = new ArrayList();
+			Process1(s, ref mGoodBoys);
+			return mGoodBoys;
+		}
+
+		private static void Process1(HTMLElementShadow s, ref ArrayList candidates)
+		{
+			if(s.Hidden) return;
+
+			if(s.Element != null)
+			{
+				if(s.Element is mshtml.IHTMLTable ||
+					s.Element is mshtml.IHTMLTableRow ||
+					s.Element is mshtml.IHTMLFrameElement)
+				{
+					candidates.Add(s);
+				}
+			}
+
+			foreach(HTMLElementShadow child in s.Children)
+			{
+				Process1(child, ref candidates);
+			}
+		}
+
+		private static ArrayList GetCrossoverCandidates(HTMLElementShadow s)
+		{
+			ArrayList coGoodBoys = new ArrayList();
+			Process2(s, ref coGoodBoys);
+			return coGoodBoys;
+		}
+
+		/// <summary>
+		/// Collects visible nodes in preorder, root first; an invisible node and its whole subtree
+		/// are left out.
+		/// </summary>
+		private static void Process2(HTMLElementShadow s, ref ArrayList candidates)
+		{
+			if(s.Visible == false) return;
+
+			candidates.Add(s);
+			
+			foreach(HTMLElementShadow child in s.Children)
+			{
+				Process2(child, ref candidates);
+			}
+		}
+	}
+}

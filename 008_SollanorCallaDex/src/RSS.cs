@@ -1,0 +1,535 @@
+using System;
+using System.Web;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml;
+using System.Net;
+using System.IO;
+
+namespace Sollanor.CallaDex
+{
+	/// <summary>
+	/// Parses RSS 0.91, 0.92, 1.0, 2.0 and Atom 0.3 into Infolets; Found fires per item, Finished
+	/// once after the whole feed.
+	/// </summary>
+	public class RSS
+	{
+		public delegate void FoundHandler(Infolet infolet);
+		public delegate void FinishedHandler(InfoletCollection infolets);
+		public delegate void FullTextHandler(string fullText);
+
+		private FoundHandler found;
+		private FinishedHandler finished;
+		/// <summary>
+		/// Stored by the FullText event, but nothing in this class ever calls it.
+		/// </summary>
+		private FullTextHandler listener;
+
+		public InfoletCollection Infolets;
+		public string Version = "0.0";
+		public string ChannelTitle = "";
+
+		public event FoundHandler Found
+		{
+			add {found += value;}
+			remove {found -= value;}
+		}
+
+		public event FinishedHandler Finished
+		{
+			add {finished += value;}
+			remove {finished -= value;}
+		}
+
+		public event FullTextHandler FullText
+		{
+			add {listener += value;}
+			remove {listener -= value;}
+		}
+
+		public RSS()
+		{
+		}
+
+		/// <summary>
+		/// Parses at once, so events attached after construction miss this feed; use the empty
+		/// constructor and call Parse to receive them.
+		/// </summary>
+		public RSS(string url)
+		{
+			Parse(url);
+		}
+
+		/// <summary>
+		/// Escapes the text between a '&gt;' and a '&lt;' so stray markup characters in pasted text
+		/// do not break LoadXml.
+		/// </summary>
+		private string FixIEXML(Match match)
+		{
+			string result = match.Groups["result"].Value;
+			result = HttpUtility.HtmlEncode(result);
+			return ">" + result + "<";
+		}
+
+		private string FixIEXML2(Match match)
+		{
+			string result = match.Groups["result"].Value;
+			result = HttpUtility.HtmlEncode(result);
+			return "href=\"" + result + "\"";
+		}
+
+		private string FixIEXML3(Match match)
+		{
+			string result = match.Groups["result"].Value;
+			result = HttpUtility.HtmlEncode(result);
+			return "=\"" + result + "\"";
+		}
+
+		/// <summary>
+		/// Repairs text copied from a browser's XML view: lines prefixed with "- " or " " are
+		/// rejoined, text and http attribute values are entity-escaped, dc: prefixes dropped and
+		/// any DOCTYPE removed before loading.
+		/// </summary>
+		public void ParseText(string text)
+		{
+			string s = text.Trim();
+			// XmlDocument knows no HTML entities, so &mdash; becomes its numeric form; other named
+			// HTML entities will still fail to load.
+			s = s.Replace("&mdash;", "&#8212;"); 
+			s = s.Replace("\r\n- <", "\n<");
+			s = s.Replace("\r\n <", "\n<");
+			// The greedy ".*" without Singleline runs from the first '>' to the last '<' on each
+			// line, so a single-line document is escaped as one block.
+			Regex r = new Regex(">(?<result>.*)<");
+			s = r.Replace(s, new MatchEvaluator(FixIEXML));
+			r = new Regex("href\\s*=\\s*\"http://(?<result>.*)\"");
+			s = r.Replace(s, new MatchEvaluator(FixIEXML2));
+			r = new Regex("=\\s*\"http://(?<result>.*)\"");
+			s = r.Replace(s, new MatchEvaluator(FixIEXML3));
+			// Stripping the prefix lets "dc:date" match the plain "date" case in Parse_RSS_100.
+			s = s.Replace("<dc:", "<");
+			s = s.Replace("</dc:", "</");
+			r = new Regex("<!DOCTYPE.+>");
+			s = r.Replace(s, "");
+			// A browser view marks a collapsible root with "- "; only the '<' may remain or
+			// LoadXml rejects the text.
+			if (s.StartsWith("- <"))
+			{
+				s = s.Substring(2);
+			}
+			XmlDocument XML_doc = new XmlDocument();
+			// A null resolver stops LoadXml from fetching external DTDs or entities.
+			XML_doc.XmlResolver = null;
+			XML_doc.LoadXml(s);
+			Infolets = new InfoletCollection();
+
+			// Only top-level nodes are checked; the first recognised root decides the format and
+			// returns.
+			foreach (XmlNode node in XML_doc.ChildNodes)
+			{
+				if (node.Name == "feed")
+				{
+					try
+					{
+						Version = node.Attributes["version"].InnerText;
+					}
+					catch
+					{
+						// A root without a version attribute is skipped, usually ending in "Could
+						// not parse RSS." below.
+						continue;
+					}
+					switch (Version)
+					{
+						case "0.3":
+							Parse_Atom_03(node);
+							if (finished != null)
+								finished(Infolets);
+							return;
+						default:
+							throw new Exception("Unsupported Atom version [" + Version + "].");						
+					}
+				}
+				else if (node.Name == "rss")
+				{
+					try
+					{
+						Version = node.Attributes["version"].InnerText;
+					}
+					catch
+					{
+						continue;
+					}
+					switch (Version)
+					{
+						case "0.91":
+							Parse_RSS_091(node);
+							if (finished != null)
+								finished(Infolets);
+							return;
+						case "0.92":
+							Parse_RSS_092(node);
+							if (finished != null)
+								finished(Infolets);
+							return;							
+						case "2.0":
+							Parse_RSS_200(node);
+							if (finished != null)
+								finished(Infolets);
+							return;
+						default:
+							throw new Exception("Unsupported RSS version [" + Version + "].");
+					}
+				}
+				else if (node.Name == "rdf:RDF")
+				{
+					Version = "1.0";
+					Parse_RSS_100(node);
+					if (finished != null)
+						finished(Infolets);
+					return;
+				}
+			}
+			// Reached for an empty document or one whose root is not feed, rss or rdf:RDF.
+			throw new Exception("Could not parse RSS.");
+		}
+
+		/// <summary>
+		/// Fetches the feed and runs the same root dispatch as ParseText, without the browser-view
+		/// repairs.
+		/// </summary>
+		public void Parse(string url)
+		{
+			HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(url);
+			WebResponse resp = req.GetResponse();
+			Stream stream = resp.GetResponseStream();
+			// The body is always read as ISO-8859-1 whatever the server or XML header declares, so
+			// UTF-8 feeds show multi-byte characters as two or three Latin-1 characters.
+			Encoding encode = Encoding.GetEncoding("iso-8859-1");
+			StreamReader sr = new StreamReader(stream, encode);
+			string s = sr.ReadToEnd();
+			s = s.Replace("&mdash;", "&#8212;"); 
+			XmlDocument XML_doc = new XmlDocument();
+			XML_doc.XmlResolver = null;
+			XML_doc.LoadXml(s);
+			Infolets = new InfoletCollection();
+
+			foreach (XmlNode node in XML_doc.ChildNodes)
+			{
+				if (node.Name == "feed")
+				{
+					try
+					{
+						Version = node.Attributes["version"].InnerText;
+					}
+					catch
+					{
+						continue;
+					}
+					switch (Version)
+					{
+						case "0.3":
+							Parse_Atom_03(node);
+							if (finished != null)
+								finished(Infolets);
+							return;
+						default:
+							throw new Exception("Unsupported Atom version [" + Version + "].");						
+					}
+				}
+				else if (node.Name == "rss")
+				{
+					try
+					{
+						Version = node.Attributes["version"].InnerText;
+					}
+					catch
+					{
+						continue;
+					}
+					switch (Version)
+					{
+						case "0.91":
+							Parse_RSS_091(node);
+							if (finished != null)
+								finished(Infolets);
+							return;
+						case "0.92":
+							Parse_RSS_092(node);
+							if (finished != null)
+								finished(Infolets);
+							return;							
+						case "2.0":
+							Parse_RSS_200(node);
+							if (finished != null)
+								finished(Infolets);
+							return;
+						default:
+							throw new Exception("Unsupported RSS version [" + Version + "].");
+					}
+				}
+				else if (node.Name == "rdf:RDF")
+				{
+					Version = "1.0";
+					Parse_RSS_100(node);
+					if (finished != null)
+						finished(Infolets);
+					return;
+				}
+			}
+			throw new Exception("Could not parse RSS.");
+		}
+
+		/// <summary>
+		/// Records FoundAt as now; an empty or unparsable date also falls back to now, so such
+		/// items look brand new.
+		/// </summary>
+		private void AddInfolet(string title, string desc, string time, string url)
+		{
+			Infolet info = new Infolet();
+			info.Title = title;
+			info.ShortText = desc;
+			info.FoundAt = DateTime.Now;
+			try
+			{
+				info.CreatedAt = Algorithms.ParseDateTime(time);
+			}
+			catch
+			{
+				info.CreatedAt = DateTime.Now;
+			}
+			info.Url = url;
+			info.Source = "";
+			info.Category = "";
+			info.FullText = "";
+			Infolets.Add(info);
+			if (found != null)
+				found(info);
+		}
+
+		/// <summary>
+		/// Items are nested under channel; pubDate is kept as the item time.
+		/// </summary>
+		private void Parse_RSS_091(XmlNode node)
+		{
+			string db, time, des, url;
+			foreach (XmlNode node0 in node.ChildNodes)
+			{
+				if (node0.Name == "channel")
+				{
+					foreach (XmlNode node1 in node0.ChildNodes)
+					{
+						if (node1.Name == "item")
+						{
+							url = time = des = db = "";
+							foreach (XmlNode node2 in node1.ChildNodes)
+							{
+								switch (node2.Name)
+								{
+									case "title":
+										db = node2.InnerText;
+										break;
+									case "link":
+										url = node2.InnerText;
+										break;
+									case "description":
+										des = node2.InnerText;
+										break;
+									case "pubDate":
+										time = node2.InnerText;
+										break;
+								}
+							}
+							AddInfolet(db, des, time, url);
+						}
+						else if (node1.Name == "title")
+						{
+							ChannelTitle = node1.InnerText;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// 0.92 reads no date here, so every item gets the current time as CreatedAt.
+		/// </summary>
+		private void Parse_RSS_092(XmlNode node)
+		{
+			string db, time, des, url;
+			foreach (XmlNode node0 in node.ChildNodes)
+			{
+				if (node0.Name == "channel")
+				{
+					foreach (XmlNode node1 in node0.ChildNodes)
+					{
+						if (node1.Name == "item")
+						{
+							url = time = des = db = "";
+							foreach (XmlNode node2 in node1.ChildNodes)
+							{
+								switch (node2.Name)
+								{
+									case "title":
+										db = node2.InnerText;
+										break;
+									case "link":
+										url = node2.InnerText;
+										break;
+									// A source element overwrites any link found earlier, while an
+									// enclosure is used only when no URL is set yet.
+									case "source":
+										url = node2.Attributes["url"].InnerText;
+										break;
+									case "description":
+										des = node2.InnerText;
+										break;
+									case "enclosure":
+										if (url == "")
+										{
+											url = node2.Attributes["url"].InnerText;
+										}
+										break;
+								}
+							}
+							AddInfolet(db, des, time, url);
+						}
+						else if (node1.Name == "title")
+						{
+							ChannelTitle = node1.InnerText;
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// In RSS 1.0 items are siblings of channel under rdf:RDF, not children of it.
+		/// </summary>
+		private void Parse_RSS_100(XmlNode node)
+		{
+			string db, time, des, url;
+			foreach (XmlNode node0 in node.ChildNodes)
+			{
+				if (node0.Name == "channel")
+				{
+					foreach (XmlNode node1 in node0.ChildNodes)
+					{
+						if (node1.Name == "title")
+						{
+							ChannelTitle = node1.InnerText;
+						}
+					}
+				}
+				else if (node0.Name == "item")
+				{
+					url = time = des = db = "";
+					foreach (XmlNode node1 in node0.ChildNodes)
+					{
+						switch (node1.Name)
+						{
+							case "title":
+								db = node1.InnerText;
+								break;
+							case "description":
+								des = node1.InnerText;
+								break;
+							case "link":
+								url = node1.InnerText;
+								break;
+							// Matches dc:date only when the text was prefix-stripped by ParseText;
+							// through Parse the name stays "dc:date" and the time is empty.
+							case "date":
+								time = node1.InnerText;
+								break;
+						}
+					}
+					AddInfolet(db, des, time, url);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Atom links are taken from the href attribute; a later link element replaces an earlier
+		/// one.
+		/// </summary>
+		private void Parse_Atom_03(XmlNode node)
+		{
+			string db, time, des, url;
+			foreach (XmlNode node0 in node.ChildNodes)
+			{
+				if (node0.Name == "title")
+				{
+					ChannelTitle = node0.InnerText;
+				}
+				else if (node0.Name == "entry")
+				{
+					url = time = des = db = "";
+					foreach (XmlNode node1 in node0.ChildNodes)
+					{
+						switch (node1.Name)
+						{
+							case "title":
+								db = node1.InnerText;
+								break;
+							case "content":
+								des = node1.InnerText;
+								break;
+							case "link":
+								url = node1.Attributes["href"].InnerText;
+								break;
+							case "issued":
+								time = node1.InnerText;
+								break;
+						}
+					}
+					AddInfolet(db, des, time, url);
+				}
+			}
+		}
+
+		private void Parse_RSS_200(XmlNode node)
+		{
+			string db, time, des, url;
+			foreach (XmlNode node0 in node.ChildNodes)
+			{
+				if (node0.Name == "channel")
+				{
+					foreach (XmlNode node1 in node0.ChildNodes)
+					{
+						if (node1.Name == "item")
+						{
+							url = time = des = db = "";
+							foreach (XmlNode node2 in node1.ChildNodes)
+							{
+								switch (node2.Name)
+								{
+									case "title":
+										db = node2.InnerText;
+										break;
+									case "link":
+									case "guid":
+										// The first of link or guid wins, so a guid before the
+										// link becomes the URL.
+										if (url == "") url = node2.InnerText;
+										break;
+									case "description":
+										des = node2.InnerText;
+										break;
+									case "pubDate":
+										time = node2.InnerText;
+										break;
+								}
+							}
+							AddInfolet(db, des, time, url);
+						}
+						else if (node1.Name == "title")
+						{
+							ChannelTitle = node1.InnerText;
+						}
+					}
+				}
+			}
+		}
+	}
+}
