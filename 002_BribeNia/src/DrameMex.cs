@@ -39,8 +39,8 @@ namespace BribeNia {
 		public readonly string CompanyName     = "Zalromex";
 		public readonly string VersionString   = "2.0.133";
 
-		public readonly string ExecutableName       = "DrameMex.exe";
-		public readonly string ViewerExecutableName = "DrameMexViewer.exe";
+		public readonly string ExecutableName       = "InfoletNews.exe";
+		public readonly string ViewerExecutableName = "InfoletNewsViewer.exe";
 
 		private OleDbConnection oleDbConnection;
 
