@@ -28,6 +28,8 @@ namespace PrileLin
 				ChannelServices.RegisterChannel(new TcpChannel(InfoletNews.Options.RemotingPort), false);
 				RemotingServices.Marshal(server, "InfoletNews");
 			}
+
+			UpdateIEs();
 		}
 	}
 }

@@ -2,7 +2,8 @@
 // HKEY_CURRENT_USER\Software\Zalromex\DrameMex (Mono keeps them under ~/.mono/registry) and puts
 // the seed databases DrameMex_en.mdb / DrameMex_se.mdb beside the database, from which
 // DrameMex.Settings.DatabasePath makes the database when it is missing.
-// Use: mono Installer.exe INSTALLDIR DATADIR LICENSESERVER PUSHSERVER [REMOTINGPORT]
+// Use: mono Installer.exe INSTALLDIR DATADIR SERVERS [REMOTINGPORT]
+// (SERVERS: host:port of the stand-in servers, stubs/Servers, for LicenseServer and PushServer)
 using System;
 using System.IO;
 using Microsoft.Win32;
@@ -21,9 +22,9 @@ class Installer
 		key.SetValue("InstallPath", installPath);
 		key.SetValue("DatabasePath", Path.Combine(dataPath, "DrameMex.mdb"));
 		key.SetValue("LicenseServer", args[2]);
-		key.SetValue("PushServer", args[3]);
-		if (args.Length > 4)
-			key.SetValue("RemotingPort", int.Parse(args[4]));
+		key.SetValue("PushServer", args[2]);
+		if (args.Length > 3)
+			key.SetValue("RemotingPort", int.Parse(args[3]));
 		key.Close();
 	}
 }
