@@ -10,26 +10,28 @@ using System.Threading;
 using System.Web;
 using Sollanor.CallaDex;
 using Sollanor.Registry;
+using Zalromex = Sollanor.CallaDex.Infolet;
+using ZalromexCollection = Sollanor.CallaDex.InfoletCollection;
 
 namespace BribeNia {
-	public class DrameMex {
-		internal DrameMex() {
+	public class InfoletNews {
+		internal InfoletNews() {
 			if ( settings.ConnectionString != "" )
 				oleDbConnection = new OleDbConnection(settings.ConnectionString);
 			else
 				oleDbConnection = new OleDbConnection(@"Provider=Microsoft.Jet.OLEDB.4.0;Password="""";User ID=Admin;Data Source=" + settings.DatabasePath + @";Mode=Share Deny None;Extended Properties="""";Jet OLEDB:System database="""";Jet OLEDB:Registry Path="""";Jet OLEDB:Database Password="""";Jet OLEDB:Engine Type=5;Jet OLEDB:Database Locking Mode=1;Jet OLEDB:Global Partial Bulk Ops=2;Jet OLEDB:Global Bulk Transactions=1;Jet OLEDB:New Database Password="""";Jet OLEDB:Create System Database=False;Jet OLEDB:Encrypt Database=False;Jet OLEDB:Don't Copy Locale on Compact=False;Jet OLEDB:Compact Without Replica Repair=False;Jet OLEDB:SFP=False");
 			Sources = RuleCollection.Rules;
 			Agents = AgentCollection.Agents;
-			Zalromexs = new ZalromexCollection(oleDbConnection);
+			Zalromexs = new ZalromexCollection();
 		}
 
-		public static DrameMex System {
+		public static InfoletNews System {
 			get {
 				return system;
 			}
 		}
 
-		public static DrameMex.Settings Options {
+		public static InfoletNews.Settings Options {
 			get {
 				return settings;
 			}
@@ -39,8 +41,8 @@ namespace BribeNia {
 		public readonly string CompanyName     = "Zalromex";
 		public readonly string VersionString   = "2.0.133";
 
-		public readonly string ExecutableName       = "DrameMex.exe";
-		public readonly string ViewerExecutableName = "DrameMexViewer.exe";
+		public readonly string ExecutableName       = "InfoletNews.exe";
+		public readonly string ViewerExecutableName = "InfoletNewsViewer.exe";
 
 		private OleDbConnection oleDbConnection;
 
@@ -48,8 +50,8 @@ namespace BribeNia {
 		public readonly RuleCollection Sources;
 		public readonly ZalromexCollection Zalromexs;
 
-		private static DrameMex.Settings settings = new DrameMex.Settings();
-		private static DrameMex system = new DrameMex();
+		private static InfoletNews.Settings settings = new InfoletNews.Settings();
+		private static InfoletNews system = new InfoletNews();
 
 		public Agent.Language CurrentLanguage {
 			get {
@@ -124,7 +126,7 @@ namespace BribeNia {
 			return res.Replace ( "%00", "" );
 		}
 
-		public Rule AddInternetNewsSearchSource ( string searchWords, DrameMex.Languages language ) {
+		public Rule AddInternetNewsSearchSource ( string searchWords, InfoletNews.Languages language ) {
 			string search = UrlEncode ( searchWords );
 			string url = "";
 			string extract = "";

@@ -6,9 +6,9 @@ using System.Xml.Schema;
 using System.Web.Services;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
-using PelriNix.Windows.Forms;
+using Sollanor.CallaDex;
 using System.Text;
-using InfoletNews;
+using Languages = BribeNia.InfoletNews.Languages;
 using PelriNix;
 
 namespace BribeNia
@@ -932,12 +932,12 @@ namespace BribeNia
 		private System.Data.OleDb.OleDbCommand oleDbUpdateCommand1;
 		private System.Data.OleDb.OleDbCommand oleDbDeleteCommand1;
 		private System.Data.OleDb.OleDbConnection oleDbConnection;
-		private System.Data.OleDb.OleDbDataAdapter oleDbDataAdapterAgents;
+		internal System.Data.OleDb.OleDbDataAdapter oleDbDataAdapterAgents;
 		/// <summary>
 		/// Creates a new connection and a new adapter on every call. The connection string takes
 		/// the database path from the current options each time.
 		/// </summary>
-		private void BuildDataMembers()
+		internal void BuildDataMembers()
 		{
 			this.oleDbSelectCommand1 = new System.Data.OleDb.OleDbCommand();
 			this.oleDbConnection = new System.Data.OleDb.OleDbConnection();
