@@ -119,6 +119,7 @@ namespace Sollanor.CallaDex
 		}
 
 		private System.Threading.Thread thread = null;
+		private InfoletCollection result = new InfoletCollection();
 		private void RunThread()
 		{
 			// Go to the url

@@ -23,6 +23,18 @@ namespace Sollanor.Internet
 		private InternetExplorerClass browser;		
 		private string lastUrl;
 		private InternetRecorder recorder;
+		public BrowseUrl()
+		{
+			browser = new InternetExplorerClass();
+			recorder = new InternetRecorder();
+			browser.DocumentComplete += new SHDocVw.DWebBrowserEvents2_DocumentCompleteEventHandler(OnDocumentComplete);
+		}
+		public void Navigate(string url)
+		{
+			lastUrl = url;
+			object o = null;
+			browser.Navigate(url, ref o, ref o, ref o, ref o);
+		}
 		private void OnDocumentComplete(object source, ref object e)
 		{
 			// Acts only when the browser reports the load fully complete, so the recorder gets a
