@@ -148,7 +148,7 @@ namespace mshtml
 
 		public HTMLDocumentClass()
 		{
-			Load("");
+			Load("<html><head></head><body></body></html>");
 		}
 
 		internal void Load(string html)

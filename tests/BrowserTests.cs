@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using AxSHDocVw;
+using Sollanor.CallaDex;
+using Sollanor.Internet;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>Serves the given pages on 127.0.0.1 (a free port); a form post is answered with its body.</summary>
+	public class WebPages : IDisposable
+	{
+		public readonly string Root;
+		public readonly Dictionary<string, string> Pages = new Dictionary<string, string>();
+		readonly HttpListener listener = new HttpListener();
+
+		public WebPages()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			Root = "http://127.0.0.1:" + port + "/";
+			listener.Prefixes.Add(Root);
+			listener.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		void Serve()
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext c;
+				try { c = listener.GetContext(); } catch { return; }
+				string body;
+				string path = c.Request.Url.AbsolutePath.TrimStart('/');
+				if (c.Request.HttpMethod == "POST")
+					body = "<html><body>posted " + new System.IO.StreamReader(c.Request.InputStream).ReadToEnd() + "</body></html>";
+				else if (!Pages.TryGetValue(path, out body))
+				{
+					c.Response.StatusCode = 404;
+					body = "missing";
+				}
+				else
+					body = body.Replace("QUERY", c.Request.Url.Query);
+				byte[] b = Encoding.UTF8.GetBytes(body);
+				c.Response.ContentType = path.EndsWith(".xml") ? "text/xml; charset=utf-8" : "text/html; charset=utf-8";
+				c.Response.OutputStream.Write(b, 0, b.Length);
+				c.Response.Close();
+			}
+		}
+
+		public void Dispose()
+		{
+			listener.Close();
+		}
+
+		/// <summary>A news page whose items link to pages of their own.</summary>
+		public void AddNews()
+		{
+			Pages["news.html"] = "<html><head><title>T</title></head><body><h1>News list</h1>" +
+				"<p><a href=\"item1.html\">Bridge opens</a>: Ferry traffic ends.</p>" +
+				"<p><a href=\"/item2.html\">Storm warning</a>: Winds up to 30 m/s.</p>" +
+				"<p>End of list <a href=\"http://other.example/\"><img src=\"x.gif\"></a></p></body></html>";
+			Pages["item1.html"] = "<html><body><h1>Bridge opens</h1><p>The new bridge opened today.</p></body></html>";
+			Pages["item2.html"] = "<html><body><h1>Storm warning</h1><p>Stay indoors tonight.</p></body></html>";
+		}
+	}
+
+	public class BrowserTests : IDisposable
+	{
+		readonly WebPages web = new WebPages();
+		Form form;
+
+		/// <summary>An IE control on a form that runs on a UI thread of its own.</summary>
+		AxWebBrowser BrowserOnUiThread()
+		{
+			AxWebBrowser ax = new AxWebBrowser();
+			ManualResetEvent shown = new ManualResetEvent(false);
+			Thread ui = new Thread(delegate()
+			{
+				form = new Form();
+				form.Controls.Add(ax);
+				form.Shown += delegate { shown.Set(); };
+				Application.Run(form);
+			});
+			ui.IsBackground = true;
+			ui.Start();
+			shown.WaitOne();
+			return ax;
+		}
+
+		public void Dispose()
+		{
+			if (form != null)
+				form.Invoke(new MethodInvoker(form.Close));
+			web.Dispose();
+		}
+
+		[Fact]
+		public void ExplorerNavigatesFromWorkerThreadAndReadsTextAndLinks()
+		{
+			web.AddNews();
+			Explorer explorer = new Explorer(BrowserOnUiThread());
+			int errors = 0;
+			explorer.NavigateError += delegate { errors++; };
+
+			Assert.True(explorer.SynchronizedNavigate(web.Root + "news.html"));
+			Assert.Contains("Bridge opens: Ferry traffic ends.\r\nStorm warning: Winds", explorer.InnerText);
+			Explorer.AnchorCollection anchors = explorer.GetAnchors();
+			Assert.Equal(2, anchors.Count);
+			Assert.Equal(web.Root + "item2.html", anchors[1].Url);
+			Assert.Equal("Storm warning", anchors[1].Text);
+			Assert.Equal("http://other.example/", explorer.GetAnchorsEx()[2].Url);
+
+			Assert.False(explorer.SynchronizedNavigate(web.Root + "nothing.html"));
+			Assert.Equal(1, errors);
+		}
+
+		[Fact]
+		public void ParseWebRuleTurnsNewsPageIntoInfoletsFollowingItemLinks()
+		{
+			web.AddNews();
+			ParseWebRule rule = new ParseWebRule(BrowserOnUiThread());
+			rule.Url = Algorithms.Encrypt(web.Root + "news.html");
+			rule.ContentsFilter = Algorithms.Encrypt(@"(?s)News list(?<contents>.*)End of list");
+			rule.SplitFilter = Algorithms.Encrypt(@"(?<title>(?<url>[^:\r\n]+)): (?<shorttext>[^\r\n]+)");
+			rule.ExtractFilter = Algorithms.Encrypt(@"""title""\s+(?<fulltext>[^\r\n]+)");
+			InfoletCollection found = null;
+			List<string> fullTexts = new List<string>();
+			ManualResetEvent done = new ManualResetEvent(false);
+			rule.FullText += delegate(string t) { fullTexts.Add(t); };
+			rule.Finished += delegate(InfoletCollection c) { found = c; done.Set(); };
+
+			rule.StartRule();
+
+			Assert.True(done.WaitOne(30000));
+			Assert.Equal(2, found.Count);
+			Assert.Equal("Bridge opens", found[0].Title);
+			Assert.Equal("Ferry traffic ends.", found[0].ShortText);
+			Assert.Equal(web.Root + "item1.html", found[0].Url);
+			Assert.Equal(web.Root + "item2.html", found[1].Url);
+			Assert.Equal(new string[] { "The new bridge opened today.", "Stay indoors tonight." }, fullTexts.ToArray());
+		}
+
+		[Fact]
+		public void ParseAnchorsRuleTurnsMatchingLinksIntoInfolets()
+		{
+			web.AddNews();
+			ParseAnchorsRule rule = new ParseAnchorsRule(BrowserOnUiThread());
+			rule.Url = Algorithms.Encrypt(web.Root + "news.html");
+			rule.ExtractFilter = Algorithms.Encrypt(@"""title""\s+(?<desc>[^\r\n]+)");
+			InfoletCollection found = null;
+			ManualResetEvent done = new ManualResetEvent(false);
+			rule.Finished += delegate(InfoletCollection c) { found = c; done.Set(); };
+
+			rule.StartRule(Algorithms.Encrypt(@"item\d\.html" + "\t" + "item2"), Algorithms.Encrypt("1\t10\tFalse"));
+
+			Assert.True(done.WaitOne(30000));
+			Assert.Single(found);
+			Assert.Equal("Bridge opens", found[0].Title);
+			Assert.Equal("The new bridge opened today.", found[0].ShortText);
+			Assert.Equal(web.Root + "item1.html", found[0].Url);
+		}
+	}
+}
