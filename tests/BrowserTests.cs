@@ -72,6 +72,7 @@ namespace Tests
 		}
 	}
 
+	[Collection("Forms")]
 	public class BrowserTests : IDisposable
 	{
 		readonly WebPages web = new WebPages();
@@ -107,8 +108,8 @@ namespace Tests
 		{
 			web.AddNews();
 			Explorer explorer = new Explorer(BrowserOnUiThread());
-			int errors = 0;
-			explorer.NavigateError += delegate { errors++; };
+			ManualResetEvent error = new ManualResetEvent(false);
+			explorer.NavigateError += delegate { error.Set(); };
 
 			Assert.True(explorer.SynchronizedNavigate(web.Root + "news.html"));
 			Assert.Contains("Bridge opens: Ferry traffic ends.\r\nStorm warning: Winds", explorer.InnerText);
@@ -119,7 +120,7 @@ namespace Tests
 			Assert.Equal("http://other.example/", explorer.GetAnchorsEx()[2].Url);
 
 			Assert.False(explorer.SynchronizedNavigate(web.Root + "nothing.html"));
-			Assert.Equal(1, errors);
+			Assert.True(error.WaitOne(5000));
 		}
 
 		[Fact]

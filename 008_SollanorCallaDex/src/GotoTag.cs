@@ -8,6 +8,8 @@ namespace Sollanor.CallaDex
 	public class GotoTAG : WebletAgent
 	{
 		private string tag;
+		/// <summary>The page searched; a setting, so that it can point at another machine.</summary>
+		public static string Address = "www.idg.se";
 
 		public GotoTAG(string tagName)
 		{
@@ -17,7 +19,7 @@ namespace Sollanor.CallaDex
 		public override bool Work()
 		{
 			Sollanor.Internet.WebBrowser web = new Sollanor.Internet.WebBrowser();
-			web.Navigate("www.idg.se");
+			web.Navigate(Address);
 
 			MessageBox.Show("Waiting...");
 			this.Location = web.Document;

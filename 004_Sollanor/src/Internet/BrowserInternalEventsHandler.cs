@@ -19,6 +19,13 @@ namespace Sollanor.Internet
 		// Members
 		private WebControlVB6.EventHandlerClass handler = new WebControlVB6.EventHandlerClass();
 
+		public BrowserInternalEventsHandler()
+		{
+			handler.BrowserClick.Add(new WebControlVB6.BrowserClickEvent(OnElementClick));
+			handler.BrowserFormSubmit.Add(new WebControlVB6.BrowserFormSubmitEvent(OnFormSubmit));
+			handler.BrowserInputChanged.Add(new WebControlVB6.BrowserInputChangedEvent(OnInputChange));
+		}
+
 		public void Process(mshtml.IHTMLDocument doc)
 		{
 			// ref is required by the handler's Process signature.
