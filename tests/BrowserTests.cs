@@ -124,6 +124,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ExplorerReadsTextAndLinksOfFramesOfLocalFrameset()
+		{
+			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "frames" + Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(dir);
+			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "top.html"),
+				"<html><frameset cols=\"50%,50%\"><frame src=\"a.html\"><frame src=\"b.html\"></frameset></html>");
+			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "a.html"), "<html><body>Left <a href=\"x.html\">X</a></body></html>");
+			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "b.html"), "<html><body>Right</body></html>");
+			Explorer explorer = new Explorer(BrowserOnUiThread());
+
+			Assert.True(explorer.SynchronizedNavigate(new Uri(System.IO.Path.Combine(dir, "top.html")).AbsoluteUri));
+			Assert.Equal("Left XRight", explorer.InnerText);
+			Assert.Equal(new Uri(System.IO.Path.Combine(dir, "x.html")).AbsoluteUri, Assert.Single(explorer.GetAnchors().GetAnchors()).Url);
+			System.IO.Directory.Delete(dir, true);
+		}
+
+		[Fact]
 		public void ParseWebRuleTurnsNewsPageIntoInfoletsFollowingItemLinks()
 		{
 			web.AddNews();
