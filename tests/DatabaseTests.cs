@@ -113,16 +113,19 @@ namespace Tests
 			}
 			connection.Close();
 
-			// Agent.SearchInfolets, with BuildWhereClause's output for "volvo AND NOT saab" and for
-			// "Dagens* WITH östersund", then Agent.GetInfolets(DateTime) for Göteborgs-Posten.
+			// InfoletsView: the search and agent filter clauses of Parser (BribeNia.Agent.Parser), the
+			// names of the running rules and "show all" of the last days.
 			string select = "SELECT Infolets.Category, Infolets.CreatedAt, Infolets.FoundAt, Infolets.FullText, Infolets.Importance, Infolets.InfoletID, Infolets.RevisedAt, Infolets.RuleID, Infolets.ShortText, Infolets.Source, Infolets.Title, Infolets.Unread, Infolets.Url, Rules.Name, Rules.RuleID AS Expr1 FROM Infolets INNER JOIN Rules ON Infolets.RuleID = Rules.RuleID WHERE ";
 			string order = " ORDER BY Infolets.FoundAt DESC, Infolets.CreatedAt DESC";
-			Assert.Equal("Volvo in Åre|Volvo sells", Titles(select + "((((Infolets.Title & ' ' & Infolets.ShortText & ' ' & Infolets.FullText) Like '%volvo%') AND (NOT ((Infolets.Title & ' ' & Infolets.ShortText & ' ' & Infolets.FullText) Like '%saab%'))))" + order));
-			Assert.Equal("Volvo in Åre", Titles(select + "(((Rules.Name Like 'Dagens%') AND ((Infolets.Title & ' ' & Infolets.ShortText & ' ' & Infolets.FullText) Like '%östersund%')))" + order));
-			Assert.Equal("Saab and VOLVO", Titles(select + "((((Rules.Name='Göteborgs-Posten'))) AND (Infolets.FoundAt>=#2026-05-02 09:30#))" + order));
-			// InfoletsView's rule names of running sources and its "show all" of the last days
+			Assert.Equal("Volvo in Åre|Volvo sells", Titles(select + "(" + Where("volvo AND NOT saab") + ")" + order));
+			Assert.Equal("Volvo in Åre", Titles(select + "(" + Where("Dagens* WITH östersund") + ")" + order));
 			Assert.Equal("Göteborgs-Posten", Titles("SELECT Name, RuleID FROM Rules WHERE (IsRunning = - 1) ORDER BY Name"));
-			Assert.Equal("Weather|Volvo in Åre", Titles(select + "([FoundAt]>=#2026-05-02 09:31#)" + order));
+			Assert.Equal("Weather|Volvo in Åre|Saab and VOLVO", Titles(select + "([FoundAt]>=#2026-05-02#)" + order));
+		}
+
+		static string Where(string search)
+		{
+			return BribeNia.Agent.Parser.BuildWhereClause(BribeNia.Agent.Parser.Parse(search));
 		}
 
 		string Titles(string sql)
