@@ -12,7 +12,7 @@ namespace System.Data.OleDb
 	{
 		// Outside string literals: #date# literals, positional ?, & concatenation, "= - 1" (Jet's
 		// true), @@IDENTITY, and the COUNTER and YESNO column types of CREATE TABLE.
-		private static Regex tokens = new Regex(@"'(?:[^']|'')*'|#[^#']*#|\?|&|=\s*-\s*1\b|@@IDENTITY|\bCOUNTER\b|\bYESNO\b", RegexOptions.IgnoreCase);
+		private static Regex tokens = new Regex(@"'(?:[^']|'')*'|#[^#']*#|\?|&|(?<![<>])=\s*-\s*1\b|@@IDENTITY|\bCOUNTER\b|\bYESNO\b", RegexOptions.IgnoreCase);
 		private int count;
 
 		public static string Translate(string sql)
