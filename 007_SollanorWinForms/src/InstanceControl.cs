@@ -97,10 +97,16 @@ namespace Sollanor.WinForms
             foreach (Process p in processes)
             {
                 // The pattern is unanchored, so it matches anywhere in the name; an invalid
-                // pattern throws.
-                if (Regex.Match(p.ProcessName, pattern).Success)
+                // pattern throws. A process that ends while it is counted has no name and is left out.
+                try
                 {
-                    nCounter++;
+                    if (Regex.Match(p.ProcessName, pattern).Success)
+                    {
+                        nCounter++;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
                 }
             }
             return nCounter;
