@@ -273,6 +273,12 @@ namespace System.Data.OleDb
 		{
 		}
 
+		public OleDbParameter(string name, object value)
+		{
+			parameterName = name;
+			this.value = value;
+		}
+
 		public OleDbParameter(string name, OleDbType dataType, int size, string srcColumn)
 		{
 			parameterName = name;
