@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
 using System.Text.RegularExpressions;
@@ -43,6 +45,31 @@ namespace Sollanor.WinForms
             return stOwner;
         }
 
+        // Mono names the process of a managed program after the runtime (mono-sgen) but for the calling
+        // process; such a process counts by the program its command line runs.
+        static Process[] GetProcessesByName(string name)
+        {
+            ArrayList processes = new ArrayList(Process.GetProcessesByName(name));
+            foreach (Process p in Process.GetProcesses())
+            {
+                try
+                {
+                    if (p.ProcessName.StartsWith("mono"))
+                        foreach (string arg in File.ReadAllText("/proc/" + p.Id + "/cmdline").Split('\0'))
+                            if (arg.EndsWith(".exe"))
+                            {
+                                if (Path.GetFileNameWithoutExtension(arg) == name)
+                                    processes.Add(p);
+                                break;
+                            }
+                }
+                catch (Exception)
+                {
+                }
+            }
+            return (Process[])processes.ToArray(typeof(Process));
+        }
+
         public InstanceControl(String ProcName)
         {
             stProcName = ProcName;
@@ -50,7 +77,7 @@ namespace Sollanor.WinForms
 
         public bool IsAnyInstanceExist()
         {
-            Process[] processes = Process.GetProcessesByName(stProcName);
+            Process[] processes = GetProcessesByName(stProcName);
             // Returns true whenever the count is not exactly one, including zero, because the
             // count includes the calling process if its name matches.
             if (processes.Length != 1)
@@ -72,7 +99,7 @@ namespace Sollanor.WinForms
 
         public int GetInstancesExistSameUser()
         {
-            Process[] processes = Process.GetProcessesByName(stProcName);
+            Process[] processes = GetProcessesByName(stProcName);
             // Starts from every process with the name and subtracts those owned by another
             // account; the result includes this process when its name matches.
             int nSootonki = processes.Length;
