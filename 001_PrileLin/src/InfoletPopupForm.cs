@@ -310,12 +310,12 @@ namespace PrileLin
 				return InfoletNews.Options.PlaySound;
 			}
 		}
-		private ViewRulesForm.InfoletPopupLocations InfoletPopupLocation
+		private OptionsForm.InfoletPopupLocations InfoletPopupLocation
 		{
 
 			get
 			{
-				return (ViewRulesForm.InfoletPopupLocations) InfoletNews.Options.AlertLocation;
+				return (OptionsForm.InfoletPopupLocations) InfoletNews.Options.AlertLocation;
 			}
 		}
 
@@ -447,7 +447,7 @@ namespace PrileLin
 				ShowWindow(Handle, SW_SHOWNOACTIVATE);
 				switch(InfoletPopupLocation)
 				{
-					case ViewRulesForm.InfoletPopupLocations.BottomRight:
+					case OptionsForm.InfoletPopupLocations.BottomRight:
 					{
 						Height=0;
 						Left=r.Width-Width;
@@ -481,7 +481,7 @@ namespace PrileLin
 						pictureBoxEmail.Anchor&=~AnchorStyles.Bottom;
 						break;
 					}
-					case ViewRulesForm.InfoletPopupLocations.BottomLeft:
+					case OptionsForm.InfoletPopupLocations.BottomLeft:
 					{
 						Height=0;
 						Left=0;
@@ -510,7 +510,7 @@ namespace PrileLin
 						pictureBoxEmail.Anchor&=~AnchorStyles.Bottom;
 						break;
 					}
-					case ViewRulesForm.InfoletPopupLocations.TopRight:
+					case OptionsForm.InfoletPopupLocations.TopRight:
 					{
 						Height=0;
 						Left=r.Width-Width;
@@ -542,7 +542,7 @@ namespace PrileLin
 						pictureBoxEmail.Anchor|=AnchorStyles.Bottom;
 						break;
 					}
-					case ViewRulesForm.InfoletPopupLocations.TopLeft:
+					case OptionsForm.InfoletPopupLocations.TopLeft:
 					{
 						Height=0;
 						Left=0;
@@ -730,7 +730,7 @@ namespace PrileLin
 				bool bDown=true;
 				switch(InfoletPopupLocation)
 				{
-					case ViewRulesForm.InfoletPopupLocations.BottomRight:
+					case OptionsForm.InfoletPopupLocations.BottomRight:
 					{
 						Height=originalHeight;
 						Left=r.Width-Width;
@@ -738,7 +738,7 @@ namespace PrileLin
 						bDown=true;
 						break;
 					}
-					case ViewRulesForm.InfoletPopupLocations.BottomLeft:
+					case OptionsForm.InfoletPopupLocations.BottomLeft:
 					{
 						Height=originalHeight;
 						Left=0;
@@ -746,7 +746,7 @@ namespace PrileLin
 						bDown=true;
 						break;
 					}
-					case ViewRulesForm.InfoletPopupLocations.TopRight:
+					case OptionsForm.InfoletPopupLocations.TopRight:
 					{
 						Height=originalHeight;
 						Left=r.Width-Width;
@@ -754,7 +754,7 @@ namespace PrileLin
 						bDown=false;
 						break;
 					}
-					case ViewRulesForm.InfoletPopupLocations.TopLeft:
+					case OptionsForm.InfoletPopupLocations.TopLeft:
 					{
 						Height=originalHeight;
 						Left=0;

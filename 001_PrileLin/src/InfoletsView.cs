@@ -11,6 +11,7 @@ using System.Web;
 using System.Text;
 using BribeNia;
 using Sollanor.Licensing;
+using Parser = BribeNia.Agent.Parser;
 
 namespace PrileLin
 {
