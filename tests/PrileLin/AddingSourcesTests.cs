@@ -17,7 +17,7 @@ namespace Tests
 	/// Issue 10: settings, agents, and sources added from rule files and feed addresses. What the
 	/// tests add to the product's settings and database they take out again.
 	/// </summary>
-	[Collection("Product settings")]
+	[Collection("InfoletNews settings")]
 	public class AddingSourcesTests
 	{
 		static T Field<T>(object form, string name)
