@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using BribeNia;
+using Infolet = Sollanor.CallaDex.Infolet;
 using Sollanor.Internet;
 using Sollanor.Licensing;
 
@@ -222,7 +223,7 @@ namespace PrileLin
 
 				UpdateTitle();
 
-				BribeNia.InfoletCollection coll;
+				Sollanor.CallaDex.InfoletCollection coll;
 
 				if (bSearch)
 				{

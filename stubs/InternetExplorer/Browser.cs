@@ -332,6 +332,7 @@ namespace AxSHDocVw
 	{
 		private BrowserCore core;
 		private AxHost.State ocxState;
+		public new bool RightToLeft;
 		public event DWebBrowserEvents2_DocumentCompleteEventHandler DocumentComplete;
 		public event DWebBrowserEvents2_NavigateErrorEventHandler NavigateError;
 
