@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using BribeNia;
 using PrileLin;
@@ -110,12 +111,12 @@ namespace Tests
 
 	/// <summary>
 	/// Issues 6 and 12: the tray program started as the README starts it, after the installer
-	/// stand-in, with a home folder and so settings (~/.mono/registry) of its own.
+	/// stand-in, with a home folder and so settings (~/.mono/registry) of its own, in a process
+	/// namespace of its own, where no tray program running elsewhere on the machine counts.
 	/// </summary>
 	public class TrayProcessTests : IDisposable
 	{
 		readonly string home = Path.Combine(Path.GetTempPath(), "InfoletNewsHome" + Guid.NewGuid().ToString("N"));
-		readonly string dir = AppDomain.CurrentDomain.BaseDirectory;
 		readonly int port;
 
 		public TrayProcessTests()
@@ -124,7 +125,7 @@ namespace Tests
 			listener.Start();
 			port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
-			Run("Installer.exe", "\"" + dir + "\" \"" + Path.Combine(home, "data") + "\" 127.0.0.1:1 " + port).WaitForExit();
+			Run("mono Installer.exe . '" + Path.Combine(home, "data") + "' 127.0.0.1:1 " + port).WaitForExit();
 		}
 
 		public void Dispose()
@@ -132,10 +133,13 @@ namespace Tests
 			Directory.Delete(home, true);
 		}
 
-		Process Run(string exe, string args)
+		Process Run(string commands)
 		{
-			ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, exe) + "\" " + args);
+			ProcessStartInfo info = new ProcessStartInfo("unshare", "--pid --fork --kill-child --mount-proc sh -c \"" + commands + "\"");
 			info.UseShellExecute = false;
+			info.RedirectStandardInput = true;
+			info.RedirectStandardOutput = true;
+			info.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
 			info.EnvironmentVariables["HOME"] = home;
 			return Process.Start(info);
 		}
@@ -153,30 +157,29 @@ namespace Tests
 			}
 		}
 
-		InfoletNewsServer Server()
-		{
-			return (InfoletNewsServer)Activator.GetObject(typeof(InfoletNewsServer), "tcp://127.0.0.1:" + port + "/InfoletNews");
-		}
-
 		[Fact]
 		public void StartsOnceAndExitsWhenAskedThroughItsServer()
 		{
-			Process first = Run("InfoletNews.exe", "");
+			// The second start follows a line on the input and prints its exit code.
+			Process tray = Run("mono InfoletNews.exe & read go; mono InfoletNews.exe; echo $?; wait");
 			try
 			{
 				for (int i = 0; i < 600 && !Answers(); i++)
 					Thread.Sleep(100);
 				Assert.True(Answers());
-				Process second = Run("InfoletNews.exe", "");
-				Assert.True(second.WaitForExit(30000));
-				Assert.False(first.HasExited);
-				Server().Exit();
-				Assert.True(first.WaitForExit(30000));
+				tray.StandardInput.WriteLine();
+				Task<string> second = tray.StandardOutput.ReadLineAsync();
+				Assert.True(second.Wait(30000));
+				Assert.Equal("0", second.Result);
+				Assert.False(tray.HasExited);
+
+				((InfoletNewsServer)Activator.GetObject(typeof(InfoletNewsServer), "tcp://127.0.0.1:" + port + "/InfoletNews")).Exit();
+				Assert.True(tray.WaitForExit(30000));
 			}
 			finally
 			{
-				if (!first.HasExited)
-					first.Kill();
+				if (!tray.HasExited)
+					tray.Kill();
 			}
 		}
 
@@ -186,7 +189,7 @@ namespace Tests
 			// The database folder is a file: the seed database cannot be copied to the database path.
 			Directory.Delete(Path.Combine(home, "data"), true);
 			File.WriteAllText(Path.Combine(home, "data"), "");
-			Process tray = Run("InfoletNews.exe", "");
+			Process tray = Run("mono InfoletNews.exe");
 			try
 			{
 				// The modal ErrorReportForm holds the process; the tray program never publishes itself.
