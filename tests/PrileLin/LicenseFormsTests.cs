@@ -24,7 +24,10 @@ namespace Tests
 			ManualResetEvent finished = new ManualResetEvent(false);
 			form.Finished += delegate(string license) { result = license; finished.Set(); };
 			form.Start(servers.Host);
-			Assert.True(finished.WaitOne(30000));
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!finished.WaitOne(50) && DateTime.Now < end)
+				Application.DoEvents();
+			Assert.True(finished.WaitOne(0));
 			return result;
 		}
 
