@@ -192,7 +192,7 @@ namespace BribeNia {
 		public void SendAgentNewsletter ( Agent agent, Zalromex zalromex ) {
 
 			DrameMexEmailer.Service1 ws = new BribeNia.DrameMexEmailer.Service1();
-			ws.Url = "http://newsletters.example/Services.asmx";
+			ws.Url = "http://" + Options.NewsletterServer + "/Services.asmx";
 
 			byte[] sharedSecretKey = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
 			byte[] message         = global::System.Text.Encoding.UTF8.GetBytes ( zalromex.Title );
@@ -283,7 +283,7 @@ namespace BribeNia {
 			byte[] mac              = hmac.Hash;
 
 			DrameMexEmailer.Service1 ws = new BribeNia.DrameMexEmailer.Service1();
-			ws.Url = "http://newsletters.example/Services.asmx";
+			ws.Url = "http://" + Options.NewsletterServer + "/Services.asmx";
 
 			ws.ForwardDrameMexletter(agent.Name + " - " + DateTime.Now.ToLongDateString(), messageString,
 				Options.NewsletterSenderEmail,
@@ -331,6 +331,7 @@ namespace BribeNia {
 			[RegistryAttribute("InstallPath", "")]                 public            string InstallPath;
 			[RegistryAttribute("LicenseKey", "")]                 public             string LicenseKey;
 			[RegistryAttribute("LicenseServer", "license.example")]    public        string LicenseServer;
+			[RegistryAttribute("NewsletterServer", "newsletters.example")] public string NewsletterServer;
 			[RegistryAttribute("PlaySound", "0")]                 private            string playSound;
 			  public bool PlaySound {
 				get { return playSound != "0"; }
