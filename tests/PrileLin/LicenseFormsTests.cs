@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	[Collection("Product settings")]
+	[Collection("InfoletNews settings")]
 	public class LicenseFormsTests : IDisposable
 	{
 		StandInServers servers = new StandInServers();
