@@ -68,6 +68,7 @@ namespace Servers
 				status = 500;
 				answer = Envelope("<soap:Fault><faultcode>soap:Client</faultcode><faultstring>" + System.Security.SecurityElement.Escape(e.Message) + "</faultstring></soap:Fault>");
 			}
+			Console.WriteLine(context.Request.HttpMethod + " " + path + " -> " + status);
 			byte[] bytes = Encoding.UTF8.GetBytes(answer);
 			context.Response.StatusCode = status;
 			context.Response.ContentType = "text/xml; charset=utf-8";
