@@ -3,7 +3,7 @@
 // the seed databases DrameMex_en.mdb / DrameMex_se.mdb beside the database, from which
 // DrameMex.Settings.DatabasePath makes the database when it is missing.
 // Use: mono Installer.exe INSTALLDIR DATADIR SERVERS [REMOTINGPORT]
-// (SERVERS: host:port of the stand-in servers, stubs/Servers, for LicenseServer and PushServer)
+// (SERVERS: host:port of the stand-in servers, stubs/Servers, for LicenseServer, NewsletterServer and PushServer)
 using System;
 using System.IO;
 using Microsoft.Win32;
@@ -22,6 +22,7 @@ class Installer
 		key.SetValue("InstallPath", installPath);
 		key.SetValue("DatabasePath", Path.Combine(dataPath, "DrameMex.mdb"));
 		key.SetValue("LicenseServer", args[2]);
+		key.SetValue("NewsletterServer", args[2]);
 		key.SetValue("PushServer", args[2]);
 		if (args.Length > 3)
 			key.SetValue("RemotingPort", int.Parse(args[3]));
