@@ -14,6 +14,7 @@ using System.Windows.Forms;
 using BribeNia;
 using Sollanor.WinForms;
 using System.Data.OleDb;
+using InfoletNewsWizard;
 
 namespace InfoletNewsViewer
 {

@@ -128,21 +128,24 @@ namespace InfoletNewsWizard
 						currentAgent.IsInternetNewSearch = true;
 						currentAgent.UseAllRules = true;
 						currentAgent.IsSourceSearch = true;
-						// The default bit follows the mapping in tabPage3_Enter: 8 is item 3
-						// (English), 2 Norwegian, 4 Swedish, and 1 item 0 for any other language.
+						// The default bit is the InfoletNews.Languages bit of the user's language
+						// (item i in tabPage3_Enter is bit 1 << i), English for any other language.
 						switch(InfoletNews.System.CurrentLanguage)
 						{
 							case Agent.Language.English:
-								currentAgent.SearchLanguages = 8;
+								currentAgent.SearchLanguages = (int)InfoletNews.Languages.English;
 								break;
-							case Agent.Language.Norwegian:
-								currentAgent.SearchLanguages = 2;
+							case Agent.Language.French:
+								currentAgent.SearchLanguages = (int)InfoletNews.Languages.French;
 								break;
-							case Agent.Language.Sweedish:
-								currentAgent.SearchLanguages = 4;
+							case Agent.Language.German:
+								currentAgent.SearchLanguages = (int)InfoletNews.Languages.German;
+								break;
+							case Agent.Language.Swedish:
+								currentAgent.SearchLanguages = (int)InfoletNews.Languages.Swedish;
 								break;
 							default:
-								currentAgent.SearchLanguages = 1;
+								currentAgent.SearchLanguages = (int)InfoletNews.Languages.English;
 								break;
 						}
 						tabControl1.SelectedIndex = 7;
@@ -532,8 +535,8 @@ namespace InfoletNewsWizard
 			checkBoxPopup.Checked = currentAgent.DisplayPopup;
 			checkBoxAudio.Checked = currentAgent.PlayAudio;
 
-			// Bits 1, 2, 4 and 8 map to list items 0 to 3. The items come from labelLanguages in
-			// that order.
+			// Bits 1, 2, 4 and 8 (InfoletNews.Languages English, French, German, Swedish) map to
+			// list items 0 to 3. The items come from labelLanguages in that order.
 			checkedListBoxLanguage.SetItemChecked(0, (currentAgent.SearchLanguages & 1) > 0);
 			checkedListBoxLanguage.SetItemChecked(1, (currentAgent.SearchLanguages & 2) > 0);
 			checkedListBoxLanguage.SetItemChecked(2, (currentAgent.SearchLanguages & 4) > 0);
@@ -546,10 +549,10 @@ namespace InfoletNewsWizard
 				&& checkBoxSearch.Enabled
 				&& checkBoxSearch.Checked)
 			{
-				checkedListBoxLanguage.SetItemChecked(0, currentAgent.PreferredSearchLanguage == Agent.Language.Danish);
-				checkedListBoxLanguage.SetItemChecked(1, currentAgent.PreferredSearchLanguage == Agent.Language.Norwegian);
-				checkedListBoxLanguage.SetItemChecked(2, currentAgent.PreferredSearchLanguage == Agent.Language.Sweedish);
-				checkedListBoxLanguage.SetItemChecked(3, currentAgent.PreferredSearchLanguage == Agent.Language.English);
+				checkedListBoxLanguage.SetItemChecked(0, currentAgent.PreferredSearchLanguage == Agent.Language.English);
+				checkedListBoxLanguage.SetItemChecked(1, currentAgent.PreferredSearchLanguage == Agent.Language.French);
+				checkedListBoxLanguage.SetItemChecked(2, currentAgent.PreferredSearchLanguage == Agent.Language.German);
+				checkedListBoxLanguage.SetItemChecked(3, currentAgent.PreferredSearchLanguage == Agent.Language.Swedish);
 			}
 		}
 

@@ -1,0 +1,82 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using BribeNia;
+
+namespace InfoletNewsWizard
+{
+	/// <summary>
+	/// The news windows' options: alerts, sound, addresses shown with the items and the most items
+	/// a list shows. OK writes them to InfoletNews.Options; Cancel changes nothing.
+	/// </summary>
+	public class OptionsForm2 : System.Windows.Forms.Form
+	{
+		private CheckBox checkBoxShowAlerts;
+		private CheckBox checkBoxPlaySound;
+		private CheckBox checkBoxShowUrl;
+		private NumericUpDown numericUpDownNewsLimit;
+		private Button buttonOK;
+		private Button buttonCancel;
+
+		public OptionsForm2()
+		{
+			InitializeComponent();
+			checkBoxShowAlerts.Checked = InfoletNews.Options.ShowAlerts;
+			checkBoxPlaySound.Checked = InfoletNews.Options.PlaySound;
+			checkBoxShowUrl.Checked = InfoletNews.Options.ShowUrl;
+			numericUpDownNewsLimit.Value = Math.Max(numericUpDownNewsLimit.Minimum, Math.Min(numericUpDownNewsLimit.Maximum, InfoletNews.Options.NewsLimit));
+		}
+
+		private void buttonOK_Click(object sender, EventArgs e)
+		{
+			InfoletNews.Options.ShowAlerts = checkBoxShowAlerts.Checked;
+			InfoletNews.Options.PlaySound = checkBoxPlaySound.Checked;
+			InfoletNews.Options.ShowUrl = checkBoxShowUrl.Checked;
+			InfoletNews.Options.NewsLimit = (int)numericUpDownNewsLimit.Value;
+			InfoletNews.Options.Save();
+		}
+
+		private CheckBox AddCheckBox(string text, int y)
+		{
+			CheckBox checkBox = new CheckBox();
+			checkBox.Text = text;
+			checkBox.Location = new Point(16, y);
+			checkBox.Width = 300;
+			Controls.Add(checkBox);
+			return checkBox;
+		}
+
+		private void InitializeComponent()
+		{
+			this.checkBoxShowAlerts = AddCheckBox("Show alerts for new items", 12);
+			this.checkBoxPlaySound = AddCheckBox("Play a sound with the alerts", 40);
+			this.checkBoxShowUrl = AddCheckBox("Show the items' addresses", 68);
+			Label labelNewsLimit = new Label();
+			labelNewsLimit.Text = "Most items in a list:";
+			labelNewsLimit.Location = new Point(16, 104);
+			labelNewsLimit.Width = 150;
+			this.numericUpDownNewsLimit = new NumericUpDown();
+			this.numericUpDownNewsLimit.Minimum = 10;
+			this.numericUpDownNewsLimit.Maximum = 100000;
+			this.numericUpDownNewsLimit.Location = new Point(170, 100);
+			this.buttonOK = new Button();
+			this.buttonOK.Text = "OK";
+			this.buttonOK.Location = new Point(152, 140);
+			this.buttonOK.DialogResult = DialogResult.OK;
+			this.buttonOK.Click += new EventHandler(this.buttonOK_Click);
+			this.buttonCancel = new Button();
+			this.buttonCancel.Text = "Cancel";
+			this.buttonCancel.Location = new Point(233, 140);
+			this.buttonCancel.DialogResult = DialogResult.Cancel;
+			this.Controls.AddRange(new Control[] {labelNewsLimit, this.numericUpDownNewsLimit, this.buttonOK, this.buttonCancel});
+			this.AcceptButton = this.buttonOK;
+			this.CancelButton = this.buttonCancel;
+			this.ClientSize = new Size(320, 176);
+			this.FormBorderStyle = FormBorderStyle.FixedDialog;
+			this.MaximizeBox = false;
+			this.MinimizeBox = false;
+			this.StartPosition = FormStartPosition.CenterScreen;
+			this.Text = "Options";
+		}
+	}
+}
