@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using BribeNia;
+using InfoletNewsWizard;
 using Sollanor.Internet;
 using Sollanor.Licensing;
 

@@ -10,6 +10,7 @@ using System.Resources;
 using System.Web;
 using System.Text;
 using BribeNia;
+using InfoletNewsWizard;
 using Sollanor.Licensing;
 
 namespace PrileLin

@@ -7,6 +7,7 @@ namespace PrileLin
   using System.Data;
   using System.Data.OleDb;
   using BribeNia;
+  using InfoletNewsWizard;
   
   /// <summary>
   /// Holds edits locally and writes them to InfoletNews.Options only on Apply or OK. Cancel just
