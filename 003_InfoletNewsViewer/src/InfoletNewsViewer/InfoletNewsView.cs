@@ -15,6 +15,8 @@ using BribeNia;
 using Sollanor.WinForms;
 using System.Data.OleDb;
 using InfoletNewsWizard;
+using Infolet = Sollanor.CallaDex.Infolet;
+using InfoletCollection = Sollanor.CallaDex.InfoletCollection;
 
 namespace InfoletNewsViewer
 {
@@ -1574,7 +1576,9 @@ namespace InfoletNewsViewer
 
         private void tabControlAgents_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (bButtonDebug)
+            // Under Mono the main menu takes the Alt key, so the key events never see Ctrl and Alt
+            // together; the keys held at the click are read as well.
+            if (bButtonDebug || (Control.ModifierKeys & (Keys.Control | Keys.Alt)) == (Keys.Control | Keys.Alt))
             {
                 string keyValue = "";
                 try

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using BribeNia;
-using Sollanor.CallaDex;
+using Algorithms = Sollanor.CallaDex.Algorithms;
 
 namespace InfoletNewsWizard
 {
