@@ -56,7 +56,7 @@ namespace Tests
 		}
 
 		// Answers the next modal dialog (message box, file dialog) by clicking its button with this text.
-		static void AnswerNextDialog(string buttonText)
+		static System.Windows.Forms.Timer AnswerNextDialog(string buttonText)
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 200;
@@ -74,6 +74,7 @@ namespace Tests
 				}
 			};
 			timer.Start();
+			return timer;
 		}
 
 		static Button FindButton(Control parent, string text)
@@ -178,6 +179,20 @@ namespace Tests
 			Assert.True(wizard.IsDirty);
 			InfoletNews.System.Agents.Refresh();
 			Assert.Null(InfoletNews.System.Agents.Find("Quasars"));
+		}
+
+		[Fact]
+		public void WizardClosedOnANewAgentKeepsNoAgent()
+		{
+			Wizard wizard = OpenWizard("radioButtonNew");
+			((TextBox)F(wizard, "textBoxNameNew")).Text = "Abandoned";
+			Click(wizard, "buttonNext");
+			((TextBox)F(wizard, "textBoxSearch1")).Text = "never";
+			System.Windows.Forms.Timer answer = AnswerNextDialog("Yes");
+			Click(wizard, "buttonClose");
+			Assert.False(answer.Enabled);
+			InfoletNews.System.Agents.Refresh();
+			Assert.Null(InfoletNews.System.Agents.Find("Abandoned"));
 		}
 
 		// The viewer window takes its slot among this user's viewer processes; the tests' host is

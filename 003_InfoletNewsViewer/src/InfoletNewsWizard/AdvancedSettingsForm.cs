@@ -10,7 +10,7 @@ namespace InfoletNewsWizard
 	/// whether its news go out as a newsletter. OK writes them to the agent; IsDirty tells whether
 	/// anything changed.
 	/// </summary>
-	public class AdvancedSettingsForm : System.Windows.Forms.Form
+	public class AdvancedSettingsForm : WizardDialog
 	{
 		private Agent agent;
 		private bool bDirty = false;
@@ -59,25 +59,9 @@ namespace InfoletNewsWizard
 			this.checkBoxNewsletter.Text = "Send the news as a newsletter";
 			this.checkBoxNewsletter.Location = new Point(16, 72);
 			this.checkBoxNewsletter.Width = 320;
-			Button buttonOK = new Button();
-			buttonOK.Text = "OK";
-			buttonOK.Location = new Point(180, 108);
-			buttonOK.DialogResult = DialogResult.OK;
-			buttonOK.Click += new EventHandler(this.buttonOK_Click);
-			Button buttonCancel = new Button();
-			buttonCancel.Text = "Cancel";
-			buttonCancel.Location = new Point(261, 108);
-			buttonCancel.DialogResult = DialogResult.Cancel;
-			this.Controls.AddRange(new Control[] {labelInterval, this.numericUpDownInterval, this.checkBoxHidden,
-				this.checkBoxNewsletter, buttonOK, buttonCancel});
-			this.AcceptButton = buttonOK;
-			this.CancelButton = buttonCancel;
-			this.ClientSize = new Size(352, 144);
-			this.FormBorderStyle = FormBorderStyle.FixedDialog;
-			this.MaximizeBox = false;
-			this.MinimizeBox = false;
-			this.StartPosition = FormStartPosition.CenterParent;
-			this.Text = "Advanced settings";
+			this.Controls.AddRange(new Control[] {labelInterval, this.numericUpDownInterval, this.checkBoxHidden, this.checkBoxNewsletter});
+			SetUpDialog("Advanced settings", 352, 144, true);
+			this.buttonOK.Click += new EventHandler(this.buttonOK_Click);
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace InfoletNewsWizard
 	/// Asks for a source (a name and the address of its RSS feed); AddSource then adds it to
 	/// InfoletNews.System.Sources as a running source that the collector reads at its next round.
 	/// </summary>
-	public class NewSourceForm : System.Windows.Forms.Form
+	public class NewSourceForm : WizardDialog
 	{
 		/// <summary>
 		/// Rules.SourceTypeID of a source the collector reads as an RSS or Atom feed.
@@ -19,8 +19,6 @@ namespace InfoletNewsWizard
 
 		protected TextBox textBoxName;
 		protected TextBox textBoxUrl;
-		protected Button buttonOK;
-		private Button buttonCancel;
 
 		public NewSourceForm()
 		{
@@ -53,8 +51,6 @@ namespace InfoletNewsWizard
 		{
 			this.textBoxName = new TextBox();
 			this.textBoxUrl = new TextBox();
-			this.buttonOK = new Button();
-			this.buttonCancel = new Button();
 			Label labelName = new Label();
 			Label labelUrl = new Label();
 			labelName.Text = "Name:";
@@ -68,21 +64,8 @@ namespace InfoletNewsWizard
 			this.textBoxUrl.Location = new Point(120, 44);
 			this.textBoxUrl.Width = 300;
 			this.textBoxUrl.Text = "http://";
-			this.buttonOK.Text = "OK";
-			this.buttonOK.Location = new Point(264, 80);
-			this.buttonOK.DialogResult = DialogResult.OK;
-			this.buttonCancel.Text = "Cancel";
-			this.buttonCancel.Location = new Point(345, 80);
-			this.buttonCancel.DialogResult = DialogResult.Cancel;
-			this.Controls.AddRange(new Control[] {labelName, labelUrl, this.textBoxName, this.textBoxUrl, this.buttonOK, this.buttonCancel});
-			this.AcceptButton = this.buttonOK;
-			this.CancelButton = this.buttonCancel;
-			this.ClientSize = new Size(432, 116);
-			this.FormBorderStyle = FormBorderStyle.FixedDialog;
-			this.MaximizeBox = false;
-			this.MinimizeBox = false;
-			this.StartPosition = FormStartPosition.CenterScreen;
-			this.Text = "New source";
+			this.Controls.AddRange(new Control[] {labelName, labelUrl, this.textBoxName, this.textBoxUrl});
+			SetUpDialog("New source", 432, 116, true);
 		}
 	}
 }

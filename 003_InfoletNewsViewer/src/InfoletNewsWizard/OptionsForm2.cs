@@ -9,14 +9,12 @@ namespace InfoletNewsWizard
 	/// The news windows' options: alerts, sound, addresses shown with the items and the most items
 	/// a list shows. OK writes them to InfoletNews.Options; Cancel changes nothing.
 	/// </summary>
-	public class OptionsForm2 : System.Windows.Forms.Form
+	public class OptionsForm2 : WizardDialog
 	{
 		private CheckBox checkBoxShowAlerts;
 		private CheckBox checkBoxPlaySound;
 		private CheckBox checkBoxShowUrl;
 		private NumericUpDown numericUpDownNewsLimit;
-		private Button buttonOK;
-		private Button buttonCancel;
 
 		public OptionsForm2()
 		{
@@ -59,24 +57,9 @@ namespace InfoletNewsWizard
 			this.numericUpDownNewsLimit.Minimum = 10;
 			this.numericUpDownNewsLimit.Maximum = 100000;
 			this.numericUpDownNewsLimit.Location = new Point(170, 100);
-			this.buttonOK = new Button();
-			this.buttonOK.Text = "OK";
-			this.buttonOK.Location = new Point(152, 140);
-			this.buttonOK.DialogResult = DialogResult.OK;
+			this.Controls.AddRange(new Control[] {labelNewsLimit, this.numericUpDownNewsLimit});
+			SetUpDialog("Options", 320, 176, true);
 			this.buttonOK.Click += new EventHandler(this.buttonOK_Click);
-			this.buttonCancel = new Button();
-			this.buttonCancel.Text = "Cancel";
-			this.buttonCancel.Location = new Point(233, 140);
-			this.buttonCancel.DialogResult = DialogResult.Cancel;
-			this.Controls.AddRange(new Control[] {labelNewsLimit, this.numericUpDownNewsLimit, this.buttonOK, this.buttonCancel});
-			this.AcceptButton = this.buttonOK;
-			this.CancelButton = this.buttonCancel;
-			this.ClientSize = new Size(320, 176);
-			this.FormBorderStyle = FormBorderStyle.FixedDialog;
-			this.MaximizeBox = false;
-			this.MinimizeBox = false;
-			this.StartPosition = FormStartPosition.CenterScreen;
-			this.Text = "Options";
 		}
 	}
 }

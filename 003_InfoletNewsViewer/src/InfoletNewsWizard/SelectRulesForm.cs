@@ -10,7 +10,7 @@ namespace InfoletNewsWizard
 	/// listed; the wizard keeps them. OK writes the choice to the agent; IsDirty tells whether
 	/// anything changed.
 	/// </summary>
-	public class SelectRulesForm : System.Windows.Forms.Form
+	public class SelectRulesForm : WizardDialog
 	{
 		private Agent agent;
 		private bool bDirty = false;
@@ -72,24 +72,9 @@ namespace InfoletNewsWizard
 			this.checkedListBoxRules.CheckOnClick = true;
 			this.checkedListBoxRules.Location = new Point(16, 40);
 			this.checkedListBoxRules.Size = new Size(320, 200);
-			Button buttonOK = new Button();
-			buttonOK.Text = "OK";
-			buttonOK.Location = new Point(180, 252);
-			buttonOK.DialogResult = DialogResult.OK;
-			buttonOK.Click += new EventHandler(this.buttonOK_Click);
-			Button buttonCancel = new Button();
-			buttonCancel.Text = "Cancel";
-			buttonCancel.Location = new Point(261, 252);
-			buttonCancel.DialogResult = DialogResult.Cancel;
-			this.Controls.AddRange(new Control[] {this.checkBoxAll, this.checkedListBoxRules, buttonOK, buttonCancel});
-			this.AcceptButton = buttonOK;
-			this.CancelButton = buttonCancel;
-			this.ClientSize = new Size(352, 288);
-			this.FormBorderStyle = FormBorderStyle.FixedDialog;
-			this.MaximizeBox = false;
-			this.MinimizeBox = false;
-			this.StartPosition = FormStartPosition.CenterParent;
-			this.Text = "Select sources";
+			this.Controls.AddRange(new Control[] {this.checkBoxAll, this.checkedListBoxRules});
+			SetUpDialog("Select sources", 352, 288, true);
+			this.buttonOK.Click += new EventHandler(this.buttonOK_Click);
 		}
 	}
 }
