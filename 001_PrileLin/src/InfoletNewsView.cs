@@ -9,6 +9,7 @@ using System.Threading;
 using System.Web;
 using BribeNia;
 using InfoletNewsWizard;
+using Infolet = Sollanor.CallaDex.Infolet;
 using Sollanor.Internet;
 using Sollanor.Licensing;
 
@@ -223,7 +224,7 @@ namespace PrileLin
 
 				UpdateTitle();
 
-				BribeNia.InfoletCollection coll;
+				Sollanor.CallaDex.InfoletCollection coll;
 
 				if (bSearch)
 				{

@@ -12,6 +12,7 @@ using System.Text;
 using BribeNia;
 using InfoletNewsWizard;
 using Sollanor.Licensing;
+using Parser = BribeNia.Agent.Parser;
 
 namespace PrileLin
 {
