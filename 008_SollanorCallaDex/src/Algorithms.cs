@@ -194,6 +194,8 @@ namespace Sollanor.CallaDex
 
 		internal static string Decrypt(string pToDecrypt, string sKey) 
 		{ 
+			// An empty field, such as the extract filter of a web search source, is stored as "".
+			if (pToDecrypt == "") return "";
 			DESCryptoServiceProvider des = new DESCryptoServiceProvider(); 
 
 			byte[] inputByteArray = new byte[pToDecrypt.Length/2];

@@ -123,7 +123,7 @@ namespace Sollanor.CallaDex
 		{
 			// Go to the url
 			if ( !explorer.SynchronizedNavigate(Algorithms.TimeFilterUrl(Url)) )
-				{ thread = null; return; }
+				{ thread = null; if (Finished_ != null) Finished_(result); return; }
 
 			// Extract Anchors
 			Sollanor.Internet.Explorer.AnchorCollection anchors = explorer.GetAnchorsEx();

@@ -105,6 +105,11 @@ namespace Sollanor.CallaDex
 			{
 				rss.Parse(Url);
 			}
+			catch (Exception)
+			{
+				// A feed that cannot be fetched or parsed finishes with no items.
+				rss_Finished(result);
+			}
 			finally
 			{
 				rss.Finished -= new RSS.FinishedHandler (rss_Finished);
@@ -112,8 +117,7 @@ namespace Sollanor.CallaDex
 				rss = null;
 			}
 
-			// Not reached if Parse throws, so Run would keep waiting; the thread field is never
-			// cleared here either, so a second Start throws.
+			thread = null;
 			finished.Set();
 		}
 		private InfoletCollection result = new InfoletCollection();

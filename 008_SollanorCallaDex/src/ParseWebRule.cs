@@ -118,7 +118,7 @@ namespace Sollanor.CallaDex
 		{
 			// Go to the url
 			if ( !explorer.SynchronizedNavigate(Algorithms.TimeFilterUrl(Url)) )
-				{ thread = null; finished.Set(); return; }
+				{ thread = null; if (Finished_ != null) Finished_(result); finished.Set(); return; }
 
 			// Extract contents
 			string text = explorer.InnerText;
