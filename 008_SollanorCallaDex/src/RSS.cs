@@ -437,9 +437,9 @@ namespace Sollanor.CallaDex
 							case "link":
 								url = node1.InnerText;
 								break;
-							// Matches dc:date only when the text was prefix-stripped by ParseText;
-							// through Parse the name stays "dc:date" and the time is empty.
+							// "date" when ParseText has stripped the dc: prefix, "dc:date" through Parse.
 							case "date":
+							case "dc:date":
 								time = node1.InnerText;
 								break;
 						}
