@@ -38,8 +38,6 @@ namespace PrileLin
 		{
 			ShowInTaskbar = false;
 			Controls.Add(axWebBrowser1);
-			// The rules' worker threads Invoke onto the thread that creates the browser's handle.
-			IntPtr handle = axWebBrowser1.Handle;
 
 			if (bConnectionString) oleDbConnection = new OleDbConnection(databasePath);
 			else
