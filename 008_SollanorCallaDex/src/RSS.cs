@@ -208,6 +208,8 @@ namespace Sollanor.CallaDex
 			Encoding encode = Encoding.GetEncoding("iso-8859-1");
 			StreamReader sr = new StreamReader(stream, encode);
 			string s = sr.ReadToEnd();
+			// Closing frees the connection; a host serves only two open responses at a time.
+			resp.Close();
 			s = s.Replace("&mdash;", "&#8212;"); 
 			XmlDocument XML_doc = new XmlDocument();
 			XML_doc.XmlResolver = null;
