@@ -57,8 +57,6 @@ namespace PrileLin
 
 			foreach (BribeNia.Rule rule in InfoletNews.System.Sources)
 			{
-				if (bStop)
-					break;
 				if (!rule.IsRunning || rule.RefreshedAt.AddMinutes(rule.RefreshInterval) > DateTime.Now)
 					continue;
 
@@ -80,6 +78,8 @@ namespace PrileLin
 				catch (Exception)
 				{
 				}
+				if (bStop)
+					break;
 				rule.RefreshedAt = DateTime.Now;
 			}
 
