@@ -208,6 +208,8 @@ namespace Sollanor.CallaDex
 			Encoding encode = Encoding.GetEncoding("iso-8859-1");
 			StreamReader sr = new StreamReader(stream, encode);
 			string s = sr.ReadToEnd();
+			// Closing frees the connection; a host serves only two open responses at a time.
+			resp.Close();
 			s = s.Replace("&mdash;", "&#8212;"); 
 			XmlDocument XML_doc = new XmlDocument();
 			XML_doc.XmlResolver = null;
@@ -437,9 +439,9 @@ namespace Sollanor.CallaDex
 							case "link":
 								url = node1.InnerText;
 								break;
-							// Matches dc:date only when the text was prefix-stripped by ParseText;
-							// through Parse the name stays "dc:date" and the time is empty.
+							// "date" when ParseText has stripped the dc: prefix, "dc:date" through Parse.
 							case "date":
+							case "dc:date":
 								time = node1.InnerText;
 								break;
 						}
