@@ -55,8 +55,9 @@ namespace Tests
 			Assert.True(done());
 		}
 
-		// Answers the next modal dialog (message box, file dialog) by clicking its button with this text.
-		static System.Windows.Forms.Timer AnswerNextDialog(string buttonText)
+		// Answers the modal dialogs (message box, file dialog) by clicking their button with this text, until
+		// stopped: a click that comes before the dialog's loop has started is lost, so it clicks again.
+		static System.Windows.Forms.Timer AnswerDialogs(string buttonText)
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 200;
@@ -65,9 +66,9 @@ namespace Tests
 				foreach (Form form in Application.OpenForms)
 				{
 					Button button = FindButton(form, buttonText);
-					if (form.Modal && button != null)
+					if (form.Modal && form.Visible && button != null)
 					{
-						timer.Stop();
+						timer.Tag = buttonText;
 						button.PerformClick();
 						return;
 					}
@@ -75,6 +76,12 @@ namespace Tests
 			};
 			timer.Start();
 			return timer;
+		}
+
+		static void Answered(System.Windows.Forms.Timer timer)
+		{
+			timer.Stop();
+			Assert.NotNull(timer.Tag);
 		}
 
 		static Button FindButton(Control parent, string text)
@@ -174,8 +181,9 @@ namespace Tests
 			wizard = OpenWizard("radioButtonRemove");
 			ListBox remove = (ListBox)F(wizard, "listBoxRemove");
 			remove.SelectedIndex = remove.FindStringExact("Quasars");
-			AnswerNextDialog("Yes");
+			System.Windows.Forms.Timer answer = AnswerDialogs("Yes");
 			Click(wizard, "buttonRemove");
+			Answered(answer);
 			Assert.True(wizard.IsDirty);
 			InfoletNews.System.Agents.Refresh();
 			Assert.Null(InfoletNews.System.Agents.Find("Quasars"));
@@ -188,9 +196,9 @@ namespace Tests
 			((TextBox)F(wizard, "textBoxNameNew")).Text = "Abandoned";
 			Click(wizard, "buttonNext");
 			((TextBox)F(wizard, "textBoxSearch1")).Text = "never";
-			System.Windows.Forms.Timer answer = AnswerNextDialog("Yes");
+			System.Windows.Forms.Timer answer = AnswerDialogs("Yes");
 			Click(wizard, "buttonClose");
-			Assert.False(answer.Enabled);
+			Answered(answer);
 			InfoletNews.System.Agents.Refresh();
 			Assert.Null(InfoletNews.System.Agents.Find("Abandoned"));
 		}
@@ -239,15 +247,17 @@ namespace Tests
 			InfoletNewsView view = OpenViewer(out viewerProcess);
 			try
 			{
-				TabControl tabs = (TabControl)F(view, "tabControlAgents");
-				tabs.SelectedIndex = tabs.TabPages.IndexOf(FindTab(tabs, "Pulsars"));
-				Pump(() => Page(view).Contains("Pulsar timing record"));
-				Assert.DoesNotContain("Comet over Lund", Page(view));
-
+				// One render at a time: the first tab's, then the search's, then the chosen tab's.
+				Pump(() => Page(view).Contains("top"));
 				((TextBox)F(view, "textBoxSearch")).Text = "(comet OR pulsar) AND NOT timing";
 				Click(view, "buttonSearch");
 				Pump(() => Page(view).Contains("Comet over Lund"));
 				Assert.DoesNotContain("Pulsar timing record", Page(view));
+
+				TabControl tabs = (TabControl)F(view, "tabControlAgents");
+				tabs.SelectedTab = FindTab(tabs, "Pulsars");
+				Pump(() => Page(view).Contains("Pulsar timing record"));
+				Assert.DoesNotContain("Comet over Lund", Page(view));
 			}
 			finally
 			{
@@ -302,8 +312,9 @@ namespace Tests
 				tabs.SelectedTab = FindTab(tabs, "Galaxies");
 				// The save dialog starts in the current folder with the agent's name.
 				Environment.CurrentDirectory = dir;
-				AnswerNextDialog("Save");
+				System.Windows.Forms.Timer answer = AnswerDialogs("Save");
 				Call(view, "menuItemDebugExportAgent_Click", view, EventArgs.Empty);
+				Answered(answer);
 				PrileLin.AgentCollection agents = new PrileLin.AgentCollection(Path.Combine(dir, "Galaxies.iz2"));
 				Assert.Equal(1, agents.Count);
 				Assert.Equal("Galaxies", agents[0].Name);
