@@ -32,6 +32,7 @@ namespace Tests
 			agent.Sources.Add(source);
 			foreach (string recipient in recipients)
 				agent.EmailRecipients.Add(recipient);
+			InfoletNews.System.Agents.Update();
 			OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
 			connection.Open();
 			OleDbCommand insert = new OleDbCommand("INSERT INTO Infolets (RuleID, Title, Url, FoundAt, Source) VALUES (?, ?, ?, ?, '')", connection);
