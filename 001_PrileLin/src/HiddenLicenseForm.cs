@@ -9,8 +9,8 @@ using Sollanor.Licensing;
 namespace PrileLin
 {
 	/// <summary>
-	/// Fetches the licence update from the licence server without blocking the UI and raises Finished, on the
-	/// thread that called Start, with the licence the server returned ("" or null when it returned none).
+	/// Fetches the licence update from the licence server without blocking the UI and raises Finished (on the UI
+	/// thread when Start is called from it) with the licence the server returned ("" or null when it returned none).
 	/// </summary>
 	public class HiddenLicenseForm : Form
 	{
