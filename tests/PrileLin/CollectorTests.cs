@@ -10,6 +10,7 @@ using PrileLin;
 using Sollanor.CallaDex;
 using Xunit;
 using Rule = BribeNia.Rule;
+using Agent = BribeNia.Agent;
 
 namespace Tests
 {

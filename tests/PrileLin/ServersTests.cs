@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using BribeNia;
 using PrileLin;
 using Xunit;
+using Agent = BribeNia.Agent;
 
 namespace Tests
 {
