@@ -15,8 +15,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Issues 6 and 12: the tray menu's Running and Alerts and the published object's ShowView, in
-	/// this process on the test settings.
+	/// Issues 6 and 12: the tray menu's Running and Alerts, the tray text and the published object's
+	/// ShowView, in this process on the test settings.
 	/// </summary>
 	[Collection("InfoletNews settings")]
 	public class TrayMenuTests
@@ -72,6 +72,22 @@ namespace Tests
 				Field<MenuItem>(form, "menuItemAlerts").PerformClick();
 				InfoletNews.Options.Load();
 				Assert.True(InfoletNews.Options.ShowAlerts);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void TrayTextSaysHowLongAgoTheLastUpdateWas()
+		{
+			Form1 form = Start();
+			try
+			{
+				Field<SimpleAlgorithmForm>(form, "calladex").LastUpdated = DateTime.Now.AddHours(-3);
+				typeof(Form1).GetMethod("UpdateTrayIconText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+				Assert.Equal("InfoletNews (updated 3 hours ago)", Field<NotifyIcon>(form, "trayIcon").Text);
 			}
 			finally
 			{
