@@ -119,6 +119,12 @@ namespace SHDocVw
 			}
 		}
 
+		public void Changed()
+		{
+			if (control != null)
+				control.Invalidate();
+		}
+
 		public void GoBack()
 		{
 			if (history.Count > 1)

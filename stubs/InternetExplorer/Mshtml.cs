@@ -133,6 +133,8 @@ namespace mshtml
 	public interface IDocumentHost
 	{
 		void Navigate(string url, byte[] postData);
+		/// <summary>The page's content was changed in place (innerHTML): show it again.</summary>
+		void Changed();
 	}
 
 	public class HTMLDocumentClass : HTMLDocument
@@ -312,7 +314,12 @@ namespace mshtml
 		public string innerHTML
 		{
 			get { return node.InnerHtml; }
-			set { node.InnerHtml = value; }
+			set
+			{
+				node.InnerHtml = value;
+				if (doc.host != null)
+					doc.host.Changed();
+			}
 		}
 
 		/// <summary>The text as IE gives it: blocks on lines of their own, cells split by tabs; null when empty.</summary>
