@@ -59,6 +59,7 @@ namespace SHDocVw
 		private Control control;
 		private Queue queue = new Queue();
 		private Thread worker;
+		private int navigations;
 
 		public BrowserCore(Control control)
 		{
@@ -71,6 +72,7 @@ namespace SHDocVw
 			public string url;
 			public byte[] postData;
 			public bool record;
+			public int number;
 			public void Run() { core.Load(this); }
 		}
 
@@ -86,6 +88,7 @@ namespace SHDocVw
 			job.url = url;
 			job.postData = postData;
 			job.record = record;
+			job.number = ++navigations;
 			ReadyState = tagREADYSTATE.READYSTATE_LOADING;
 			if (control != null && control.IsHandleCreated)
 				control.BeginInvoke(new MethodInvoker(job.Run));
@@ -136,6 +139,9 @@ namespace SHDocVw
 
 		private void Load(Job job)
 		{
+			// A navigation that a later one overtook before it loaded is dropped, as IE drops it.
+			if (job.number != navigations)
+				return;
 			int status = 0;
 			string url = job.url;
 			try
