@@ -148,14 +148,14 @@ namespace PrileLin
 		{
 			OleDbCommand select = new OleDbCommand("SELECT InfoletID FROM Infolets WHERE RuleID = ? AND Url = ?", oleDbConnection);
 			select.Parameters.Add(new OleDbParameter("RuleID", rule.RuleID));
-			select.Parameters.Add(new OleDbParameter("Url", Text(infolet.Url)));
+			select.Parameters.Add(new OleDbParameter("Url", NotNull(infolet.Url)));
 			if (ReadID(select) != -1)
 				return;
 
 			OleDbCommand insert = new OleDbCommand("INSERT INTO Infolets (RuleID, Title, Url, ShortText, FullText, Source, Category, " +
 				"FoundAt, CreatedAt, RevisedAt, Importance, Unread) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", oleDbConnection);
-			object[] values = new object[] { rule.RuleID, Text(infolet.Title), Text(infolet.Url), Text(infolet.ShortText),
-				Text(infolet.FullText), Text(infolet.Source), Text(infolet.Category), infolet.FoundAt, infolet.CreatedAt,
+			object[] values = new object[] { rule.RuleID, NotNull(infolet.Title), NotNull(infolet.Url), NotNull(infolet.ShortText),
+				NotNull(infolet.FullText), NotNull(infolet.Source), NotNull(infolet.Category), infolet.FoundAt, infolet.CreatedAt,
 				infolet.CreatedAt, rule.DefaultImportance, true };
 			foreach (object value in values)
 				insert.Parameters.Add(new OleDbParameter("?", value));
@@ -172,7 +172,7 @@ namespace PrileLin
 			return id;
 		}
 
-		private static string Text(string text)
+		private static string NotNull(string text)
 		{
 			return text == null ? "" : text;
 		}
