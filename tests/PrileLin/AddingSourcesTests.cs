@@ -10,6 +10,7 @@ using BribeNia;
 using PrileLin;
 using Sollanor.CallaDex;
 using Xunit;
+using Agent = BribeNia.Agent;
 
 namespace Tests
 {
