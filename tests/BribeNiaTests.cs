@@ -46,7 +46,7 @@ namespace Tests
 	[Collection("InfoletNews settings")]
 	public class BribeNiaTests
 	{
-		static Rule AddSource(string name)
+		internal static Rule AddSource(string name)
 		{
 			Rule rule = new Rule();
 			rule.Name = name;
@@ -56,7 +56,7 @@ namespace Tests
 
 		// An agent keeps the names of its web page sources with IsSourceSearch, of its internet
 		// news searches with IsInternetNewSearch.
-		static Agent AddAgent(string name, bool sourceSearch, bool newsSearch, params Rule[] sources)
+		internal static Agent AddAgent(string name, bool sourceSearch, bool newsSearch, params Rule[] sources)
 		{
 			Agent agent = new Agent();
 			InfoletNews.System.Agents.Add(agent);

@@ -26,14 +26,10 @@ namespace Tests
 
 		public ViewsTests()
 		{
-			Rule alpha = new Rule(), beta = new Rule();
-			alpha.Name = "Quokka Alpha";
-			beta.Name = "Quokka Beta";
-			InfoletNews.System.Sources.Add(alpha);
-			InfoletNews.System.Sources.Add(beta);
+			Rule alpha = BribeNiaTests.AddSource("Quokka Alpha"), beta = BribeNiaTests.AddSource("Quokka Beta");
 			InfoletNews.System.Sources.Update();
-			space = AddAgent("Quokka Space", alpha);
-			markets = AddAgent("Quokka Markets", beta);
+			space = BribeNiaTests.AddAgent("Quokka Space", true, false, alpha);
+			markets = BribeNiaTests.AddAgent("Quokka Markets", true, false, beta);
 			InfoletNews.System.Agents.Update();
 			OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
 			connection.Open();
@@ -58,10 +54,7 @@ namespace Tests
 			InfoletNews.System.Agents.Remove(space);
 			InfoletNews.System.Agents.Remove(markets);
 			InfoletNews.System.Agents.Update();
-			OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
-			connection.Open();
-			new OleDbCommand("DELETE FROM Infolets WHERE Title LIKE 'Quokka%'", connection).ExecuteNonQuery();
-			connection.Close();
+			Sql("DELETE FROM Infolets WHERE Title LIKE 'Quokka%'");
 			InfoletNews.Options.windowPositions = positions;
 			InfoletNews.Options.windowAgents = agents;
 			InfoletNews.Options.Save();
@@ -69,14 +62,12 @@ namespace Tests
 			InfoletNews.Options.WindowAgents.WindowAgents = agents;
 		}
 
-		static Agent AddAgent(string name, Rule source)
+		static void Sql(string sql)
 		{
-			Agent agent = new Agent();
-			InfoletNews.System.Agents.Add(agent);
-			agent.Name = name;
-			agent.IsSourceSearch = true;
-			agent.Sources.Add(source);
-			return agent;
+			OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
+			connection.Open();
+			new OleDbCommand(sql, connection).ExecuteNonQuery();
+			connection.Close();
 		}
 
 		static T Field<T>(Form view, string name)
@@ -160,10 +151,7 @@ namespace Tests
 
 				SelectTab(view, "Quokka Markets");
 				Page(view, "oil price falls|stocks rise|");
-				OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
-				connection.Open();
-				new OleDbCommand("UPDATE Infolets SET Title = 'Quokka launch delayed' WHERE Title = 'Quokka stocks rise'", connection).ExecuteNonQuery();
-				connection.Close();
+				Sql("UPDATE Infolets SET Title = 'Quokka launch delayed' WHERE Title = 'Quokka stocks rise'");
 				Field<Button>(view, "buttonRefresh").PerformClick();
 				Assert.Equal("oil price falls|launch delayed|", Items(Page(view, "oil price falls|launch delayed|")));
 			}
@@ -206,10 +194,7 @@ namespace Tests
 				Assert.Equal("rover finds water|stocks rise|", Items(Page(view, "rover finds water|stocks rise|")));
 				SelectTab(view, "Quokka Markets");
 				Page(view, "oil price falls|stocks rise|");
-				OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
-				connection.Open();
-				new OleDbCommand("DELETE FROM Infolets WHERE Title = 'Quokka oil price falls'", connection).ExecuteNonQuery();
-				connection.Close();
+				Sql("DELETE FROM Infolets WHERE Title = 'Quokka oil price falls'");
 				Field<MenuItem>(view, "menuItemRefresh").PerformClick();
 				Assert.Equal("stocks rise|", Items(Page(view, "stocks rise|")));
 			}
