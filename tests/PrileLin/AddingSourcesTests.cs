@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -112,29 +110,10 @@ namespace Tests
 		[Fact]
 		public void FeedAddressBecomesRssSourceAndUnreachableFeedIsReported()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			string url = "http://127.0.0.1:" + port + "/feed.xml";
-			HttpListener server = new HttpListener();
-			server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			server.Start();
-			Thread serve = new Thread(delegate()
-			{
-				try
-				{
-					HttpListenerContext context = server.GetContext();
-					byte[] body = Encoding.UTF8.GetBytes("<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Test local feed</title>" +
-						"<item><title>First</title><link>http://127.0.0.1/1</link><description>One</description></item></channel></rss>");
-					context.Response.OutputStream.Write(body, 0, body.Length);
-					context.Response.Close();
-				}
-				catch (Exception)
-				{
-				}
-			});
-			serve.Start();
+			WebPages web = new WebPages();
+			string url = web.Root + "feed.xml";
+			web.Pages["feed.xml"] = "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Test local feed</title>" +
+				"<item><title>First</title><link>http://127.0.0.1/1</link><description>One</description></item></channel></rss>";
 			try
 			{
 				AddRulesForm form = new AddRulesForm(new string[] {url, "http://127.0.0.1:9/none.xml"});
@@ -148,7 +127,7 @@ namespace Tests
 			}
 			finally
 			{
-				server.Close();
+				web.Dispose();
 				RemoveSources("Test local feed");
 			}
 		}

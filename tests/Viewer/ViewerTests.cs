@@ -2,7 +2,6 @@ using System;
 using System.Data.OleDb;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -333,30 +332,10 @@ namespace Tests
 		[Fact]
 		public void NewRssFeedAddsARunningSourceNamedAfterTheFeed()
 		{
-			HttpListener listener = null;
-			int port = 0;
-			for (port = 18000 + new Random().Next(2000); listener == null; port++)
-			{
-				try
-				{
-					listener = new HttpListener();
-					listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-					listener.Start();
-				}
-				catch (HttpListenerException)
-				{
-					listener = null;
-				}
-			}
-			string url = "http://127.0.0.1:" + (port - 1) + "/feed.xml";
-			listener.BeginGetContext(delegate (IAsyncResult ar)
-			{
-				HttpListenerContext context = listener.EndGetContext(ar);
-				byte[] feed = Encoding.UTF8.GetBytes("<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Star Watch</title><link>http://127.0.0.1/</link>"
-					+ "<item><title>Supernova</title><link>http://127.0.0.1/sn</link><description>Bright</description></item></channel></rss>");
-				context.Response.OutputStream.Write(feed, 0, feed.Length);
-				context.Response.Close();
-			}, null);
+			WebPages web = new WebPages();
+			string url = web.Root + "feed.xml";
+			web.Pages["feed.xml"] = "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Star Watch</title><link>http://127.0.0.1/</link>"
+				+ "<item><title>Supernova</title><link>http://127.0.0.1/sn</link><description>Bright</description></item></channel></rss>";
 			try
 			{
 				NewRssFeed form = new NewRssFeed();
@@ -371,7 +350,7 @@ namespace Tests
 			}
 			finally
 			{
-				listener.Close();
+				web.Dispose();
 			}
 		}
 	}
