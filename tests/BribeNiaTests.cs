@@ -54,6 +54,27 @@ namespace Tests
 			return rule;
 		}
 
+		// Stores the items in Infolets, each with its values of the columns named.
+		internal static void InsertInfolets(string columns, object[][] items)
+		{
+			OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
+			connection.Open();
+			string[] names = columns.Split(' ');
+			string marks = "?";
+			for (int i = 1; i < names.Length; i++)
+				marks += ", ?";
+			OleDbCommand insert = new OleDbCommand("INSERT INTO Infolets (" + string.Join(", ", names) + ") VALUES (" + marks + ")", connection);
+			foreach (string column in names)
+				insert.Parameters.Add(new OleDbParameter(column, OleDbType.VarWChar, 0, column));
+			foreach (object[] item in items)
+			{
+				for (int i = 0; i < item.Length; i++)
+					insert.Parameters[i].Value = item[i];
+				insert.ExecuteNonQuery();
+			}
+			connection.Close();
+		}
+
 		// An agent keeps the names of its web page sources with IsSourceSearch, of its internet
 		// news searches with IsInternetNewSearch.
 		internal static Agent AddAgent(string name, bool sourceSearch, bool newsSearch, params Rule[] sources)
@@ -142,23 +163,12 @@ namespace Tests
 			Rule a = AddSource("Feed A"), b = AddSource("Feed B"), c = AddSource("Feed C");
 			InfoletNews.System.Sources.Update();
 			Agent agent = AddAgent("Reader", true, false, a, b);
-			OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
-			connection.Open();
-			OleDbCommand insert = new OleDbCommand("INSERT INTO Infolets (RuleID, Title, Source, FoundAt) VALUES (?, ?, ?, ?)", connection);
-			foreach (string column in "RuleID Title Source FoundAt".Split(' '))
-				insert.Parameters.Add(new OleDbParameter(column, OleDbType.VarWChar, 0, column));
 			object[][] items = {
 				new object[] { a.RuleID, "Volvo news", "", new DateTime(2026, 6, 1, 8, 0, 0) },
 				new object[] { b.RuleID, "Weather", "SMHI", new DateTime(2026, 6, 3, 8, 0, 0) },
 				new object[] { c.RuleID, "Volvo elsewhere", "", new DateTime(2026, 6, 4, 8, 0, 0) },
 				new object[] { a.RuleID, "Saab and Volvo", "", new DateTime(2026, 6, 2, 8, 0, 0) } };
-			foreach (object[] item in items)
-			{
-				for (int i = 0; i < item.Length; i++)
-					insert.Parameters[i].Value = item[i];
-				insert.ExecuteNonQuery();
-			}
-			connection.Close();
+			InsertInfolets("RuleID Title Source FoundAt", items);
 
 			Assert.Equal("Weather SMHI|Saab and Volvo Feed A|Volvo news Feed A", Titles(agent.GetInfolets()));
 			Assert.Equal("Weather SMHI|Saab and Volvo Feed A", Titles(agent.GetInfolets(new DateTime(2026, 6, 2, 8, 0, 30))));

@@ -1,5 +1,4 @@
 using System;
-using System.Data.OleDb;
 using System.IO;
 using System.Web.Services.Protocols;
 using BribeNia;
@@ -33,21 +32,10 @@ namespace Tests
 			foreach (string recipient in recipients)
 				agent.EmailRecipients.Add(recipient);
 			InfoletNews.System.Agents.Update();
-			OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
-			connection.Open();
-			OleDbCommand insert = new OleDbCommand("INSERT INTO Infolets (RuleID, Title, Url, FoundAt, Source) VALUES (?, ?, ?, ?, '')", connection);
-			foreach (string column in "RuleID Title Url FoundAt".Split(' '))
-				insert.Parameters.Add(new OleDbParameter(column, OleDbType.VarWChar, 0, column));
 			object[][] items = {
-				new object[] { source.RuleID, name + " old", "http://old.example/", oldAt },
-				new object[] { source.RuleID, name + " new", "http://new.example/", newAt } };
-			foreach (object[] item in items)
-			{
-				for (int i = 0; i < item.Length; i++)
-					insert.Parameters[i].Value = item[i];
-				insert.ExecuteNonQuery();
-			}
-			connection.Close();
+				new object[] { source.RuleID, name + " old", "http://old.example/", oldAt, "" },
+				new object[] { source.RuleID, name + " new", "http://new.example/", newAt, "" } };
+			BribeNiaTests.InsertInfolets("RuleID Title Url FoundAt Source", items);
 			return agent;
 		}
 

@@ -31,22 +31,15 @@ namespace Tests
 			space = BribeNiaTests.AddAgent("Quokka Space", true, false, alpha);
 			markets = BribeNiaTests.AddAgent("Quokka Markets", true, false, beta);
 			InfoletNews.System.Agents.Update();
-			OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
-			connection.Open();
-			OleDbCommand insert = new OleDbCommand("INSERT INTO Infolets (RuleID, Title, Source, ShortText, FoundAt, CreatedAt) VALUES (?, ?, ?, ?, ?, ?)", connection);
-			foreach (string column in "RuleID Title Source ShortText FoundAt CreatedAt".Split(' '))
-				insert.Parameters.Add(new OleDbParameter(column, OleDbType.VarWChar, 0, column));
 			int[] rules = { alpha.RuleID, alpha.RuleID, beta.RuleID, beta.RuleID };
 			int[] minutesAgo = { 20, 180, 300, 2880 };
+			object[][] items = new object[4][];
 			for (int i = 0; i < 4; i++)
 			{
 				DateTime found = DateTime.Now.AddMinutes(-minutesAgo[i]);
-				object[] values = { rules[i], titles[i], i < 2 ? "Alpha News" : "Beta Times", "Text " + i + " five percent", found, found };
-				for (int j = 0; j < values.Length; j++)
-					insert.Parameters[j].Value = values[j];
-				insert.ExecuteNonQuery();
+				items[i] = new object[] { rules[i], titles[i], i < 2 ? "Alpha News" : "Beta Times", "Text " + i + " five percent", found, found };
 			}
-			connection.Close();
+			BribeNiaTests.InsertInfolets("RuleID Title Source ShortText FoundAt CreatedAt", items);
 		}
 
 		public void Dispose()

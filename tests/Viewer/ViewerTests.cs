@@ -1,5 +1,4 @@
 using System;
-using System.Data.OleDb;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -102,15 +101,8 @@ namespace Tests
 			rule.Name = name;
 			InfoletNews.System.Sources.Add(rule);
 			InfoletNews.System.Sources.Update();
-			OleDbConnection connection = new OleDbConnection("Data Source=" + InfoletNews.Options.DatabasePath);
-			connection.Open();
-			OleDbCommand insert = new OleDbCommand("INSERT INTO Infolets (RuleID, Title, Url, ShortText) VALUES (?, ?, ?, ?)", connection);
-			insert.Parameters.Add(new OleDbParameter("RuleID", rule.RuleID));
-			insert.Parameters.Add(new OleDbParameter("Title", title));
-			insert.Parameters.Add(new OleDbParameter("Url", "http://127.0.0.1/" + name));
-			insert.Parameters.Add(new OleDbParameter("ShortText", "About " + title));
-			insert.ExecuteNonQuery();
-			connection.Close();
+			BribeNiaTests.InsertInfolets("RuleID Title Url ShortText",
+				new object[][] { new object[] { rule.RuleID, title, "http://127.0.0.1/" + name, "About " + title } });
 			return rule;
 		}
 
