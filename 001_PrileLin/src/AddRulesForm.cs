@@ -16,11 +16,6 @@ namespace PrileLin
 	/// </summary>
 	public class AddRulesForm : System.Windows.Forms.Form
 	{
-		/// <summary>
-		/// Rules.SourceTypeID of a source the collector reads as an RSS or Atom feed.
-		/// </summary>
-		private const int RssSourceType = 3;
-
 		private ListBox listBoxResults;
 		private Button buttonOK;
 
@@ -49,7 +44,7 @@ namespace PrileLin
 					{
 						RSS rss = new RSS();
 						rss.Parse(arg);
-						AddSource(rss.ChannelTitle != "" ? rss.ChannelTitle : arg, RssSourceType, Algorithms.Encrypt(arg), "", "", "", 60, 0.5);
+						AddSource(rss.ChannelTitle != "" ? rss.ChannelTitle : arg, InfoletNewsWizard.NewSourceForm.RssSourceType, Algorithms.Encrypt(arg), "", "", "", 60, 0.5);
 					}
 				}
 				catch (Exception e)
