@@ -48,8 +48,9 @@ namespace Tests
 				}
 				else
 					body = body.Replace("QUERY", c.Request.Url.Query);
-				byte[] b = Encoding.UTF8.GetBytes(body);
-				c.Response.ContentType = path.EndsWith(".xml") ? "text/xml; charset=utf-8" : "text/html; charset=utf-8";
+				Encoding encoding = body.Contains("encoding=\"iso-8859-1\"") ? Encoding.GetEncoding("iso-8859-1") : Encoding.UTF8;
+				byte[] b = encoding.GetBytes(body);
+				c.Response.ContentType = (path.EndsWith(".xml") ? "text/xml" : "text/html") + "; charset=" + encoding.WebName;
 				c.Response.OutputStream.Write(b, 0, b.Length);
 				c.Response.Close();
 			}

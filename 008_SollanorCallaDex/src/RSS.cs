@@ -203,10 +203,16 @@ namespace Sollanor.CallaDex
 			HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(url);
 			WebResponse resp = req.GetResponse();
 			Stream stream = resp.GetResponseStream();
-			// The body is always read as ISO-8859-1 whatever the server or XML header declares, so
-			// UTF-8 feeds show multi-byte characters as two or three Latin-1 characters.
-			Encoding encode = Encoding.GetEncoding("iso-8859-1");
-			StreamReader sr = new StreamReader(stream, encode);
+			MemoryStream body = new MemoryStream();
+			stream.CopyTo(body);
+			// The body is read in the encoding the XML declaration names, else the response's
+			// charset, else UTF-8 as XML defaults.
+			Match declared = Regex.Match(Encoding.ASCII.GetString(body.ToArray()), "^[^<]*<\\?xml[^>]*encoding\\s*=\\s*[\"']([^\"']+)");
+			if (!declared.Success)
+				declared = Regex.Match("" + resp.ContentType, "(?i)charset=\"?([^\";]+)");
+			Encoding encode = declared.Success ? Encoding.GetEncoding(declared.Groups[1].Value.Trim()) : Encoding.UTF8;
+			body.Position = 0;
+			StreamReader sr = new StreamReader(body, encode);
 			string s = sr.ReadToEnd();
 			// Closing frees the connection; a host serves only two open responses at a time.
 			resp.Close();

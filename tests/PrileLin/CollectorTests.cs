@@ -162,6 +162,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void FeedsAreReadInTheEncodingTheyDeclare()
+		{
+			foreach (string encoding in new string[] { "utf-8", "iso-8859-1" })
+			{
+				web.Pages[encoding + ".xml"] = "<?xml version=\"1.0\" encoding=\"" + encoding + "\"?><rss version=\"2.0\"><channel><title>Café</title>" +
+					"<item><title>Smörgåsbord på café</title><link>" + web.Root + "s.html</link><description>Räksmörgås é</description></item></channel></rss>";
+				ParseRssRule rss = new ParseRssRule(web.Root + encoding + ".xml");
+				InfoletCollection items = null;
+				rss.Finished += delegate(InfoletCollection infolets) { items = infolets; };
+				rss.Run();
+				Assert.Equal("Smörgåsbord på café", items[0].Title);
+				Assert.Equal("Räksmörgås é", items[0].ShortText);
+			}
+		}
+
+		[Fact]
 		public void RunShowsNewItemsOfAgentWithPopupInPopup()
 		{
 			web.Pages["rss2.xml"] = Rss2(web.Root, 1);
