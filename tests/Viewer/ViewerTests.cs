@@ -55,7 +55,7 @@ namespace Tests
 
 		// Answers the modal dialogs (message box, file dialog) by clicking their button with this text, until
 		// stopped: a click that comes before the dialog's loop has started is lost, so it clicks again.
-		static System.Windows.Forms.Timer AnswerDialogs(string buttonText)
+		static System.Windows.Forms.Timer AnswerDialogs(string buttonText, Form except = null)
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 200;
@@ -64,7 +64,7 @@ namespace Tests
 				foreach (Form form in Application.OpenForms)
 				{
 					Button button = FindButton(form, buttonText);
-					if (form.Modal && form.Visible && button != null)
+					if (form.Modal && form.Visible && button != null && form != except)
 					{
 						timer.Tag = buttonText;
 						button.PerformClick();
@@ -178,6 +178,36 @@ namespace Tests
 			Assert.True(wizard.IsDirty);
 			InfoletNews.System.Agents.Refresh();
 			Assert.Null(InfoletNews.System.Agents.Find("Quasars"));
+		}
+
+		static void Xdotool(string args)
+		{
+			Process.Start("xdotool", args).WaitForExit();
+			for (int i = 0; i < 25; i++)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+		}
+
+		[Fact]
+		public void WizardPagesTurnOnlyByNextAndBack()
+		{
+			Wizard wizard = new Wizard();
+			wizard.Show();
+			Application.DoEvents();
+			TabControl tabs = (TabControl)F(wizard, "tabControl1");
+			// A click on the Sources header, then Home and End on the tabs, as a user would.
+			System.Drawing.Point header = tabs.PointToScreen(tabs.GetTabRect(2).Location);
+			Xdotool("mousemove " + (header.X + 5) + " " + (header.Y + 5) + " click 1");
+			Xdotool("windowfocus " + wizard.Handle + " key End Home End");
+			Assert.Equal(0, tabs.SelectedIndex);
+			((RadioButton)F(wizard, "radioButtonNew")).Checked = true;
+			Click(wizard, "buttonNext");
+			Assert.Equal(7, tabs.SelectedIndex);
+			Click(wizard, "buttonBack");
+			Assert.Equal(0, tabs.SelectedIndex);
+			wizard.Close();
 		}
 
 		[Fact]
@@ -322,18 +352,36 @@ namespace Tests
 		}
 
 		[Fact]
-		public void NewRssFeedAddsARunningSourceNamedAfterTheFeed()
+		public void NewRssFeedStaysOpenOnAFeedItCannotReadAndAddsARunningSourceNamedAfterTheFeed()
 		{
 			WebPages web = new WebPages();
 			string url = web.Root + "feed.xml";
 			web.Pages["feed.xml"] = "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Star Watch</title><link>http://127.0.0.1/</link>"
 				+ "<item><title>Supernova</title><link>http://127.0.0.1/sn</link><description>Bright</description></item></channel></rss>";
+			NewRssFeed form = new NewRssFeed();
+			TextBox address = (TextBox)F(form, "textBoxUrl");
+			address.Text = web.Root + "missing.xml";
+			string kept = null;
+			// OK on the missing feed, its message answered; then OK on the feed, once the dialog is still open.
+			System.Windows.Forms.Timer answer = AnswerDialogs("OK", form);
+			System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+			user.Interval = 300;
+			user.Tick += delegate
+			{
+				if (answer.Tag != null)
+				{
+					kept = address.Text;
+					address.Text = url;
+					user.Stop();
+				}
+				((Button)F(form, "buttonOK")).PerformClick();
+			};
+			user.Start();
 			try
 			{
-				NewRssFeed form = new NewRssFeed();
-				form.Show();
-				((TextBox)F(form, "textBoxUrl")).Text = url;
-				Click(form, "buttonOK");
+				Assert.Equal(DialogResult.OK, form.ShowDialog());
+				Answered(answer);
+				Assert.Equal(web.Root + "missing.xml", kept);
 				InfoletNews.System.Sources.Refresh();
 				Rule rule = InfoletNews.System.Sources.Find("Star Watch");
 				Assert.True(rule.IsRunning);
@@ -342,6 +390,7 @@ namespace Tests
 			}
 			finally
 			{
+				user.Stop();
 				web.Dispose();
 			}
 		}

@@ -13,6 +13,8 @@ namespace InfoletNewsWizard
 		public NewRssFeed()
 		{
 			Text = "New RSS feed";
+			// OK closes the dialog only once the source is added.
+			buttonOK.DialogResult = DialogResult.None;
 			buttonOK.Click += new EventHandler(buttonOK_Click);
 		}
 
@@ -27,11 +29,11 @@ namespace InfoletNewsWizard
 					textBoxName.Text = rss.ChannelTitle;
 				}
 				AddSource();
+				DialogResult = DialogResult.OK;
 			}
 			catch(Exception err)
 			{
 				MessageBox.Show(err.Message, Text);
-				DialogResult = DialogResult.None;
 			}
 		}
 	}

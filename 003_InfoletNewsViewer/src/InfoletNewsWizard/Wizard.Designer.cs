@@ -15,6 +15,7 @@ namespace InfoletNewsWizard
 		private System.ComponentModel.Container components = null;
 		private Agent currentAgent = null;
 		private bool bDirty = false;
+		private bool bTurning = false;
 
 		private TabControl tabControl1;
 		private TabPage tabPage1, tabPage2, tabPage3, tabPage4, tabPage5, tabPage6, tabPage7, tabPage8;
@@ -32,6 +33,31 @@ namespace InfoletNewsWizard
 		public Wizard()
 		{
 			InitializeComponent();
+		}
+
+		/// <summary>
+		/// The pages are turned by Next and Back alone: their code expects a page to be reached
+		/// that way, so a click on a header or a key on the tabs is refused.
+		/// </summary>
+		private void tabControl1_Selecting(object sender, TabControlCancelEventArgs e)
+		{
+			e.Cancel = !bTurning;
+		}
+
+		private void buttonTurn_Click(object sender, EventArgs e)
+		{
+			bTurning = true;
+			try
+			{
+				if(sender == buttonNext)
+					buttonNext_Click(sender, e);
+				else
+					buttonBack_Click(sender, e);
+			}
+			finally
+			{
+				bTurning = false;
+			}
 		}
 
 		protected override void Dispose(bool disposing)
@@ -203,14 +229,15 @@ namespace InfoletNewsWizard
 			this.textBoxNameNew.TextChanged += new EventHandler(this.textBoxNameNew_TextChanged);
 			this.tabPage8.Controls.Add(this.textBoxNameNew);
 
-			this.buttonBack = AddButton(this, "< Back", 144, 312, 75, new EventHandler(this.buttonBack_Click));
-			this.buttonNext = AddButton(this, "Next >", 224, 312, 75, new EventHandler(this.buttonNext_Click));
+			this.buttonBack = AddButton(this, "< Back", 144, 312, 75, new EventHandler(this.buttonTurn_Click));
+			this.buttonNext = AddButton(this, "Next >", 224, 312, 75, new EventHandler(this.buttonTurn_Click));
 			this.buttonSave = AddButton(this, "Save", 224, 312, 75, new EventHandler(this.buttonSave_Click));
 			this.buttonRemove = AddButton(this, "Remove", 224, 312, 75, new EventHandler(this.buttonRemove_Click));
 			this.buttonClose = AddButton(this, "Close", 396, 312, 75, new EventHandler(this.buttonClose_Click));
 			this.buttonBack.Enabled = false;
 			this.buttonSave.Visible = this.buttonRemove.Visible = false;
 			this.AcceptButton = this.buttonNext;
+			this.tabControl1.Selecting += new TabControlCancelEventHandler(this.tabControl1_Selecting);
 
 			// Texts the code reads; the labels are never shown. The languages are in the bit
 			// order of InfoletNews.Languages: item i is bit 1 << i.
