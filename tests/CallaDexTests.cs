@@ -112,10 +112,12 @@ namespace Tests
 			HTMLElementShadowOperations.Mutate(shadow);
 			Assert.True(!table.Visible ^ !table.Children[0].Visible);
 
+			// A child takes a part of the other parent, which has none of this page's elements; the parents stay as they were.
+			string parent = shadow.ToString();
 			HTMLElementShadow child1, child2;
-			HTMLElementShadowOperations.Crossover(shadow, new HTMLElementShadow(doc), out child1, out child2);
-			Assert.Equal(2, body.Children.Count);
-			Assert.NotSame(shadow.Children[0], child1.Children[0]);
+			HTMLElementShadowOperations.Crossover(shadow, new HTMLElementShadow(Written("<html><head></head><body><ul><li>x</li></ul></body></html>")), out child1, out child2);
+			Assert.NotEqual(parent, child1.ToString());
+			Assert.Equal(parent, shadow.ToString());
 
 			IHTMLDocument2 built = new HTMLElementShadow(doc).BuildHTMLDocument();
 			Assert.Equal("cell\t\r\ntext", built.body.innerText);

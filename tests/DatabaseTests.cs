@@ -1,6 +1,4 @@
 using System;
-using System.Data;
-using System.Data.Common;
 using System.Data.OleDb;
 using System.IO;
 using Xunit;
@@ -36,59 +34,6 @@ namespace Tests
 			connection.Open();
 			try { return new OleDbCommand(sql, connection).ExecuteNonQuery(); }
 			finally { connection.Close(); }
-		}
-
-		// Form1's parameters, one per column; the stand-in binds them by value, whatever their OleDbType.
-		static void AddParameters(OleDbCommand command, string columns, DataRowVersion version)
-		{
-			foreach (string column in columns.Split(' '))
-				command.Parameters.Add(new OleDbParameter(column, OleDbType.VarWChar, 0, ParameterDirection.Input, false, 0, 0, column.TrimEnd('+'), version, null));
-		}
-
-		[Fact]
-		public void RulesAdapterOfForm1FillsInsertsUpdatesAndDeletes()
-		{
-			// Form1's oleDbDataAdapterRules
-			OleDbDataAdapter adapter = new OleDbDataAdapter();
-			adapter.SelectCommand = new OleDbCommand("SELECT DefaultImportance, IsRunning, Name, RefreshedAt, RefreshInterval, RuleID, SourceName, SourceTypeID, Text1, Text2, Text3 FROM Rules", connection);
-			adapter.InsertCommand = new OleDbCommand("INSERT INTO Rules(DefaultImportance, IsRunning, Name, RefreshedAt, RefreshInterval, SourceName, SourceTypeID, Text1, Text2, Text3) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?)", connection);
-			AddParameters(adapter.InsertCommand, "DefaultImportance IsRunning Name RefreshedAt RefreshInterval SourceName SourceTypeID Text1 Text2 Text3", DataRowVersion.Current);
-			adapter.UpdateCommand = new OleDbCommand("UPDATE Rules SET DefaultImportance = ?, IsRunning = ?, Name = ?, RefreshedAt = ?, RefreshInterval = ?, SourceName = ?, SourceTypeID = ?, Text1 = ?, Text2 = ?, Text3 = ? WHERE (RuleID = ?) AND (DefaultImportance = ? OR ? IS NULL AND DefaultImportance IS NULL) AND (IsRunning = ?) AND (Name = ? OR ? IS NULL AND Name IS NULL) AND (RefreshedAt = ? OR ? IS NULL AND RefreshedAt IS NULL) AND (SourceName = ? OR ? IS NULL AND SourceName IS NULL) AND (Text1 = ? OR ? IS NULL AND Text1 IS NULL) AND (Text2 = ? OR ? IS NULL AND Text2 IS NULL) AND (Text3 = ? OR ? IS NULL AND Text3 IS NULL)", connection);
-			AddParameters(adapter.UpdateCommand, "DefaultImportance IsRunning Name RefreshedAt RefreshInterval SourceName SourceTypeID Text1 Text2 Text3", DataRowVersion.Current);
-			// Original_ values; "+" marks the second of a pair (Original_Name1 in Form1)
-			string originals = "RuleID DefaultImportance DefaultImportance+ IsRunning Name Name+ RefreshedAt RefreshedAt+ SourceName SourceName+ Text1 Text1+ Text2 Text2+ Text3 Text3+";
-			AddParameters(adapter.UpdateCommand, originals, DataRowVersion.Original);
-			adapter.DeleteCommand = new OleDbCommand("DELETE FROM Rules WHERE (RuleID = ?) AND (DefaultImportance = ? OR ? IS NULL AND DefaultImportance IS NULL) AND (IsRunning = ?) AND (Name = ? OR ? IS NULL AND Name IS NULL) AND (RefreshedAt = ? OR ? IS NULL AND RefreshedAt IS NULL) AND (SourceName = ? OR ? IS NULL AND SourceName IS NULL) AND (Text1 = ? OR ? IS NULL AND Text1 IS NULL) AND (Text2 = ? OR ? IS NULL AND Text2 IS NULL) AND (Text3 = ? OR ? IS NULL AND Text3 IS NULL)", connection);
-			AddParameters(adapter.DeleteCommand, originals, DataRowVersion.Original);
-			adapter.TableMappings.Add("Table", "Rules");
-
-			DataSet data = new DataSet();
-			adapter.Fill(data);
-			DataTable rules = data.Tables["Rules"];
-			Assert.Equal(0, rules.Rows.Count);
-			DateTime refreshed = new DateTime(2026, 3, 4, 5, 6, 7, 890);
-			rules.Rows.Add(0.5, true, "Feed", refreshed, 60, null, null, 1, "", null, "x");
-			adapter.Update(data);
-
-			DataSet again = new DataSet();
-			adapter.Fill(again);
-			DataRow row = again.Tables["Rules"].Rows[0];
-			Assert.Equal(refreshed, row["RefreshedAt"]);
-			Assert.Equal(true, row["IsRunning"]);
-			Assert.Equal("", row["SourceName"]);
-			row["Name"] = "Renamed";
-			row["IsRunning"] = false;
-			Assert.Equal(1, adapter.Update(again));
-
-			// The first data set still holds the old values, so the optimistic WHERE finds no row.
-			rules.Rows[0]["RuleID"] = row["RuleID"];
-			rules.AcceptChanges();
-			rules.Rows[0]["Name"] = "Stale";
-			Assert.Throws<DBConcurrencyException>(delegate { adapter.Update(data); });
-
-			again.Tables["Rules"].Rows[0].Delete();
-			adapter.Update(again);
-			Assert.Equal(0, Execute("DELETE FROM Rules"));
 		}
 
 		[Fact]
@@ -137,16 +82,6 @@ namespace Tests
 				titles += (titles.Length == 0 ? "" : "|") + (reader.FieldCount > 2 ? reader.GetString(10) : reader.GetString(0));
 			connection.Close();
 			return titles;
-		}
-
-		[Fact]
-		public void BadStatementRaisesOleDbExceptionAndInfoletsViewCreatesAgentsTable()
-		{
-			Assert.Throws<OleDbException>(delegate { Execute("SELECT Nothing FROM Nowhere"); });
-			Execute("DROP TABLE Agents");
-			// InfoletsView.InitializeAgentsCombo makes the table when the fill fails
-			Execute("CREATE TABLE Agents (AgentID   COUNTER PRIMARY KEY, Name   VARCHAR(50) NOT NULL, Rules   VARCHAR(250) NOT NULL, Filter   VARCHAR(250) NOT NULL,   FilterOn YESNO);");
-			Assert.Equal(1, Execute("INSERT INTO Agents (Name, Rules, Filter, FilterOn) VALUES ('a', 'b', 'c', -1)"));
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using BribeNia;
@@ -18,41 +19,45 @@ namespace Tests
 			servers.Dispose();
 		}
 
-		string Fetch(HiddenLicenseForm form)
-		{
-			string result = "not finished";
-			ManualResetEvent finished = new ManualResetEvent(false);
-			form.Finished += delegate(string license) { result = license; finished.Set(); };
-			form.Start(servers.Host);
-			DateTime end = DateTime.Now.AddSeconds(30);
-			while (!finished.WaitOne(50) && DateTime.Now < end)
-				Application.DoEvents();
-			Assert.True(finished.WaitOne(0));
-			return result;
-		}
-
+		// Form1's licence check with the trial over (the database written later than tomorrow: the clock was
+		// put back) and a typed key stored: the licence server refuses the key, the activation asks for
+		// another, and Cancel ends the program.
 		[Fact]
-		public void LicenceServerRefusesStoredKey()
+		public void RefusedLicenceAsksForAKeyAndCancelEndsTheProgram()
 		{
+			InfoletNews.Options.LicenseServer = servers.Host;
 			ClientLicense.SetLicense("KEY-TYPED-BY-USER");
-			string stored = InfoletNews.Options.LicenseKey;
-			HiddenLicenseForm form = new HiddenLicenseForm();
-			string license = Fetch(form);
-			Assert.Equal("", license);
-			Assert.False(form.CheckAndUpdateLicense(license));
-			Assert.Equal(stored, InfoletNews.Options.LicenseKey);
+			File.SetLastWriteTime(InfoletNews.Options.DatabasePath, DateTime.Now.AddDays(2));
+			Form activation = null;
+			System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer();
+			cancel.Tick += delegate
+			{
+				foreach (Form open in Application.OpenForms)
+					if (open is ActivationForm)
+						activation = open;
+				if (activation != null && activation.Visible)
+					((Button)activation.CancelButton).PerformClick();
+			};
+			cancel.Start();
+			Form1 form = TrayMenuTests.Start();
+			try
+			{
+				for (DateTime end = DateTime.Now.AddSeconds(30); !form.IsDisposed && DateTime.Now < end; Thread.Sleep(20))
+					Application.DoEvents();
+				Assert.NotNull(activation);
+				Assert.True(form.IsDisposed);
+			}
+			finally
+			{
+				cancel.Dispose();
+				File.SetLastWriteTime(InfoletNews.Options.DatabasePath, DateTime.Now);
+				if (!form.IsDisposed)
+					form.Close();
+			}
 		}
 
 		[Fact]
-		public void NoStoredLicenceFinishesRefused()
-		{
-			ClientLicense.ClearLicenseFromRegistry();
-			HiddenLicenseForm form = new HiddenLicenseForm();
-			Assert.False(form.CheckAndUpdateLicense(Fetch(form)));
-		}
-
-		[Fact]
-		public void ActivationStoresTypedKeyOrCancels()
+		public void ActivationStoresTheTypedKey()
 		{
 			ActivationForm form = new ActivationForm();
 			form.Show();
@@ -60,8 +65,6 @@ namespace Tests
 			((Button)form.Controls[2]).PerformClick();
 			Assert.Equal(DialogResult.OK, form.DialogResult);
 			Assert.Equal("KEY-TYPED-BY-USER", ClientLicense.LoadFromRegistry().LicenseKey);
-			((Button)form.Controls[3]).PerformClick();
-			Assert.Equal(DialogResult.Cancel, form.DialogResult);
 			form.Close();
 		}
 	}

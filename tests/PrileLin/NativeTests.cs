@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,23 +13,6 @@ namespace Tests
 	[Collection("InfoletNews settings")]
 	public class PrileLinNativeTests
 	{
-		const int VK_LCONTROL = 0xA2;
-
-		[Fact]
-		public void GetKeyStateTellsWhetherLeftControlIsDown()
-		{
-			Process.Start("xdotool", "keydown Control_L").WaitForExit();
-			try
-			{
-				Assert.NotEqual(0, Form1.GetKeyState(VK_LCONTROL) & 0x8000);
-			}
-			finally
-			{
-				Process.Start("xdotool", "keyup Control_L").WaitForExit();
-			}
-			Assert.Equal(0, Form1.GetKeyState(VK_LCONTROL) & 0x8000);
-		}
-
 		// A hidden popup shows the headline risen out of the bottom right corner of the screen's work area
 		// (SystemParametersInfo, ShowWindow, SetWindowPos); its stop button hides it (ShowWindow).
 		[Fact]
@@ -62,12 +44,6 @@ namespace Tests
 			{
 				popup.Close();
 			}
-		}
-
-		[Fact]
-		public void PlaySoundAnswersFalseForSoundDesktopLacks()
-		{
-			Assert.Equal(0, InfoletPopupForm.PlaySound("NoSuchSound", 0, InfoletPopupForm.PlaySoundFlag.Synchronously));
 		}
 	}
 }

@@ -27,7 +27,7 @@ namespace Tests
 		}
 
 		// As Main starts it: holding the startup mutex, which loading the form releases.
-		static Form1 Start()
+		internal static Form1 Start()
 		{
 			typeof(Form1).GetField("startupMutex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Mutex(true));
 			Form1 form = new Form1();
@@ -79,15 +79,29 @@ namespace Tests
 			}
 		}
 
+		// Moving over the icon: how long ago the last update was; with left Ctrl held, the source being read.
 		[Fact]
-		public void TrayTextSaysHowLongAgoTheLastUpdateWas()
+		public void TrayTextSaysHowLongAgoTheLastUpdateWasOrWithCtrlTheSourceBeingRead()
 		{
 			Form1 form = Start();
+			MethodInfo move = typeof(Form1).GetMethod("trayIcon_MouseMove", BindingFlags.NonPublic | BindingFlags.Instance);
+			object[] args = { null, new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0) };
 			try
 			{
 				Field<SimpleAlgorithmForm>(form, "calladex").LastUpdated = DateTime.Now.AddHours(-3);
-				typeof(Form1).GetMethod("UpdateTrayIconText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+				Field<SimpleAlgorithmForm>(form, "calladex").currentRule = "Quokka feed";
+				move.Invoke(form, args);
 				Assert.Equal("InfoletNews (updated 3 hours ago)", Field<NotifyIcon>(form, "trayIcon").Text);
+				Process.Start("xdotool", "keydown Control_L").WaitForExit();
+				try
+				{
+					move.Invoke(form, args);
+				}
+				finally
+				{
+					Process.Start("xdotool", "keyup Control_L").WaitForExit();
+				}
+				Assert.Equal("Quokka feed", Field<NotifyIcon>(form, "trayIcon").Text);
 			}
 			finally
 			{
@@ -208,8 +222,17 @@ namespace Tests
 			Process tray = Run("mono InfoletNews.exe");
 			try
 			{
-				// The modal ErrorReportForm holds the process; the tray program never publishes itself.
-				Assert.False(tray.WaitForExit(10000));
+				// The modal ErrorReportForm, found by its title on the display, holds the process; the tray program never publishes itself.
+				string report = "";
+				for (int i = 0; i < 300 && report == ""; i++)
+				{
+					Thread.Sleep(100);
+					Process search = Process.Start(new ProcessStartInfo("xdotool", "search --name \"^InfoletNews - error report$\"") { UseShellExecute = false, RedirectStandardOutput = true });
+					report = search.StandardOutput.ReadToEnd().Trim();
+					search.WaitForExit();
+				}
+				Assert.NotEqual("", report);
+				Assert.False(tray.HasExited);
 				Assert.False(Answers());
 			}
 			finally
