@@ -122,6 +122,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PageShadowOfPageWithoutHeadHasHtmlHeadAndBody()
+		{
+			HTMLElementShadow shadow = new HTMLElementShadow(Written("<p>one</p><p>two <b>2</b></p>"));
+
+			Assert.Equal("HTML", shadow.Element.tagName);
+			Assert.Equal("HEAD", shadow.Children[0].Element.tagName);
+			Assert.Equal(0, shadow.Children[0].Children.Count);
+			Assert.Equal("BODY", shadow.Children[1].Element.tagName);
+			Assert.Equal(2, shadow.Children[1].Children.Count);
+			Assert.Equal("B", shadow.Children[1].Children[1].Children[0].Element.tagName);
+		}
+
+		[Fact]
 		public void TextSplitsAndTrims()
 		{
 			Text text = new Text("\n* one\nmore\n* two\n12\n\n");

@@ -11,6 +11,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using mshtml;
 
 namespace SHDocVw
@@ -176,7 +177,7 @@ namespace SHDocVw
 				Loaded(url, status);
 		}
 
-		/// <summary>Reads a page; text that is not HTML (feeds, plain text) is shown as IE shows it, as its text.</summary>
+		/// <summary>Reads a page; text that is not HTML is shown as IE shows it: XML (feeds) as its XML view, plain text as it is.</summary>
 		private static HTMLDocumentClass Fetch(ref string url, byte[] postData)
 		{
 			HTMLDocumentClass doc = new HTMLDocumentClass();
@@ -229,9 +230,42 @@ namespace SHDocVw
 			else
 			{
 				doc.mime = type.IndexOf("xml") >= 0 ? "XML Document" : "Text Document";
+				if (type.IndexOf("xml") >= 0)
+					try
+					{
+						XmlDocument xml = new XmlDocument();
+						xml.XmlResolver = null;
+						xml.LoadXml(text);
+						StringBuilder view = new StringBuilder();
+						XmlView(xml, view);
+						text = view.ToString();
+					}
+					catch (XmlException) { }
 				doc.Load("<html><head></head><body><pre>" + System.Web.HttpUtility.HtmlEncode(text) + "</pre></body></html>");
 			}
 			return doc;
+		}
+
+		/// <summary>XML as IE's XML view shows it: a line per element, "- " before one that holds elements, text decoded.</summary>
+		private static void XmlView(XmlNode node, StringBuilder view)
+		{
+			foreach (XmlNode n in node.ChildNodes)
+				if (n is XmlDeclaration)
+					view.Append("<?xml " + n.Value + " ?> \r\n");
+				else if (n is XmlElement)
+				{
+					string tag = n.Name;
+					foreach (XmlAttribute a in n.Attributes)
+						tag += " " + a.Name + "=\"" + a.Value + "\"";
+					if (n.SelectSingleNode("*") != null)
+					{
+						view.Append("- <" + tag + ">\r\n");
+						XmlView(n, view);
+						view.Append("  </" + n.Name + ">\r\n");
+					}
+					else
+						view.Append("  <" + tag + (n.HasChildNodes ? ">" + n.InnerText + "</" + n.Name + ">" : " />") + " \r\n");
+				}
 		}
 	}
 
@@ -265,8 +299,11 @@ namespace SHDocVw
 			object u = url;
 			if (status == 0)
 			{
+				// IE calls each connected sink on its own: one that fails does not keep the event from the others.
 				if (DocumentComplete != null)
-					DocumentComplete(this, ref u);
+					foreach (DWebBrowserEvents2_DocumentCompleteEventHandler sink in DocumentComplete.GetInvocationList())
+						try { sink(this, ref u); }
+						catch (Exception e) { Console.Error.WriteLine(e); }
 			}
 			else if (NavigateError != null)
 			{
@@ -280,7 +317,7 @@ namespace SHDocVw
 		public object Document { get { return core.Document; } }
 		public tagREADYSTATE ReadyState { get { return core.ReadyState; } }
 		public string LocationURL { get { return core.LocationURL; } }
-		public bool Visible { get { return visible; } set { visible = value; } }
+		public bool Visible { get { return visible; } set { visible = value; ShellWindowsClass.Show(this, value); } }
 
 		public void Navigate(string URL, ref object Flags, ref object TargetFrameName, ref object PostData, ref object Headers)
 		{
@@ -293,14 +330,39 @@ namespace SHDocVw
 		}
 	}
 
-	/// <summary>The IE windows open on this desktop: there are none.</summary>
+	/// <summary>The IE windows open on this desktop: the visible InternetExplorerClass objects of this process.</summary>
 	public class ShellWindowsClass : IEnumerable
 	{
-		public event DShellWindowsEvents_WindowRegisteredEventHandler WindowRegistered;
-		public event DShellWindowsEvents_WindowRevokedEventHandler WindowRevoked;
-		public int Count { get { return 0; } }
-		public object Item(object index) { return null; }
-		public IEnumerator GetEnumerator() { return new ArrayList().GetEnumerator(); }
+		private static ArrayList windows = new ArrayList();
+		private static DShellWindowsEvents_WindowRegisteredEventHandler registered;
+		private static DShellWindowsEvents_WindowRevokedEventHandler revoked;
+		public event DShellWindowsEvents_WindowRegisteredEventHandler WindowRegistered { add { lock (windows) registered += value; } remove { lock (windows) registered -= value; } }
+		public event DShellWindowsEvents_WindowRevokedEventHandler WindowRevoked { add { lock (windows) revoked += value; } remove { lock (windows) revoked -= value; } }
+		public int Count { get { lock (windows) return windows.Count; } }
+		public object Item(object index) { lock (windows) return windows[Convert.ToInt32(index)]; }
+		public IEnumerator GetEnumerator() { lock (windows) return new ArrayList(windows).GetEnumerator(); }
+
+		/// <summary>A window made visible opens on the desktop (WindowRegistered), one hidden again closes (WindowRevoked).</summary>
+		internal static void Show(InternetExplorerClass ie, bool visible)
+		{
+			DShellWindowsEvents_WindowRegisteredEventHandler r;
+			DShellWindowsEvents_WindowRevokedEventHandler v;
+			lock (windows)
+			{
+				if (visible == windows.Contains(ie))
+					return;
+				if (visible)
+					windows.Add(ie);
+				else
+					windows.Remove(ie);
+				r = registered;
+				v = revoked;
+			}
+			if (visible && r != null)
+				r(ie.GetHashCode());
+			else if (!visible && v != null)
+				v(ie.GetHashCode());
+		}
 	}
 }
 

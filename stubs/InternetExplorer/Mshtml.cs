@@ -158,6 +158,23 @@ namespace mshtml
 			dom = new HtmlDocument();
 			dom.LoadHtml(html);
 			wrappers.Clear();
+			// IE's DOM always has html, head and body elements (a frameset page has no body).
+			HtmlNode root = dom.DocumentNode.SelectSingleNode("//html");
+			if (root == null)
+				root = Enclose(dom.DocumentNode, dom.CreateElement("html"), null);
+			if (root.SelectSingleNode("//head") == null)
+				root.PrependChild(dom.CreateElement("head"));
+			if (root.SelectSingleNode("//body") == null && root.SelectSingleNode("//frameset") == null)
+				Enclose(root, dom.CreateElement("body"), "head");
+		}
+
+		/// <summary>Moves the children of parent, but one named skip, into e, which becomes parent's last child.</summary>
+		private static HtmlNode Enclose(HtmlNode parent, HtmlNode e, string skip)
+		{
+			foreach (HtmlNode n in new List<HtmlNode>(parent.ChildNodes))
+				if (n.Name != skip)
+					e.AppendChild(parent.RemoveChild(n));
+			return parent.AppendChild(e);
 		}
 
 		internal HTMLElementClass Wrap(HtmlNode node)

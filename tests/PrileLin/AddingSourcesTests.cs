@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -129,6 +130,62 @@ namespace Tests
 			{
 				web.Dispose();
 				RemoveSources("Test local feed");
+			}
+		}
+
+		// Opens the address in the IE window and answers with the button a dialog that comes up while it
+		// loads; gives the dialog answered, null when none came up.
+		static Form Open(SHDocVw.InternetExplorer ie, string url, string answer)
+		{
+			bool loaded = false;
+			SHDocVw.DWebBrowserEvents2_DocumentCompleteEventHandler done = (object pDisp, ref object u) => loaded |= (string)u == url;
+			ie.DocumentComplete += done;
+			System.Windows.Forms.Timer timer = ViewerTests.AnswerDialogs(answer);
+			object none = null;
+			ie.Navigate(url, ref none, ref none, ref none, ref none);
+			ViewerTests.Pump(() => loaded);
+			timer.Stop();
+			ie.DocumentComplete -= done;
+			return (Form)timer.Tag;
+		}
+
+		[Fact]
+		public void FeedOpenedInIEWindowIsOfferedAndYesAddsItAsSource()
+		{
+			WebPages web = new WebPages();
+			string url = web.Root + "feed.xml";
+			web.Pages["page.html"] = "<html><body>Not a feed</body></html>";
+			web.Pages["feed.xml"] = "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Test IE feed</title>" +
+				"<item><title>First</title><link>http://127.0.0.1/1</link><description>One</description></item></channel></rss>";
+			string installPath = InfoletNews.Options.InstallPath;
+			Form1 tray = TrayMenuTests.Start();
+			SHDocVw.InternetExplorerClass ie = new SHDocVw.InternetExplorerClass();
+			try
+			{
+				InfoletNews.Options.InstallPath = AppDomain.CurrentDomain.BaseDirectory;
+				ie.Visible = true;
+				ViewerTests.Pump(() => Field<System.Collections.ArrayList>(tray, "ies").Contains(ie));
+
+				Assert.Null(Open(ie, web.Root + "page.html", "Cancel"));
+				Assert.Contains("\"Test IE feed\"", Open(ie, url, "No").Controls[0].Text);
+				InfoletNews.System.Sources.Refresh();
+				Assert.Null(InfoletNews.System.Sources.Find("Test IE feed"));
+
+				// Yes starts InfoletNews.exe with the feed's address; its AddRulesForm adds the feed and lists it, OK closes it.
+				Assert.Contains("\"Test IE feed\"", Open(ie, url, "Yes").Controls[0].Text);
+				Assert.True(Process.Start("xdotool", "search --sync --onlyvisible --name \"InfoletNews - Add sources\" windowfocus key Return").WaitForExit(30000));
+				InfoletNews.System.Sources.Refresh();
+				BribeNia.Rule rule = InfoletNews.System.Sources.Find("Test IE feed");
+				Assert.True(rule.IsRunning);
+				Assert.Equal(Algorithms.Encrypt(url), rule.SourceName);
+			}
+			finally
+			{
+				ie.Visible = false;
+				tray.Close();
+				InfoletNews.Options.InstallPath = installPath;
+				web.Dispose();
+				RemoveSources("Test IE feed");
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace Tests
 		}
 
 		// As Main starts it: holding the startup mutex, which loading the form releases.
-		static Form1 Start()
+		internal static Form1 Start()
 		{
 			typeof(Form1).GetField("startupMutex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Mutex(true));
 			Form1 form = new Form1();

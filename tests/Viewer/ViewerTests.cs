@@ -43,7 +43,7 @@ namespace Tests
 			Application.DoEvents();
 		}
 
-		static void Pump(Func<bool> done)
+		internal static void Pump(Func<bool> done)
 		{
 			for (int i = 0; i < 750 && !done(); i++)
 			{
@@ -54,8 +54,9 @@ namespace Tests
 		}
 
 		// Answers the modal dialogs (message box, file dialog) by clicking their button with this text, until
-		// stopped: a click that comes before the dialog's loop has started is lost, so it clicks again.
-		static System.Windows.Forms.Timer AnswerDialogs(string buttonText)
+		// stopped: a click that comes before the dialog's loop has started is lost, so it clicks again. Its Tag
+		// is the dialog answered.
+		internal static System.Windows.Forms.Timer AnswerDialogs(string buttonText)
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 200;
@@ -66,7 +67,7 @@ namespace Tests
 					Button button = FindButton(form, buttonText);
 					if (form.Modal && form.Visible && button != null)
 					{
-						timer.Tag = buttonText;
+						timer.Tag = form;
 						button.PerformClick();
 						return;
 					}
