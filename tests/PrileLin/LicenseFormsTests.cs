@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using BribeNia;
 using PrileLin;
@@ -28,24 +27,12 @@ namespace Tests
 			InfoletNews.Options.LicenseServer = servers.Host;
 			ClientLicense.SetLicense("KEY-TYPED-BY-USER");
 			File.SetLastWriteTime(InfoletNews.Options.DatabasePath, DateTime.Now.AddDays(2));
-			Form activation = null;
-			System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer();
-			cancel.Tick += delegate
-			{
-				foreach (Form open in Application.OpenForms)
-					if (open is ActivationForm)
-						activation = open;
-				if (activation != null && activation.Visible)
-					((Button)activation.CancelButton).PerformClick();
-			};
-			cancel.Start();
+			System.Windows.Forms.Timer cancel = ViewerTests.AnswerDialogs("Cancel");
 			Form1 form = TrayMenuTests.Start();
 			try
 			{
-				for (DateTime end = DateTime.Now.AddSeconds(30); !form.IsDisposed && DateTime.Now < end; Thread.Sleep(20))
-					Application.DoEvents();
-				Assert.NotNull(activation);
-				Assert.True(form.IsDisposed);
+				ViewerTests.Pump(() => form.IsDisposed);
+				Assert.IsType<ActivationForm>(cancel.Tag);
 			}
 			finally
 			{

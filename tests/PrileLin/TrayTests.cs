@@ -223,15 +223,7 @@ namespace Tests
 			try
 			{
 				// The modal ErrorReportForm, found by its title on the display, holds the process; the tray program never publishes itself.
-				string report = "";
-				for (int i = 0; i < 300 && report == ""; i++)
-				{
-					Thread.Sleep(100);
-					Process search = Process.Start(new ProcessStartInfo("xdotool", "search --name \"^InfoletNews - error report$\"") { UseShellExecute = false, RedirectStandardOutput = true });
-					report = search.StandardOutput.ReadToEnd().Trim();
-					search.WaitForExit();
-				}
-				Assert.NotEqual("", report);
+				Assert.True(Process.Start("xdotool", "search --sync --name \"^InfoletNews - error report$\"").WaitForExit(30000));
 				Assert.False(tray.HasExited);
 				Assert.False(Answers());
 			}
