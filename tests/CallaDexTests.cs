@@ -141,6 +141,7 @@ namespace Tests
 		{
 			Text text = new Text("\n* one\nmore\n* two\n12\n\n");
 			Assert.Equal(4, text.Trim().Rows);
+			Assert.Equal(4, new Text(text).Rows);
 			Assert.Equal(new int[] { 2, 2 }, Array.ConvertAll(text.Split("* "), delegate(Text t) { return t.Rows; }));
 			Assert.Equal("* two\n", text.SplitExpr(@"^\d+$")[0].Split("two", true)[1].ToString());
 			Assert.Equal("12\n", text.SplitAtEvery(3)[1].ToString());
@@ -161,6 +162,14 @@ namespace Tests
 			Assert.Equal("http://127.0.0.1/item1?a=1&b=2", item.Url);
 			Assert.Equal("Ferry traffic ends.", item.ShortText);
 			Assert.Equal(new DateTime(2007, 3, 13, 8, 0, 0), item.CreatedAt.ToUniversalTime());
+
+			// Links in attributes keep their scheme and end at their closing quote; an item's link is not replaced by its source.
+			rss.ParseText("- <feed version=\"0.3\" xmlns=\"http://purl.org/atom/ns#\">\r\n- <entry>\r\n  <title>A</title> \r\n" +
+				"  <link href=\"http://127.0.0.1/a?x=1&y=2\" rel=\"alternate\" /> \r\n  </entry>\r\n  </feed>");
+			Assert.Equal("http://127.0.0.1/a?x=1&y=2", rss.Infolets[0].Url);
+			rss.ParseText("- <rss version=\"0.92\">\r\n- <channel>\r\n- <item>\r\n  <link>http://127.0.0.1/1</link> \r\n" +
+				"  <source url=\"http://127.0.0.1/other.xml\">Other</source> \r\n  </item>\r\n  </channel>\r\n  </rss>");
+			Assert.Equal("http://127.0.0.1/1", rss.Infolets[0].Url);
 		}
 
 		[Fact]
@@ -211,6 +220,11 @@ namespace Tests
 			Assert.Equal(new DateTime(2005, 8, 1, 1, 23, 0), Algorithms.ParseDateTime("August 01, 2005, 1:23 AM PT"));
 			Assert.Equal(new DateTime(2007, 3, 13, 8, 0, 0), Algorithms.ParseDateTime("2007-03-13 08:00"));
 			Assert.InRange(Algorithms.ParseDateTime("2 hours ago"), DateTime.Now.AddHours(-2.1), DateTime.Now.AddHours(-1.9));
+			Assert.Throws<Exception>(delegate { Algorithms.ParseDateTime("30 seconds ago"); });
+			DateTime march12 = new DateTime(DateTime.Now.Year, 3, 12, 5, 12, 0);
+			Assert.Equal(march12, Algorithms.ParseDateTime(march12.DayOfWeek + ", March 12, @5:12AM"));
+			Assert.Equal(new DateTime(2005, 5, 16, 21, 45, 44), Algorithms.ParseDateTime("Mon, 16 May 2005 21:45:44 PDT"));
+			Assert.Equal(" after", Algorithms.GetText(Written("<html><body>See <a href=\"http://a.example/1\">One</a> after</body></html>"))[2]);
 			Assert.Equal("http://x/" + DateTime.Now.ToString("yyyy") + "/news", Algorithms.TimeFilterUrl("http://x/<time:yyyy>/news"));
 		}
 

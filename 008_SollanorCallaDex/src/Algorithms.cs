@@ -171,6 +171,8 @@ namespace Sollanor.CallaDex
 					}
 				}
 			}
+			if (docText != null)
+				sb.Append(docText.Substring(start));
 
 			return new Text(sb.ToString());
 		}
@@ -307,10 +309,10 @@ namespace Sollanor.CallaDex
 			
 			//Try English relative time
 			Match match;
-			match = Regex.Match(text, @"(?<hours>\d+) [(hours ago)(hour ago)]");
+			match = Regex.Match(text, @"(?<hours>\d+) (hours ago|hour ago)");
 			if (match.Success)
 				return DateTime.Now - TimeSpan.FromHours(Double.Parse(match.Groups["hours"].Value));
-			match = Regex.Match(text, @"(?<minutes>\d+) [(minutes ago)(minute ago)]");
+			match = Regex.Match(text, @"(?<minutes>\d+) (minutes ago|minute ago)");
 			if (match.Success)
 				return DateTime.Now - TimeSpan.FromMinutes(Double.Parse(match.Groups["minutes"].Value));
 
@@ -348,12 +350,12 @@ namespace Sollanor.CallaDex
 			}
 			catch { }
 
-			//Try dddd MMMM d, @HH':'mmtt
+			//Try dddd, MMMM d, @h':'mmtt
 			try
 			{
 				IFormatProvider enUs = new System.Globalization.CultureInfo("en-US", true);
 				//Friday, March 12, @5:12AM
-				return DateTime.ParseExact(text, @"dddd MMMM d', @'HH':'mmtt", enUs);
+				return DateTime.ParseExact(text, @"dddd', 'MMMM d', @'h':'mmtt", enUs);
 			}
 			catch { }
 			
@@ -463,12 +465,12 @@ namespace Sollanor.CallaDex
 			}
 			catch { }
 			
-			//Try ddd',' dd MMMM yyy HH':'mm':'tt 'PDT'
+			//Try ddd',' dd MMMM yyyy HH':'mm':'ss 'PDT'
 			try
 			{
 				IFormatProvider enUs = new System.Globalization.CultureInfo("en-US", true);
 				// "Mon, 16 May 2005 21:45:44 PDT
-				return DateTime.ParseExact(text, @"ddd',' dd MMMM yyy HH':'mm':'tt 'PDT'", enUs);
+				return DateTime.ParseExact(text, @"ddd',' dd MMMM yyyy HH':'mm':'ss 'PDT'", enUs);
 			}
 			catch { }
 			

@@ -13,9 +13,9 @@ namespace Sollanor.CallaDex
 		{
 			document = document.ToUpper();
 
-			if (document.IndexOf("<HTML>") != -1 && document.IndexOf("</HTML>") != -1 &&
+			if (document.IndexOf("<HTML") != -1 && document.IndexOf("</HTML>") != -1 &&
 				document.IndexOf("<BODY") != -1 && document.IndexOf("</BODY>") != -1 &&
-				document.IndexOf("<HEAD>") != -1 && document.IndexOf("</HEAD>") != -1 )
+				document.IndexOf("<HEAD") != -1 && document.IndexOf("</HEAD>") != -1 )
 				return true;
 			else
 				return false;

@@ -102,9 +102,9 @@ namespace Sollanor.CallaDex
 			// line, so a single-line document is escaped as one block.
 			Regex r = new Regex(">(?<result>.*)<");
 			s = r.Replace(s, new MatchEvaluator(FixIEXML));
-			r = new Regex("href\\s*=\\s*\"http://(?<result>.*)\"");
+			r = new Regex("href\\s*=\\s*\"(?<result>http://.*?)\"");
 			s = r.Replace(s, new MatchEvaluator(FixIEXML2));
-			r = new Regex("=\\s*\"http://(?<result>.*)\"");
+			r = new Regex("(?<!href\\s*)=\\s*\"(?<result>http://.*?)\"");
 			s = r.Replace(s, new MatchEvaluator(FixIEXML3));
 			// Stripping the prefix lets "dc:date" match the plain "date" case in Parse_RSS_100.
 			s = s.Replace("<dc:", "<");
@@ -384,10 +384,13 @@ namespace Sollanor.CallaDex
 									case "link":
 										url = node2.InnerText;
 										break;
-									// A source element overwrites any link found earlier, while an
-									// enclosure is used only when no URL is set yet.
+									// The source (the channel the item came from) and an enclosure
+									// give the URL only when the item has no link.
 									case "source":
-										url = node2.Attributes["url"].InnerText;
+										if (url == "")
+										{
+											url = node2.Attributes["url"].InnerText;
+										}
 										break;
 									case "description":
 										des = node2.InnerText;

@@ -18,7 +18,7 @@ namespace Sollanor.CallaDex
 
 		public Text(Text text)
 		{
-			this.Parse(text.ToString());
+			lines.AddRange(text.lines);
 		}
 
 		public void Parse(string document)
