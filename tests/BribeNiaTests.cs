@@ -165,18 +165,28 @@ namespace Tests
 			Agent agent = AddAgent("Reader", true, false, a, b);
 			object[][] items = {
 				new object[] { a.RuleID, "Volvo news", "", new DateTime(2026, 6, 1, 8, 0, 0) },
-				new object[] { b.RuleID, "Weather", "SMHI", new DateTime(2026, 6, 3, 8, 0, 0) },
+				new object[] { b.RuleID, "Weather notice", "SMHI", new DateTime(2026, 6, 3, 8, 0, 0) },
 				new object[] { c.RuleID, "Volvo elsewhere", "", new DateTime(2026, 6, 4, 8, 0, 0) },
 				new object[] { a.RuleID, "Saab and Volvo", "", new DateTime(2026, 6, 2, 8, 0, 0) } };
 			InsertInfolets("RuleID Title Source FoundAt", items);
 
-			Assert.Equal("Weather SMHI|Saab and Volvo Feed A|Volvo news Feed A", Titles(agent.GetInfolets()));
-			Assert.Equal("Weather SMHI|Saab and Volvo Feed A", Titles(agent.GetInfolets(new DateTime(2026, 6, 2, 8, 0, 30))));
+			Assert.Equal("Weather notice SMHI|Saab and Volvo Feed A|Volvo news Feed A", Titles(agent.GetInfolets()));
+			Assert.Equal("Weather notice SMHI|Saab and Volvo Feed A", Titles(agent.GetInfolets(new DateTime(2026, 6, 2, 8, 0, 30))));
 			agent.FilterOn = true;
 			agent.Filter = "volvo AND NOT saab";
 			Assert.Equal("Volvo news Feed A", Titles(agent.GetInfolets()));
 			Assert.Equal("Volvo elsewhere Feed C|Saab and Volvo Feed A", Titles(agent.SearchInfolets("volvo", 2)));
 			Assert.Equal("Saab and Volvo Feed A|Volvo news Feed A", Titles(agent.SearchInfolets("\"Feed A\" WITH volvo", 10)));
+			// A word that begins with a keyword is a term, and WITH may follow the operand of AND.
+			Assert.Equal("Weather notice SMHI", Titles(agent.SearchInfolets("notice", 10)));
+			Assert.Equal("Saab and Volvo Feed A", Titles(agent.SearchInfolets("saab AND \"Feed A\" WITH volvo", 10)));
+		}
+
+		// Rule.Parser: AND, WITH and NOT take one term or bracketed group, and "order" or "notice" is a term.
+		[Fact]
+		public void RuleParserGroupsOperandsAsWritten()
+		{
+			Assert.Equal("( ( Not ( order Or notice ) ) And android )", Rule.Parser.Parse("NOT (order OR notice) AND android").ToString());
 		}
 
 		static string Titles(InfoletCollection infolets)
@@ -195,6 +205,7 @@ namespace Tests
 			Agent search = AddAgent("Search", false, true, used);
 			AddAgent("Idle", false, false, unused);
 			unused.IsRunning = true;
+			page.IsInternetNewsSearch = false;
 
 			InfoletNews.System.RefreshRunningRules();
 			Assert.True(page.IsRunning && used.IsRunning);

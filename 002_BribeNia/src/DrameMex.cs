@@ -122,7 +122,7 @@ namespace BribeNia {
 		}
 
 		private string UrlEncode ( string text ) {
-			string res = HttpUtility.UrlEncode ( text, new UnicodeEncoding() );
+			string res = HttpUtility.UrlEncode ( text, new UTF8Encoding() );
 			return res.Replace ( "%00", "" );
 		}
 
@@ -150,7 +150,7 @@ namespace BribeNia {
 					break;
 				case Languages.English:
 					url = @"http://news.google.com/news?hl=en&q=" + search + @"&ie=UTF-8&scoring=d";
-					extract = @"(Sort by .+)\s*(?<contents>\n[\w\W]*)[(Result Page)(In order to show)]";
+					extract = @"(Sort by .+)\s*(?<contents>\n[\w\W]*)(Result Page|In order to show)";
 					split = @"\n(?<url>(?<title>[\*'\w].+?))\s*\n(?<source>.+?) - (?<time>.+?)\s*\n(?<desc>[\w\W\n]+?)\s*\.\.\.";
 					break;
 				default:

@@ -1350,9 +1350,8 @@ namespace BribeNia
 			}
 
 			/// <summary>
-			/// Keywords are matched by prefix, case-insensitively, so any word that starts with
-			/// NOT, AND, OR or WITH is read as that operator followed by the rest of the word. For
-			/// example, "Oracle" reads as OR then "acle". NOT is tested before OR.
+			/// Keywords are matched as whole words, case-insensitively, so a word that merely
+			/// starts with NOT, AND, OR or WITH, such as "Oracle", is a search term.
 			/// </summary>
 			static Tokens GetToken(string text, ref int index)
 			{
@@ -1372,23 +1371,24 @@ namespace BribeNia
 						index++;
 						return Tokens.Space;
 					default:
-						string t=text.Substring(index).ToUpper();
-						if(t.StartsWith("NOT")) 
+						int end=index;
+						string t=GetUnquotedString(text, ref end).ToUpper();
+						if(t=="NOT") 
 						{
 							index+=3;
 							return Tokens.Not;
 						}
-						else if(t.StartsWith("AND")) 
+						else if(t=="AND") 
 						{
 							index+=3;
 							return Tokens.And;
 						}
-						else if(t.StartsWith("OR")) 
+						else if(t=="OR") 
 						{
 							index+=2;
 							return Tokens.Or;
 						}
-						else if(t.StartsWith("WITH")) 
+						else if(t=="WITH") 
 						{
 							index+=4;
 							return Tokens.With;
@@ -1456,7 +1456,7 @@ namespace BribeNia
 						case Tokens.With:
 							if(lvalue==null)
 								throw new Exception("Misplaced WITH operand");
-							lvalue=new Expression(Tokens.With, lvalue, ParseLevel1(text, ref index, lvalue));
+							lvalue=new Expression(Tokens.With, lvalue, ParseLevel1(text, ref index, null));
 							continue;
 
 						case Tokens.Not:

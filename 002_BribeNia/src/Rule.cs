@@ -230,9 +230,8 @@ namespace BribeNia
 			}
 
 			/// <summary>
-			/// Keyword matching is a prefix test on the upper-cased rest of the text, so a word
-			/// such as "order" is read as OR followed by "der", and "notice" as NOT followed by
-			/// "ice".
+			/// Keywords are whole words, upper-cased, so a word such as "order" or "notice" is a
+			/// search term and not OR followed by "der" or NOT followed by "ice".
 			/// </summary>
 			static Tokens GetToken(string text, ref int index)
 			{
@@ -252,23 +251,24 @@ namespace BribeNia
 						index ++;
 						return Tokens.Space;
 				}
-				string u = text.Substring(index).ToUpper();
-				if(u.StartsWith("NOT"))
+				int end = index;
+				string u = GetUnquotedString(text,ref end).ToUpper();
+				if(u == "NOT")
 				{
 					index += 3;
 					return Tokens.Not;
 				}
-				if(u.StartsWith("AND"))
+				if(u == "AND")
 				{
 					index += 3;
 					return Tokens.And;
 				}
-				if(u.StartsWith("OR"))
+				if(u == "OR")
 				{
 					index += 2;
 					return Tokens.Or;
 				}
-				if(u.StartsWith("WITH"))
+				if(u == "WITH")
 				{
 					index += 4;
 					return Tokens.With;
@@ -321,8 +321,9 @@ namespace BribeNia
 							// of AND, WITH or NOT is read like a single term.
 							lvalue = Parse(text,ref index,null,bReturn);
 							break;
-						// A ')' is consumed and ends only the current level; an unmatched ')' at
-						// the top ends the parse early and the rest of the text is ignored.
+						// A ')' is consumed and ends the current level (and the one of an OR it
+						// ends the right side of); an unmatched ')' at the top ends the parse
+						// early and the rest of the text is ignored.
 						case Tokens.RightParenthesis:
 							return lvalue;
 						case Tokens.DoubleQuote:
@@ -340,6 +341,11 @@ namespace BribeNia
 							// A leading OR or AND with nothing before it leaves Left null, which
 							// the clause builders do not handle.
 							lvalue = new Expression(Tokens.Or,lvalue,Parse(text,ref index,null, false));
+							// The ')' that ended the right side closes this level as well.
+							if(text[index-1] == ')')
+							{
+								return lvalue;
+							}
 							break;
 						case Tokens.Not:
 							if(lvalue!=null)
@@ -509,8 +515,8 @@ namespace BribeNia
 		}
 
 		/// <summary>
-		/// Marks a rule by a name prefix. Setting it to either true or false adds the prefix when
-		/// it is missing and never takes it off.
+		/// Marks a rule by a name prefix. Setting it to true adds the prefix when it is missing,
+		/// and false takes it off.
 		/// </summary>
 		public bool IsInternetNewsSearch
 		{
@@ -520,8 +526,10 @@ namespace BribeNia
 			}
 			set
 			{
-				if(!IsInternetNewsSearch)
+				if(value && !IsInternetNewsSearch)
 					Name = "INTERNET_SEARCH_" + Name;
+				else if(!value && IsInternetNewsSearch)
+					Name = Name.Substring("INTERNET_SEARCH_".Length);
 			}
 		}
 

@@ -128,6 +128,12 @@ namespace Tests
 			Rule refused = Source("refused", 3, "http://127.0.0.1:1/feed.xml", "", "", "");
 			Rule rss1 = Source("rss1", 3, root + "rss1.xml", "", "", "");
 			Rule atom = Source("atom", 3, root + "atom.xml", "", "", "");
+			// An English news search, its page ending at "Result Page".
+			web.Pages["search.html"] = "<html><body><p>Sort by date</p><p><a href=\"q.html\">Quokka wins</a></p><p>Zoo - 2 hours ago</p>" +
+				"<p>A quokka won ...</p><p>Result Page: 1</p><p><a href=\"f.html\">Footer</a></p><p>Ads - today</p><p>Buy now ... here</p></body></html>";
+			Rule search = InfoletNews.System.AddInternetNewsSearchSource("quokka", InfoletNews.Languages.English);
+			search.SourceName = Algorithms.Encrypt(root + "search.html");
+			added.Add(search);
 			Rule page = Source("page", 2, root + "news.html", "", @"(?s)News list(?<contents>.*)End of list", @"(?<title>(?<url>[^:\r\n]+)): (?<desc>[^\r\n]+)");
 			Rule anchors = Source("anchors", 4, root + "news.html", @"item\d\.html" + "\t" + "item2", @"""title""\s+(?<desc>[^\r\n]+)", "1\t10\tFalse");
 
@@ -141,6 +147,7 @@ namespace Tests
 			Assert.StartsWith("Bridge opens|" + root + "item1.html|", items[0]);
 			Assert.StartsWith("Storm warning|" + root + "item2.html|", items[1]);
 			Assert.StartsWith("Bridge opens|" + root + "item1.html|", Assert.Single(Stored(anchors)));
+			Assert.StartsWith("Quokka wins|" + root + "q.html|", Assert.Single(Stored(search)));
 			Assert.Empty(Stored(missing));
 			Assert.Empty(Stored(refused));
 			InfoletNews.System.Sources.Refresh();
