@@ -165,12 +165,29 @@ namespace Tests
 			Assert.Equal(web.Root + "item1.html", found[0].Url);
 			Assert.Equal(web.Root + "item2.html", found[1].Url);
 			Assert.Equal(new string[] { "The new bridge opened today.", "Stay indoors tonight." }, fullTexts.ToArray());
+
+			// Run again: an https link, a script's link beside the page, a title with regex characters.
+			web.Pages["links.html"] = "<html><body><p>Secure|https://secure.example/s.html|Signed in.</p><p>Popup|javascript:open('item1.html')|Opens.</p>" +
+				"<p>Who (else)?|" + web.Root + "who.html|</p></body></html>";
+			web.Pages["who.html"] = "<html><body><h1>Who (else)?</h1><p>Nobody.</p></body></html>";
+			rule.Url = web.Root + "links.html";
+			rule.ContentsFilter = "(?s)(?<contents>.*)";
+			rule.SplitFilter = @"(?<title>[^|\r\n]+)\|(?<url>[^|\r\n]+)\|(?<desc>[^\r\n]*)";
+			rule.ExtractFilter = @"""title""\s+(?<shorttext>[^\r\n]+)";
+			done.Reset();
+			rule.Start();
+			Assert.True(done.WaitOne(30000));
+			Assert.Equal("https://secure.example/s.html", found[0].Url);
+			Assert.Equal(web.Root + "item1.html", found[1].Url);
+			Assert.Equal("Nobody.", found[2].ShortText);
 		}
 
 		[Fact]
 		public void ParseAnchorsRuleTurnsMatchingLinksIntoInfolets()
 		{
 			web.AddNews();
+			web.Pages["news.html"] = web.Pages["news.html"].Replace("<body>", "<body><a href=\"item3.html\">Who (else)?</a>");
+			web.Pages["item3.html"] = "<html><body><h1>Who (else)?</h1><p>Nobody.</p></body></html>";
 			ParseAnchorsRule rule = new ParseAnchorsRule(BrowserOnUiThread());
 			rule.Url = Algorithms.Encrypt(web.Root + "news.html");
 			rule.ExtractFilter = Algorithms.Encrypt(@"""title""\s+(?<desc>[^\r\n]+)");
@@ -181,10 +198,11 @@ namespace Tests
 			rule.StartRule(Algorithms.Encrypt(@"item\d\.html" + "\t" + "item2"), Algorithms.Encrypt("1\t10\tFalse"));
 
 			Assert.True(done.WaitOne(30000));
-			Assert.Single(found);
+			Assert.Equal(2, found.Count);
 			Assert.Equal("Bridge opens", found[0].Title);
 			Assert.Equal("The new bridge opened today.", found[0].ShortText);
 			Assert.Equal(web.Root + "item1.html", found[0].Url);
+			Assert.Equal("Nobody.", found[1].ShortText);
 		}
 	}
 }

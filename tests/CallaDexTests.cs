@@ -41,6 +41,7 @@ namespace Tests
 		[Fact]
 		public void WebAgentsNavigateFillPushFollowAndAcceptInOrder()
 		{
+			web.Pages["result.html"] = web.Pages["result.html"].Replace("</body>", "<a href=\"form.html\">Next</a></body>");
 			CallaDexExplorer browser = new CallaDexExplorer();
 			WebAgentCollection agents = new WebAgentCollection();
 			agents.Browser = browser;
@@ -63,7 +64,7 @@ namespace Tests
 			agents.Act();
 
 			Assert.True(done.WaitOne(20000));
-			Assert.Equal("Asked ?q=bridge&note=a+b&go=Go\r\nNext", texts[3]);
+			Assert.Equal("Asked ?q=bridge&note=a+b&go=Go\r\nNextNext", texts[3]);
 			Assert.Equal("posted a=1", texts[5]);
 		}
 
@@ -118,6 +119,13 @@ namespace Tests
 			HTMLElementShadowOperations.Crossover(shadow, new HTMLElementShadow(Written("<html><head></head><body><ul><li>x</li></ul></body></html>")), out child1, out child2);
 			Assert.NotEqual(parent, child1.ToString());
 			Assert.Equal(parent, shadow.ToString());
+
+			// With nothing visible but the root there is nothing to mutate or swap.
+			HTMLElementShadow bare = new HTMLElementShadow(doc);
+			bare.Children[0].Visible = bare.Children[1].Visible = false;
+			HTMLElementShadowOperations.Mutate(bare);
+			HTMLElementShadowOperations.Crossover(bare, shadow, out child1, out child2);
+			Assert.Equal(bare.ToString(), child1.ToString());
 
 			IHTMLDocument2 built = new HTMLElementShadow(doc).BuildHTMLDocument();
 			Assert.Equal("cell\t\r\ntext", built.body.innerText);

@@ -20,7 +20,7 @@ namespace Sollanor.CallaDex
 			{
 				// Handlers run only when the value differs, and before the new value is stored, so
 				// the getter still returns the old URL inside them.
-				if(!this.sourceURL.Equals(value))
+				if(this.sourceURL != value)
 				{
 					if(SourceURLChanged != null)
 					{
@@ -40,7 +40,7 @@ namespace Sollanor.CallaDex
 			set
 			{
 				// As with SourceURL, handlers see the old value.
-				if(!this.resultInfo.Equals(value))
+				if(this.resultInfo != value)
 				{
 					if(ResultInfoChanged != null)
 					{

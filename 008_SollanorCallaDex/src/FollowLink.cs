@@ -22,8 +22,7 @@ namespace Sollanor.CallaDex
 
 			
 			
-			// The loop continues after a match, so every anchor with exactly this text subscribes
-			// and starts a navigation.
+			// Only the first anchor with exactly this text is followed.
 			foreach(IHTMLElement element in ((DispHTMLDocument)htmlDocument).all)
 			{
 				if(element is IHTMLAnchorElement)
@@ -33,6 +32,7 @@ namespace Sollanor.CallaDex
 					{
 						browser.NavigateOk += new CallaDexExplorer.CallaDexExplorerEvent(this.NavigateOk);
 						browser.Navigate(result.@href);
+						break;
 					}
 				}
 			}

@@ -140,6 +140,7 @@ namespace Sollanor.CallaDex
 		/// </summary>
 		private static void ParseRecursive(HTMLElementShadow parent)
 		{
+			if(parent.Element == null) return;
 			IHTMLElementCollection children = (IHTMLElementCollection)parent.Element.children;
 			if(children.length == 0) return;
 			foreach(IHTMLElement elem in children)

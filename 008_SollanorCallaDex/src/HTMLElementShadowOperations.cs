@@ -9,17 +9,19 @@ namespace Sollanor.CallaDex
 
 		/// <summary>
 		/// Flips visibility of one random table, table row or frame not under an invisible
-		/// ancestor. With no candidates, index 0 is out of range and this throws.
+		/// ancestor. With no candidates nothing changes.
 		/// </summary>
 		public static void Mutate(HTMLElementShadow s)
 		{
 			ArrayList mutationCandidates = GetMutationCandidates(s);
+			if(mutationCandidates.Count == 0) return;
 			HTMLElementShadow ms = (HTMLElementShadow)mutationCandidates[rand.Next(mutationCandidates.Count)];
 			ms.Visible = !ms.Visible;
 		}
 
 		/// <summary>
-		/// The parents are cloned first, so s1 and s2 are left unchanged.
+		/// The parents are cloned first, so s1 and s2 are left unchanged. When either tree has
+		/// nothing visible but its root, the children stay plain clones.
 		/// </summary>
 		public static void Crossover(HTMLElementShadow s1, HTMLElementShadow s2, out HTMLElementShadow child1, out HTMLElementShadow child2)
 		{
@@ -27,6 +29,7 @@ namespace Sollanor.CallaDex
 			child2 = new HTMLElementShadow(s2);				//clone of parent 2 shadow
 			ArrayList c1GoodBoys = GetCrossoverCandidates(child1);
 			ArrayList c2GoodBoys = GetCrossoverCandidates(child2);
+			if(c1GoodBoys.Count < 2 || c2GoodBoys.Count < 2) return;
 
 			// Lower bound 1 skips index 0, the root, so a root is never swapped. For 5 candidates
 			// the index falls in 1 to 4.

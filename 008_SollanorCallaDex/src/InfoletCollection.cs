@@ -82,7 +82,7 @@ namespace Sollanor.CallaDex
 	}
 
 	/// <summary>
-	/// List of infolets; IsSynchronized reports true though access is not locked.
+	/// List of infolets; access is not locked, so IsSynchronized reports false.
 	/// </summary>
 	public class InfoletCollection : ICollection
 	{
@@ -178,7 +178,7 @@ namespace Sollanor.CallaDex
 
 		public bool IsSynchronized
 		{
-			get { return true; }
+			get { return false; }
 		}
 
 		public Object SyncRoot

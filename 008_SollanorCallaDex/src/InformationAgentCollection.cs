@@ -68,7 +68,7 @@ namespace Sollanor.CallaDex
 
 		public bool IsSynchronized
 		{
-			get{return true;}
+			get{return false;}
 		}
 
 		public Object SyncRoot

@@ -224,7 +224,7 @@ namespace Sollanor.CallaDex
 				try
 				{
 					match = Regex.Match(explorer.InnerText, 
-						Algorithms.FilterTimeTag(ExtractFilter.Replace("\"title\"", info.Title)));
+						Algorithms.FilterTimeTag(ExtractFilter.Replace("\"title\"", Regex.Escape(info.Title))));
 					// The time format is read from the unfiltered extract filter while the regex
 					// uses the filtered one.
 					dateTimeRegExp = Algorithms.ExtractDateTimeFormat(ExtractFilter);

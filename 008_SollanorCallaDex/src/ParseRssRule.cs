@@ -140,12 +140,12 @@ namespace Sollanor.CallaDex
 				// Check if url is really an url
 				if (url.IndexOf("://") == -1)
 				{
-					regexp = new Regex(@"(?<url>http\:\/\/\w*\.\w*\.\w*)(\/)*");
+					regexp = new Regex(@"(?<url>https?\:\/\/[^\/\?#]+)(\/)*");
 					match = regexp.Match(sourceUrl);
 					sourceUrl = match.Groups["url"].Value;
 
 					if (sourceUrl != null)
-						return sourceUrl + url;
+						return sourceUrl + (url.StartsWith("/") ? "" : "/") + url;
 				}
 				else
 				{

@@ -123,10 +123,9 @@ namespace Sollanor.CallaDex
 			// Extract contents
 			string text = explorer.InnerText;
 
-			// Throwing here leaves the thread field set and the event unset, so Start refuses
-			// later runs and Run blocks.
+			// A page without text ends the run as a failed navigation does.
 			if (text == null)
-				{ throw new Exception("Inner text could not be extracted."); }
+				{ thread = null; if (Finished_ != null) Finished_(result); finished.Set(); return; }
 
 			// Named groups "contents" and "skipurl" read as empty strings when the filter lacks
 			// them or does not match.
@@ -198,7 +197,7 @@ namespace Sollanor.CallaDex
 						info.Url = extractedUrl;
 				}
 
-				if (!info.Url.StartsWith("http://"))
+				if (!info.Url.StartsWith("http://") && !info.Url.StartsWith("https://"))
 				{
 					// The cursor wraps to the start once it has run past the last anchor; anchors
 					// are then consumed forward, so each matched anchor is used once per pass.
@@ -247,8 +246,8 @@ namespace Sollanor.CallaDex
 							try
 							{
 								// The literal "title" in quotes in the extract filter is replaced
-								// by the item's title, so the filter can anchor on it.
-								Match match = Regex.Match(explorer.InnerText, ExtractFilter.Replace("\"title\"", info.Title.Trim()));
+								// by the item's title, as plain text, so the filter can anchor on it.
+								Match match = Regex.Match(explorer.InnerText, ExtractFilter.Replace("\"title\"", Regex.Escape(info.Title.Trim())));
 								if (!shortTextMissing)
 								{
 									string cont = match.Groups["contents"].Value;
@@ -310,12 +309,12 @@ namespace Sollanor.CallaDex
 				// Check if url is really an url
 				if (url.IndexOf("://") == -1)
 				{
-					regexp = new Regex(@"(?<url>http\:\/\/\w*\.\w*\.\w*)(\/)*");
+					regexp = new Regex(@"(?<url>https?\:\/\/[^\/\?#]+)(\/)*");
 					match = regexp.Match(sourceUrl);
 					sourceUrl = match.Groups["url"].Value;
 
 					if (sourceUrl != null)
-						return sourceUrl + url;
+						return sourceUrl + (url.StartsWith("/") ? "" : "/") + url;
 				}
 				else
 				{

@@ -118,12 +118,18 @@ namespace Sollanor.CallaDex
 		{
 			XmlSerializer s = new XmlSerializer(typeof(RuleCollection));
 			FileStream fs = new FileStream(filename,FileMode.Open,FileAccess.Read);
-			RuleCollection rules = (RuleCollection)s.Deserialize(fs);
-			foreach (Rule rule in rules)
+			try
 			{
-				Add(rule);
+				RuleCollection rules = (RuleCollection)s.Deserialize(fs);
+				foreach (Rule rule in rules)
+				{
+					Add(rule);
+				}
 			}
-			fs.Close();
+			finally
+			{
+				fs.Close();
+			}
 		}
 
 		public void Save(string filename)
@@ -181,8 +187,8 @@ namespace Sollanor.CallaDex
 
 		public bool IsSynchronized
 		{
-			// Reports synchronized although the list has no locking.
-			get{return true;}
+			// The list has no locking.
+			get{return false;}
 		}
 
 		public object SyncRoot

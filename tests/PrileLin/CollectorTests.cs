@@ -130,6 +130,7 @@ namespace Tests
 			Rule atom = Source("atom", 3, root + "atom.xml", "", "", "");
 			Rule page = Source("page", 2, root + "news.html", "", @"(?s)News list(?<contents>.*)End of list", @"(?<title>(?<url>[^:\r\n]+)): (?<desc>[^\r\n]+)");
 			Rule anchors = Source("anchors", 4, root + "news.html", @"item\d\.html" + "\t" + "item2", @"""title""\s+(?<desc>[^\r\n]+)", "1\t10\tFalse");
+			Rule anchorsMissing = Source("anchors missing", 4, root + "missing.html", "\t", "", "1\t10\tFalse");
 
 			Run();
 
@@ -143,6 +144,7 @@ namespace Tests
 			Assert.StartsWith("Bridge opens|" + root + "item1.html|", Assert.Single(Stored(anchors)));
 			Assert.Empty(Stored(missing));
 			Assert.Empty(Stored(refused));
+			Assert.Empty(Stored(anchorsMissing));
 			InfoletNews.System.Sources.Refresh();
 			DateTime refreshed = InfoletNews.System.Sources.Find(rss2.RuleID).RefreshedAt;
 			Assert.True(refreshed > DateTime.Now.AddMinutes(-1));
@@ -164,13 +166,15 @@ namespace Tests
 		[Fact]
 		public void FeedsAreReadInTheEncodingTheyDeclare()
 		{
+			// One rule, run once per feed.
+			ParseRssRule rss = new ParseRssRule();
+			InfoletCollection items = null;
+			rss.Finished += delegate(InfoletCollection infolets) { items = infolets; };
 			foreach (string encoding in new string[] { "utf-8", "iso-8859-1" })
 			{
 				web.Pages[encoding + ".xml"] = "<?xml version=\"1.0\" encoding=\"" + encoding + "\"?><rss version=\"2.0\"><channel><title>Café</title>" +
 					"<item><title>Smörgåsbord på café</title><link>" + web.Root + "s.html</link><description>Räksmörgås é</description></item></channel></rss>";
-				ParseRssRule rss = new ParseRssRule(web.Root + encoding + ".xml");
-				InfoletCollection items = null;
-				rss.Finished += delegate(InfoletCollection infolets) { items = infolets; };
+				rss.Url = web.Root + encoding + ".xml";
 				rss.Run();
 				Assert.Equal("Smörgåsbord på café", items[0].Title);
 				Assert.Equal("Räksmörgås é", items[0].ShortText);
