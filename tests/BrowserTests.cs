@@ -105,13 +105,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ExplorerNavigatesFromWorkerThreadAndReadsTextAndLinks()
+		public void ExplorerNavigatesFromWorkerOrUiThreadAndReadsTextAndLinks()
 		{
 			web.AddNews();
 			Explorer explorer = new Explorer(BrowserOnUiThread());
 			ManualResetEvent error = new ManualResetEvent(false);
 			explorer.NavigateError += delegate { error.Set(); };
 
+			Assert.True((bool)form.Invoke(new Func<bool>(delegate { return explorer.SynchronizedNavigate(web.Root + "item1.html"); })));
 			Assert.True(explorer.SynchronizedNavigate(web.Root + "news.html"));
 			Assert.Contains("Bridge opens: Ferry traffic ends.\r\nStorm warning: Winds", explorer.InnerText);
 			Explorer.AnchorCollection anchors = explorer.GetAnchors();
@@ -122,6 +123,31 @@ namespace Tests
 
 			Assert.False(explorer.SynchronizedNavigate(web.Root + "nothing.html"));
 			Assert.True(error.WaitOne(5000));
+		}
+
+		[Fact]
+		public void ExplorerCachesEachPageUnderItsOwnUrl()
+		{
+			web.AddNews();
+			AxWebBrowser ax = BrowserOnUiThread();
+			Explorer explorer = new Explorer(ax), other = new Explorer(ax);
+			ManualResetEvent otherDone = new ManualResetEvent(false);
+			other.DocumentComplete += delegate { otherDone.Set(); };
+			Explorer.UseCache = true;
+			try
+			{
+				other.Navigate(web.Root + "news.html");
+				Assert.True(explorer.SynchronizedNavigate(web.Root + "news.html"));
+				Assert.True(otherDone.WaitOne(10000));
+				Assert.True(explorer.SynchronizedNavigate(web.Root + "news.html"));
+				Assert.True(explorer.SynchronizedNavigate(web.Root + "item1.html"));
+				Assert.Equal("Bridge opens\r\nThe new bridge opened today.", explorer.InnerText);
+			}
+			finally
+			{
+				Explorer.UseCache = false;
+				Explorer.ClearCache();
+			}
 		}
 
 		[Fact]

@@ -264,6 +264,11 @@ namespace Tests
 					e.click();
 
 			Assert.Equal(new string[] { "submit f", "input a=2", "browser click " + web.Root + "result.html", "click " + web.Root + "result.html" }, seen.ToArray());
+
+			ManualResetEvent failed = new ManualResetEvent(false);
+			browser.NavigateError += delegate { failed.Set(); };
+			browser.Navigate(web.Root.Replace("http:", "https:"));
+			Assert.True(failed.WaitOne(10000));
 		}
 	}
 }

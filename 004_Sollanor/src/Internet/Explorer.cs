@@ -194,9 +194,8 @@ namespace Sollanor.Internet
 			{
 				if (UseCache && cacheUrl != "")
 				{
-					// Dictionary.Add throws if the key is already present, so the same url must
-					// not be stored twice while caching is on.
-					cache.Add(cacheUrl, CreateCachedWebPage());
+					// Another Explorer may have stored the same url meanwhile; the newer page replaces it.
+					cache[cacheUrl] = CreateCachedWebPage();
 					cacheUrl = "";
 				}
 				if (DocumentComplete != null) DocumentComplete();
@@ -249,16 +248,15 @@ namespace Sollanor.Internet
 				// browser reports READYSTATE_COMPLETE.
 				if (ie2.ReadyState == tagREADYSTATE.READYSTATE_COMPLETE)
 				{
-					// okEvent is set before the cache entry is built and before subscribers run,
-					// so a waiting SynchronizedNavigate can return while this handler is still
-					// working.
-					okEvent.Set();
+					// okEvent is set once the cache entry is built, before subscribers run, so a
+					// waiting SynchronizedNavigate cannot start the next page before cacheUrl is used.
 					this.url = (string)e.uRL;
 					if (UseCache && cacheUrl != "")
 					{
-						cache.Add(cacheUrl, CreateCachedWebPage());
+						cache[cacheUrl] = CreateCachedWebPage();
 						cacheUrl = "";
 					}
+					okEvent.Set();
 					if (DocumentComplete != null) DocumentComplete();
 				}
 			}
@@ -400,6 +398,7 @@ namespace Sollanor.Internet
 				else
 				{
 					cacheUrl = url;
+					cachedDoc = null;
 				}
 			}
 
@@ -498,8 +497,15 @@ namespace Sollanor.Internet
 
 				// Waits up to 120000 ms (two minutes) for whichever of the ok or error events
 				// fires first; WaitAny returns 0 or 1 for those, and WaitHandle.WaitTimeout
-				// otherwise, which the default branch reports as failure.
-				int waitIndex = WaitHandle.WaitAny(new WaitHandle[]{this.okEvent, this.errEvent},120000, true);
+				// otherwise, which the default branch reports as failure. On the control's own
+				// thread the navigation and its events come through the message queue, so that
+				// is pumped while waiting.
+				bool pump = ie2.IsHandleCreated && !ie2.InvokeRequired;
+				DateTime end = DateTime.Now.AddMilliseconds(120000);
+				int waitIndex;
+				while ((waitIndex = WaitHandle.WaitAny(new WaitHandle[]{this.okEvent, this.errEvent}, pump ? 10 : 120000, true)) == WaitHandle.WaitTimeout
+					&& pump && DateTime.Now < end)
+					Application.DoEvents();
 				switch(waitIndex)
 				{
 					case 0:
@@ -1014,6 +1020,8 @@ namespace Sollanor.Internet
 		private void SetHtmlBodyInvoker(string body)
 		{
 			Document2.body.innerHTML = body;
+			if (UseCache && cachedDoc != null)
+				cachedDoc.InnerHtml = body;
 		}
 
 		/// <summary>

@@ -82,8 +82,8 @@ namespace Sollanor.Internet
 			if (bDownloading == true)
 				throw new Exception("Navigate can not be called while already navigating. Use events to trap either document complete or navigate error.");
 
-			// Make sure to add http://
-			if (url.StartsWith("http://") == false)
+			// Make sure to add http:// (an https address keeps its own)
+			if (url.StartsWith("http://") == false && url.StartsWith("https://") == false)
 			{
 				finalUrl = "http://" + url;
 			}
@@ -95,7 +95,7 @@ namespace Sollanor.Internet
 			object[] miss = new object[4];
 			// Navigate
 			bDownloading = true;
-			axWebBrowser1.Navigate(url, ref miss[0], ref miss[1], ref miss[2], ref miss[3]);
+			axWebBrowser1.Navigate(finalUrl, ref miss[0], ref miss[1], ref miss[2], ref miss[3]);
 		}
 
 		public IHTMLDocument2 Document
