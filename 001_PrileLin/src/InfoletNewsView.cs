@@ -18,6 +18,7 @@ namespace PrileLin
 	public class InfoletNewsView : System.Windows.Forms.Form
 	{
 		delegate void StatusBarDelegate(int n);
+		delegate string TextDelegate();
 		private System.Windows.Forms.PictureBox pictureBox1;
 		private Sollanor.Internet.Explorer explorer;
 		private System.Windows.Forms.Timer timerIdle;
@@ -52,7 +53,7 @@ namespace PrileLin
 		private string editTxt;
 		private System.Windows.Forms.TextBox textBoxSearch;
 		private System.Windows.Forms.Button buttonSearch;
-		private static int counter = 0;
+		private static ArrayList slots = new ArrayList();
 		private int myCounter;
 		private System.Windows.Forms.MainMenu mainMenu1;
 		private System.Windows.Forms.MenuItem menuItemFile;
@@ -179,6 +180,15 @@ namespace PrileLin
 			progressBar.Maximum = n;
 		}
 
+		/// <summary>
+		/// Runs on the UI thread: the search text while a search is shown, else the selected tab's
+		/// name.
+		/// </summary>
+		private string TopicInvoker()
+		{
+			return bSearch ? textBoxSearch.Text : tabControlAgents.SelectedTab.Text;
+		}
+
 
 		private string EncodeText(string text)
 		{
@@ -222,21 +232,18 @@ namespace PrileLin
 				int n = 0;
 				explorer.SetHtmlBody("<BODY><FONT face=Arial size=2></FONT></BODY>");
 
-				UpdateTitle();
+				Invoke(new MethodInvoker(UpdateTitle));
+				string topic = (string)Invoke(new TextDelegate(TopicInvoker));
 
 				Sollanor.CallaDex.InfoletCollection coll;
 
 				if (bSearch)
 				{
-					coll =  new Agent().SearchInfolets(textBoxSearch.Text, BribeNia.InfoletNews.Options.NewsLimit);
-					// Deselects all tabs so the page is not tied to a topic. SelectedIndexChanged
-					// ignores -1, so this does not start a further refresh.
-					tabControlAgents.SelectedIndex = -1;
-					bSearch = false;
+					coll =  new Agent().SearchInfolets(topic, BribeNia.InfoletNews.Options.NewsLimit);
 				}
 				else
 				{
-					BribeNia.Agent agent = BribeNia.InfoletNews.System.Agents.Find(tabControlAgents.SelectedTab.Text);
+					BribeNia.Agent agent = BribeNia.InfoletNews.System.Agents.Find(topic);
 					coll = agent.GetInfolets(BribeNia.InfoletNews.Options.NewsLimit);
 				}
 
@@ -324,6 +331,13 @@ namespace PrileLin
 								html.Append(HttpUtility.HtmlEncode(infolets.ShortText));
 						}
 
+						if (bShowUrl)
+						{
+							html.Append("<BR><font color=\"#909090\">");
+							html.Append(HttpUtility.HtmlEncode(infolets.Url));
+							html.Append("</font>");
+						}
+
 						html.Append("<BR><BR>");
 
 						n ++;
@@ -364,9 +378,19 @@ namespace PrileLin
 					SetProgressBarValue(-coll.Count);
 				}
 			}
-			catch (Exception)
+			catch (Exception x)
 			{
-				// This has been added in order to support in-source abort
+				// A stopped load shows nothing; a failed one shows its error in place of the news.
+				if (!bThreadPendingAbort)
+				{
+					try
+					{
+						explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>" + HttpUtility.HtmlEncode(x.Message) + "</FONT></BODY>");
+					}
+					catch
+					{
+					}
+				}
 			}
 
 			// Reached on both normal and failed runs, because the catch swallows every exception.
@@ -918,9 +942,11 @@ namespace PrileLin
 			showAllTxt = resources.GetString("labelShowAll.Text");
 			editTxt = resources.GetString("labelEdit.Text");
 
-			// Each open window takes the next slot in the saved WindowPositions and WindowAgents
-			// lists. The shared counter is incremented here and decremented on close.
-			myCounter = counter;
+			// Each open window takes the first slot in the saved WindowPositions and WindowAgents
+			// lists that no other open window holds. It is taken here and given back on close.
+			myCounter = 0;
+			while (slots.Contains(myCounter))
+				myCounter ++;
 
 			if (BribeNia.InfoletNews.Options.WindowPositions.Count > myCounter)
 			{
@@ -956,7 +982,7 @@ namespace PrileLin
 			if (tabControlAgents.SelectedIndex == 0)
 				explorer.Navigate("about:blank");
 
-			counter ++;
+			slots.Add(myCounter);
 
 			// 12000 give us some speed-up at startup
 			timerIdle.Interval = 3000;
@@ -1089,7 +1115,7 @@ namespace PrileLin
 			UpdateWindowPosition();
 			UpdateWindowAgent();
 			// Releases this window's slot for the next window that opens.
-			counter --;
+			slots.Remove(myCounter);
 		}
 
 		/// <summary>
@@ -1119,6 +1145,7 @@ namespace PrileLin
 			if (tabControlAgents.SelectedIndex >= 0)
 			{
 				StopUpdateThread();
+				bSearch = false;
 				textBoxSearch.Text = "";
 				explorer.Navigate("about:blank");
 				currentAgent = tabControlAgents.SelectedTab.Text;
@@ -1129,9 +1156,12 @@ namespace PrileLin
 		private void Search()
 		{
 			StopUpdateThread();
-			// Read by the next load thread, which clears it after searching. Only one reload
-			// consumes it.
+			// Read by every load thread until a tab is selected again, so a refresh repeats the
+			// search.
 			bSearch = true;
+			// Deselects all tabs so the page is not tied to a topic. SelectedIndexChanged ignores
+			// -1, so this does not start a further refresh.
+			tabControlAgents.SelectedIndex = -1;
 			UpdateTitle();
 			explorer.Navigate("about:blank");
 		}

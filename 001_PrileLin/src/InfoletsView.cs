@@ -67,7 +67,7 @@ namespace PrileLin
 		private System.Windows.Forms.Button buttonSearch;
 		private System.Windows.Forms.CheckBox checkBoxAutoRefresh;
 		private System.Windows.Forms.Button buttonEditAgents;
-		private static int counter = 0;
+		private static System.Collections.ArrayList slots = new System.Collections.ArrayList();
 		private int myCounter;
 		private System.Windows.Forms.Button buttonDownload;
 		private System.Windows.Forms.Button buttonHelp;
@@ -212,6 +212,7 @@ namespace PrileLin
 				}
 				catch 
 				{
+					oleDbConnection.Close();
 					MessageBox.Show("Failed to find or create agents table. Please, re-install InfoletNews or contact support@vendor.example", "InfoletNews Error",
 						MessageBoxButtons.OK, MessageBoxIcon.Error);
 					this.Close();
@@ -448,6 +449,8 @@ namespace PrileLin
 							else values.Append(HttpUtility.HtmlEncode(shortText));
 						}
 
+						if (bShowUrl) values.Append("<BR><font color=\"#909090\">" + HttpUtility.HtmlEncode(url) + "</font>");
+
 						values.Append("<BR><BR>");
 
 						cc++;
@@ -457,7 +460,7 @@ namespace PrileLin
 						if (cc == 20 || cc == 100)
 							explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>" + values.ToString() + "</FONT></BODY>");
 
-						UpdateDateTime();
+						BeginInvoke(new MethodInvoker(UpdateDateTime));
 					}
 				}
 				// Skipped when cancelled, so an aborted run never overwrites the page a newer run
@@ -471,8 +474,12 @@ namespace PrileLin
 					statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z);
 				}
 			}
-			catch (System.Exception)
-			{}
+			catch (System.Exception ex)
+			{
+				// A failed run shows its error in place of the news; a cancelled one shows nothing.
+				if (thread != null)
+					try{explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>" + HttpUtility.HtmlEncode(ex.Message) + "</FONT></BODY>");}catch{}
+			}
 			finally
 			{
 				try
@@ -495,8 +502,9 @@ namespace PrileLin
 					updateAborted.Set();
 				}
 				else thread = null;
+				// Released here, as an aborted run leaves the `try` by its exception.
+				mutex.ReleaseMutex();
 			}
-			mutex.ReleaseMutex();
 		}
 
 		private void BuildTimeIntervalStrings()
@@ -1920,8 +1928,8 @@ namespace PrileLin
 		}
 
 		/// <summary>
-		/// `counter` is shared by all open windows and gives each one an index into the saved
-		/// positions and agents. It is decremented in `Closing`. A saved position is applied only
+		/// Each window takes the first index into the saved positions and agents that no other open
+		/// window holds (`slots`); it gives it back in `Closing`. A saved position is applied only
 		/// if its top-left corner lies inside the primary screen's working area. `installPath`
 		/// falls back to the current directory when the option is empty.
 		/// </summary>
@@ -1935,7 +1943,8 @@ namespace PrileLin
 
 			bShowUrl = InfoletNews.Options.ShowUrl;
 
-			myCounter = counter;
+			myCounter = 0;
+			while (slots.Contains(myCounter)) myCounter++;
 
 			if (InfoletNews.Options.WindowPositions.Count > myCounter)
 			{
@@ -1964,7 +1973,7 @@ namespace PrileLin
 			// no change event.
 			if (tabControlAgents.SelectedIndex == 0) explorer.Navigate("about:blank");
 
-			counter++;
+			slots.Add(myCounter);
 			// After the first load, the idle timer is shortened from 12 s to 3 s.
 			timerIdle.Interval = 3000;
 		}
@@ -2077,6 +2086,7 @@ namespace PrileLin
 			if (bRefresh && menuItemAutoRefresh.Checked)
 			{
 				bRefresh = false;
+				StopUpdateThread();
 				dataSetInfolets.Clear();
 				explorer.Navigate("about:blank");
 			}
@@ -2158,7 +2168,7 @@ namespace PrileLin
 
 			UpdateWindowAgent();
 
-			counter--;
+			slots.Remove(myCounter);
 		}
 
 		/// <summary>
@@ -2175,11 +2185,11 @@ namespace PrileLin
 			{
 				try
 				{
-					// `thread` must be nulled after `Abort` and before the wait. Otherwise the
-					// worker's `finally` would clear the field itself and never signal
-					// `updateAborted`.
-					thread.Abort();
+					// `thread` must be nulled before `Abort`. Otherwise the worker's `finally`
+					// could clear the field itself and never signal `updateAborted`.
+					Thread running = thread;
 					thread = null;
+					running.Abort();
 					updateAborted.WaitOne(500, true);
 				}
 				finally

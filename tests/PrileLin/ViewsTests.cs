@@ -76,6 +76,18 @@ namespace Tests
 					tabs.SelectedTab = tab;
 		}
 
+		static object Call(Form view, string name, params object[] args)
+		{
+			return view.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, args);
+		}
+
+		// Starts a render as a loaded page does; it then waits for the window to draw its first page.
+		static void Rendering(Form view)
+		{
+			Call(view, "InitializeInfolets4");
+			Thread.Sleep(200);
+		}
+
 		static void Search(Form view, string text)
 		{
 			Field<TextBox>(view, "textBoxSearch").Text = text;
@@ -118,8 +130,16 @@ namespace Tests
 				Assert.Equal("rover finds water|launch delayed|", Items(page));
 				Assert.Contains("\r\n20 minutes ago - Alpha News - " + DateTime.Now.AddMinutes(-20).ToShortTimeString() + "\r\nText 0 five percent", page);
 				Assert.Contains("\r\n3 hours ago - Alpha News", page);
+				// Another tab, and auto-refresh for new items, while a render runs.
+				Rendering(view);
 				SelectTab(view, "Quokka Markets");
 				Assert.Equal("oil price falls|stocks rise|", Items(Page(view, "oil price falls|stocks rise|")));
+				Sql("DELETE FROM Infolets WHERE Title = 'Quokka oil price falls'");
+				Field<MenuItem>(view, "menuItemAutoRefresh").PerformClick();
+				Rendering(view);
+				Call(view, "client_NewInfoletsAdded", 0);
+				Call(view, "timerIdle_Tick", null, EventArgs.Empty);
+				Assert.Equal("stocks rise|", Items(Page(view, "stocks rise|")));
 			}
 			finally
 			{
@@ -185,6 +205,10 @@ namespace Tests
 				Assert.Equal("rover finds water|launch delayed|", Items(Page(view, "rover finds water|launch delayed|")));
 				Search(view, "quokka AND (rover OR stocks)");
 				Assert.Equal("rover finds water|stocks rise|", Items(Page(view, "rover finds water|stocks rise|")));
+				// Refresh repeats the search.
+				Sql("DELETE FROM Infolets WHERE Title = 'Quokka rover finds water'");
+				Field<MenuItem>(view, "menuItemRefresh").PerformClick();
+				Assert.Equal("stocks rise|", Items(Page(view, "stocks rise|")));
 				SelectTab(view, "Quokka Markets");
 				Page(view, "oil price falls|stocks rise|");
 				Sql("DELETE FROM Infolets WHERE Title = 'Quokka oil price falls'");
