@@ -450,7 +450,7 @@ namespace PrileLin
 					case OptionsForm.InfoletPopupLocations.BottomRight:
 					{
 						Height=0;
-						Left=r.Width-Width;
+						Left=r.Right-Width;
 						// For bottom corners the form starts one pixel above the work-area bottom.
 						// The loop below raises Top as Height grows, so the popup rises out of the
 						// taskbar edge.
@@ -484,7 +484,7 @@ namespace PrileLin
 					case OptionsForm.InfoletPopupLocations.BottomLeft:
 					{
 						Height=0;
-						Left=0;
+						Left=r.Left;
 						Top=r.Bottom-1;
 						pictureBoxSollanor.Anchor|=AnchorStyles.Top;
 						pictureBoxSollanor.Anchor&=~AnchorStyles.Bottom;
@@ -513,7 +513,7 @@ namespace PrileLin
 					case OptionsForm.InfoletPopupLocations.TopRight:
 					{
 						Height=0;
-						Left=r.Width-Width;
+						Left=r.Right-Width;
 						Top=r.Top;
 						bDown=false;
 						pictureBoxSollanor.Anchor&=~AnchorStyles.Top;
@@ -545,7 +545,7 @@ namespace PrileLin
 					case OptionsForm.InfoletPopupLocations.TopLeft:
 					{
 						Height=0;
-						Left=0;
+						Left=r.Left;
 						Top=r.Top;
 						bDown=false;
 						pictureBoxSollanor.Anchor&=~AnchorStyles.Top;
@@ -733,7 +733,7 @@ namespace PrileLin
 					case OptionsForm.InfoletPopupLocations.BottomRight:
 					{
 						Height=originalHeight;
-						Left=r.Width-Width;
+						Left=r.Right-Width;
 						Top=r.Bottom-originalHeight;
 						bDown=true;
 						break;
@@ -741,7 +741,7 @@ namespace PrileLin
 					case OptionsForm.InfoletPopupLocations.BottomLeft:
 					{
 						Height=originalHeight;
-						Left=0;
+						Left=r.Left;
 						Top=r.Bottom-originalHeight;
 						bDown=true;
 						break;
@@ -749,7 +749,7 @@ namespace PrileLin
 					case OptionsForm.InfoletPopupLocations.TopRight:
 					{
 						Height=originalHeight;
-						Left=r.Width-Width;
+						Left=r.Right-Width;
 						Top=r.Top;
 						bDown=false;
 						break;
@@ -757,7 +757,7 @@ namespace PrileLin
 					case OptionsForm.InfoletPopupLocations.TopLeft:
 					{
 						Height=originalHeight;
-						Left=0;
+						Left=r.Left;
 						Top=r.Top;
 						bDown=false;
 						break;

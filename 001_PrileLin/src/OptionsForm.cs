@@ -836,6 +836,7 @@ namespace PrileLin
       // Apply state.
       AgentsForm af = new AgentsForm(null);
       af.ShowDialog();
+      af.Dispose();
     } // buttonAdvanced_Click
 
     private void checkBoxPlaySound_CheckedChanged(object sender, System.EventArgs e)
@@ -941,8 +942,8 @@ namespace PrileLin
       if (DialogResult.OK == nsf.ShowDialog())
       {
         nsf.AddSource();
-        buttonApply.Enabled = false;
       } // if
+      nsf.Dispose();
     } // buttonNewSource_Click
 	} // class OptionsForm
 } // namespace PrileLin

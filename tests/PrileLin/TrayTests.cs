@@ -96,12 +96,16 @@ namespace Tests
 				try
 				{
 					move.Invoke(form, args);
+					Assert.Equal("Quokka feed", Field<NotifyIcon>(form, "trayIcon").Text);
+					// The tray text takes 63 characters at most.
+					Field<SimpleAlgorithmForm>(form, "calladex").currentRule = new string('q', 70);
+					move.Invoke(form, args);
 				}
 				finally
 				{
 					Process.Start("xdotool", "keyup Control_L").WaitForExit();
 				}
-				Assert.Equal("Quokka feed", Field<NotifyIcon>(form, "trayIcon").Text);
+				Assert.Equal(new string('q', 63), Field<NotifyIcon>(form, "trayIcon").Text);
 			}
 			finally
 			{
