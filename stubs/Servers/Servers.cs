@@ -1,7 +1,8 @@
 // Stand-in for the outside web servers, on 127.0.0.1: the licence server (Activation.asmx CheckLicense/UpdateLicense,
 // SOAP and plain GET; it always refuses), the newsletter emailer (Services.asmx ForwardDrameMex/ForwardDrameMexletter;
 // writes each newsletter as a mail file) and the mobile service (Services.asmx UploadPackage; stores each package).
-// Run: mono Servers.exe PORT [FOLDER]
+// Run: mono Servers.exe PORT [FOLDER [TLSPORT]]: http on PORT and, given TLSPORT, https on that port too (the push
+// service), with the certificate Mono's HttpListener takes for it, ~/.config/.mono/httplistener/TLSPORT.cer and .pvk.
 using System;
 using System.IO;
 using System.Net;
@@ -18,18 +19,20 @@ namespace Servers
 		private string folder;
 		private int count;
 
-		public Server(int port, string folder)
+		public Server(int port, string folder, int tlsPort)
 		{
 			this.folder = folder;
 			Directory.CreateDirectory(folder);
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			if (tlsPort != 0)
+				listener.Prefixes.Add("https://127.0.0.1:" + tlsPort + "/");
 			listener.Start();
 			listener.BeginGetContext(new AsyncCallback(Received), null);
 		}
 
 		public static void Main(string[] args)
 		{
-			new Server(int.Parse(args[0]), args.Length > 1 ? args[1] : ".");
+			new Server(int.Parse(args[0]), args.Length > 1 ? args[1] : ".", args.Length > 2 ? int.Parse(args[2]) : 0);
 			Console.WriteLine("Stand-in servers on http://127.0.0.1:" + args[0] + "/");
 			Thread.Sleep(Timeout.Infinite);
 		}

@@ -54,7 +54,7 @@ namespace Tests
 		public void PushSendsNewestItemsWithAccount()
 		{
 			NewsletterTests.LetterAgent("Push", new DateTime(2030, 1, 1), new DateTime(2030, 1, 2));
-			InfoletNews.Options.PushServer = servers.Host;
+			InfoletNews.Options.PushServer = servers.TlsHost;
 			InfoletNews.Options.PushAccount = "mobile-user";
 			InfoletNews.Options.PushPassword = "secret";
 			DateTime before = DateTime.Now.AddSeconds(-1);
