@@ -156,7 +156,11 @@ namespace Tests
 			Assert.NotNull(agent.Sources.Find("INTERNET_SEARCH_French_quasar"));
 			Assert.Equal("Quasar seen from Kiruna", agent.GetInfolets()[0].Title);
 
-			wizard = OpenWizard("radioButtonEdit");
+			// A new agent left by Back from its name page is not saved with the edit.
+			wizard = OpenWizard("radioButtonNew");
+			Click(wizard, "buttonBack");
+			((RadioButton)F(wizard, "radioButtonEdit")).Checked = true;
+			Click(wizard, "buttonNext");
 			ListBox edit = (ListBox)F(wizard, "listBoxEdit");
 			edit.SelectedIndex = edit.FindStringExact("Quasars");
 			Click(wizard, "buttonNext");
@@ -169,6 +173,7 @@ namespace Tests
 			Click(wizard, "buttonSave");
 			InfoletNews.System.Agents.Refresh();
 			Assert.Equal("(\"quasar\" AND \"kiruna\") AND (*) AND (*) AND (*)", InfoletNews.System.Agents.Find("Quasars").Filter);
+			Assert.Null(InfoletNews.System.Agents.Find(""));
 
 			wizard = OpenWizard("radioButtonRemove");
 			ListBox remove = (ListBox)F(wizard, "listBoxRemove");

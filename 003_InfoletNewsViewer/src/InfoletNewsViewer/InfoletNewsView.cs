@@ -1603,7 +1603,7 @@ namespace InfoletNewsViewer
                     }
 
                     keyValue += "<br>";
-                    SetProgressBarMaximum(InfoletNews.System.Sources.Count);
+                    SetProgressBarMaximum(InfoletNews.System.Agents.Count);
                     int progress = 0;
                     foreach (Agent agent in InfoletNews.System.Agents)
                     {

@@ -245,6 +245,9 @@ namespace InfoletNewsWizard
 				case 5:
 				case 6:
 				case 7:
+					// Page 7 is on the New path alone: its agent, not saved yet, leaves the collection.
+					if(tabControl1.SelectedIndex == 7)
+						InfoletNews.System.Agents.Remove(currentAgent);
 					tabControl1.SelectedIndex = 0;
 					currentAgent = null;
 					break;
@@ -401,7 +404,7 @@ namespace InfoletNewsWizard
 					bDirty = true;
 				}
 			}
-
+			FORM.Dispose();
 		}
 
 
@@ -421,6 +424,7 @@ namespace InfoletNewsWizard
 				}
 
 			}
+			FORM.Dispose();
 			
 			tabPage3_Enter(sender, e);
 		}

@@ -80,13 +80,16 @@ namespace PrileLin
 			settings.DtdProcessing = DtdProcessing.Prohibit;
 			settings.XmlResolver = null;
 			XmlReader reader = XmlReader.Create(fs, settings);
-			// The serializer builds a separate collection through Add, so its agents are appended
-			// here in file order after any already held.
-			AgentCollection ac = (AgentCollection)xs.Deserialize(reader);
-			foreach(Agent agent in ac){
-				Add(agent);
+			try {
+				// The serializer builds a separate collection through Add, so its agents are appended
+				// here in file order after any already held.
+				AgentCollection ac = (AgentCollection)xs.Deserialize(reader);
+				foreach(Agent agent in ac){
+					Add(agent);
+				}
+			} finally {
+				fs.Close();
 			}
-			fs.Close();
 		}
 		#endregion Constructors
 
@@ -164,7 +167,7 @@ namespace PrileLin
 
 		public bool IsSynchronized
 		{
-			get { return true; }
+			get { return false; }
 		}
 
 		public object SyncRoot
