@@ -76,15 +76,10 @@ namespace Tests
 					tabs.SelectedTab = tab;
 		}
 
-		static object Call(Form view, string name, params object[] args)
-		{
-			return view.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, args);
-		}
-
 		// Starts a render as a loaded page does; it then waits for the window to draw its first page.
 		static void Rendering(Form view)
 		{
-			Call(view, "InitializeInfolets4");
+			ViewerTests.Call(view, "InitializeInfolets4");
 			Thread.Sleep(200);
 		}
 
@@ -137,8 +132,8 @@ namespace Tests
 				Sql("DELETE FROM Infolets WHERE Title = 'Quokka oil price falls'");
 				Field<MenuItem>(view, "menuItemAutoRefresh").PerformClick();
 				Rendering(view);
-				Call(view, "client_NewInfoletsAdded", 0);
-				Call(view, "timerIdle_Tick", null, EventArgs.Empty);
+				ViewerTests.Call(view, "client_NewInfoletsAdded", 0);
+				ViewerTests.Call(view, "timerIdle_Tick", null, EventArgs.Empty);
 				Assert.Equal("stocks rise|", Items(Page(view, "stocks rise|")));
 			}
 			finally

@@ -32,7 +32,7 @@ namespace Tests
 			throw new MissingFieldException(name);
 		}
 
-		static object Call(object o, string name, params object[] args)
+		internal static object Call(object o, string name, params object[] args)
 		{
 			return o.GetType().GetMethod(name, All).Invoke(o, args);
 		}
