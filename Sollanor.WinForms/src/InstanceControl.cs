@@ -102,7 +102,7 @@ namespace Sollanor.WinForms
             Process[] processes = GetProcessesByName(stProcName);
             // Starts from every process with the name and subtracts those owned by another
             // account; the result includes this process when its name matches.
-            int nSootonki = processes.Length;
+            int nInstances = processes.Length;
             string stCurrentThreadUser = WindowsIdentity.GetCurrent().Name;
             foreach (Process p in processes)
             {
@@ -111,10 +111,10 @@ namespace Sollanor.WinForms
                 // the current user and are subtracted.
                 if (processUser != stCurrentThreadUser)
                 {
-                    nSootonki--;
+                    nInstances--;
                 }
             }
-            return nSootonki;
+            return nInstances;
         }
 
         public static int GetInstanceCount(String pattern)
