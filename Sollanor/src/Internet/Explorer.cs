@@ -36,7 +36,7 @@ namespace Sollanor.Internet
 		private InternetExplorer ie;
 		mshtml.IHTMLDocument doc;
 		mshtml.IHTMLDocument2 doc2;
-		private AxWebBrowser ie2;
+		private AxWebBrowser axBrowser;
 		public event ExplorerEventHandler DocumentComplete;
 		public event ExplorerEventHandler NavigateError;
 		#endregion
@@ -225,10 +225,10 @@ namespace Sollanor.Internet
 		/// </summary>
 		public Explorer(AxWebBrowser browser)
 		{
-			ie2 = browser;
-			ie2.DocumentComplete += 
+			axBrowser = browser;
+			axBrowser.DocumentComplete += 
 				new AxSHDocVw.DWebBrowserEvents2_DocumentCompleteEventHandler (OnDocumentCompleteAx);
-			ie2.NavigateError += 
+			axBrowser.NavigateError += 
 				new AxSHDocVw.DWebBrowserEvents2_NavigateErrorEventHandler (OnNavigateErrorAx);
 		}
 
@@ -238,15 +238,15 @@ namespace Sollanor.Internet
 		private void OnDocumentCompleteAx (object source, AxSHDocVw.DWebBrowserEvents2_DocumentCompleteEvent e)
 		{
 			// The handler only reacts to events from the control this instance wraps.
-			if (source == ie2)
+			if (source == axBrowser)
 			{
 				// These handlers read the control's document directly, so they must run on the
 				// control's UI thread.
-				if (ie2.InvokeRequired)
+				if (axBrowser.InvokeRequired)
 					throw new Exception("Invoke required in Explorer!");
 				// As with the other handler, frame completions are skipped until the top-level
 				// browser reports READYSTATE_COMPLETE.
-				if (ie2.ReadyState == tagREADYSTATE.READYSTATE_COMPLETE)
+				if (axBrowser.ReadyState == tagREADYSTATE.READYSTATE_COMPLETE)
 				{
 					// okEvent is set once the cache entry is built, before subscribers run, so a
 					// waiting SynchronizedNavigate cannot start the next page before cacheUrl is used.
@@ -267,9 +267,9 @@ namespace Sollanor.Internet
 		/// </summary>
 		private void OnNavigateErrorAx (object source, AxSHDocVw.DWebBrowserEvents2_NavigateErrorEvent e)
 		{
-			if (source == ie2)
+			if (source == axBrowser)
 			{
-				if (ie2.InvokeRequired)
+				if (axBrowser.InvokeRequired)
 					throw new Exception("Invoke required in Explorer!");
 				errEvent.Set();
 				// Cancelling here stops the control from moving on to its own error page; errEvent
@@ -298,11 +298,11 @@ namespace Sollanor.Internet
 				if (ie != null)
 					doc2 = (mshtml.IHTMLDocument2)(ie.Document);
 
-				if (ie2 != null)
+				if (axBrowser != null)
 				{
-					if (ie2.InvokeRequired)
+					if (axBrowser.InvokeRequired)
 						throw new Exception ("Invoke required 1");
-					doc2 = (mshtml.IHTMLDocument2)(ie2.Document);
+					doc2 = (mshtml.IHTMLDocument2)(axBrowser.Document);
 				}
 
 				return doc2;
@@ -321,11 +321,11 @@ namespace Sollanor.Internet
 				if (ie != null)
 					return (mshtml.IHTMLDocument3)(ie.Document);
 
-				if (ie2 != null)
+				if (axBrowser != null)
 				{
-					if (ie2.InvokeRequired)
+					if (axBrowser.InvokeRequired)
 						throw new Exception ("Invoke required 2");
-					return (mshtml.IHTMLDocument3)(ie2.Document);
+					return (mshtml.IHTMLDocument3)(axBrowser.Document);
 				}
 
 				// Unlike Document and Document2, which return the last stored value, this property
@@ -347,11 +347,11 @@ namespace Sollanor.Internet
 				if (ie != null)
 					doc = (mshtml.IHTMLDocument)(ie.Document);
 
-				if (ie2 != null)
+				if (axBrowser != null)
 				{
-					if (ie2.InvokeRequired)
+					if (axBrowser.InvokeRequired)
 						throw new Exception ("Invoke required 3");
-					doc = (mshtml.IHTMLDocument)(ie2.Document);
+					doc = (mshtml.IHTMLDocument)(axBrowser.Document);
 				}
 
 				return doc;
@@ -363,10 +363,10 @@ namespace Sollanor.Internet
         /// </summary>
         public void GetBrowser(out AxWebBrowser browser)
         {
-            if (ie2 == null)
+            if (axBrowser == null)
                 throw new Exception ("AxWebBrowser object not set. Try GetBrowser(out InternetExplorer browser) instead.");
 
-            browser = ie2;
+            browser = axBrowser;
         }
 
         /// <summary>
@@ -418,14 +418,14 @@ namespace Sollanor.Internet
             {
 				// Calls from a thread other than the control's are posted with BeginInvoke and
 				// return at once, without waiting for the navigation to start.
-				if (ie2.InvokeRequired)
+				if (axBrowser.InvokeRequired)
 				{
 					object[] param = new object[]{url};
-					ie2.BeginInvoke(new NavigateDelegate(this.NavigateInvoker), param);
+					axBrowser.BeginInvoke(new NavigateDelegate(this.NavigateInvoker), param);
 				}
 				else
 				{
-					ie2.Navigate(url, ref noHistory, ref targetFrame, ref postData, ref forceReload);
+					axBrowser.Navigate(url, ref noHistory, ref targetFrame, ref postData, ref forceReload);
 				}
             }
         }
@@ -436,7 +436,7 @@ namespace Sollanor.Internet
 			object forceReload = null;
 			object targetFrame = null;
 			object postData = null;
-			ie2.Navigate(url, ref noHistory, ref targetFrame, ref postData, ref forceReload);
+			axBrowser.Navigate(url, ref noHistory, ref targetFrame, ref postData, ref forceReload);
 		}
 
 		/// <summary>
@@ -500,7 +500,7 @@ namespace Sollanor.Internet
 				// otherwise, which the default branch reports as failure. On the control's own
 				// thread the navigation and its events come through the message queue, so that
 				// is pumped while waiting.
-				bool pump = ie2.IsHandleCreated && !ie2.InvokeRequired;
+				bool pump = axBrowser.IsHandleCreated && !axBrowser.InvokeRequired;
 				DateTime end = DateTime.Now.AddMilliseconds(120000);
 				int waitIndex;
 				while ((waitIndex = WaitHandle.WaitAny(new WaitHandle[]{this.okEvent, this.errEvent}, pump ? 10 : 120000, true)) == WaitHandle.WaitTimeout
@@ -559,9 +559,9 @@ namespace Sollanor.Internet
 
 				// Off the UI thread the text is read through Invoke, which blocks until the
 				// control's thread has produced it.
-				if (ie2.InvokeRequired)
+				if (axBrowser.InvokeRequired)
 				{
-					string res = (string)ie2.Invoke(new GetTextDelegate(this.GetInnerTextInvoker));
+					string res = (string)axBrowser.Invoke(new GetTextDelegate(this.GetInnerTextInvoker));
 					return res;
 				}
 				else
@@ -613,13 +613,13 @@ namespace Sollanor.Internet
             {
                 ie.GoBack();
             }
-            else if (ie2 != null)
+            else if (axBrowser != null)
             {
-				if (ie2.InvokeRequired)
+				if (axBrowser.InvokeRequired)
 					throw new Exception("Invoke required 4");
 
 
-                ie2.GoBack();
+                axBrowser.GoBack();
             }
         }
 
@@ -638,9 +638,9 @@ namespace Sollanor.Internet
 				if (UseCache && cachedDoc != null)
 					return cachedDoc.InnerHtml;
 
-				if (ie2.InvokeRequired)
+				if (axBrowser.InvokeRequired)
 				{
-					string res = (string)ie2.Invoke(new GetTextDelegate(this.GetInnerHtmlInvoker));
+					string res = (string)axBrowser.Invoke(new GetTextDelegate(this.GetInnerHtmlInvoker));
 					return res;
 				}
 				else
@@ -814,10 +814,10 @@ namespace Sollanor.Internet
 		{
 			// The invoke check comes before the cache check, so a call from another thread reads
 			// the live document even while a cached page is selected.
-			if (ie2.InvokeRequired)
+			if (axBrowser.InvokeRequired)
 			{
 				AnchorCollection result = 
-					(AnchorCollection)ie2.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvokerEx));
+					(AnchorCollection)axBrowser.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvokerEx));
 				return result;
 			}
 			else
@@ -907,10 +907,10 @@ namespace Sollanor.Internet
 		{
 			// Same ordering as GetAnchorsEx: calls from other threads go to the live document
 			// first.
-			if (ie2.InvokeRequired)
+			if (axBrowser.InvokeRequired)
 			{
 				AnchorCollection result = 
-					(AnchorCollection)ie2.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvoker));
+					(AnchorCollection)axBrowser.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvoker));
 				return result;
 			}
 			else
@@ -999,10 +999,10 @@ namespace Sollanor.Internet
 				}
 				else
 				{
-					if (ie2.InvokeRequired)
+					if (axBrowser.InvokeRequired)
 						throw new Exception("Invoke required in Explorer!");
 
-					return (ie2.ReadyState == tagREADYSTATE.READYSTATE_COMPLETE);
+					return (axBrowser.ReadyState == tagREADYSTATE.READYSTATE_COMPLETE);
 				}
 			}
 		}
@@ -1012,9 +1012,9 @@ namespace Sollanor.Internet
 		/// </summary>
 		public object GetOcx()
 		{
-			if (ie2.InvokeRequired)
+			if (axBrowser.InvokeRequired)
 				throw new Exception("Invoke required in Explorer!");
-			return ie2.GetOcx();
+			return axBrowser.GetOcx();
 		}
 
 		private void SetHtmlBodyInvoker(string body)
@@ -1029,10 +1029,10 @@ namespace Sollanor.Internet
 		/// </summary>
 		public void SetHtmlBody(string body)
 		{
-			if (ie2.InvokeRequired)
+			if (axBrowser.InvokeRequired)
 			{
 				object[] param = new object[]{body};
-				ie2.Invoke(new NavigateDelegate(this.SetHtmlBodyInvoker), param);
+				axBrowser.Invoke(new NavigateDelegate(this.SetHtmlBodyInvoker), param);
 			}
 			else
 			{
@@ -1049,12 +1049,12 @@ namespace Sollanor.Internet
 		/// </summary>
 		public void AppendHtmlToBody(string html)
 		{
-			if (ie2.InvokeRequired)
+			if (axBrowser.InvokeRequired)
 			{
 				object[] param = new object[]{html};
 				// Re-enters this method on the UI thread, where the else branch does the append
 				// and updates the cached HTML.
-				ie2.Invoke(new NavigateDelegate(this.AppendHtmlToBody), param);
+				axBrowser.Invoke(new NavigateDelegate(this.AppendHtmlToBody), param);
 			}
 			else
 			{
