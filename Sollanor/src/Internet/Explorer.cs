@@ -531,8 +531,8 @@ namespace Sollanor.Internet
 				mshtml.FramesCollection frames = Document2.frames;
 				for (int n=0; n<frames.length; n++)
 				{
-					object o = n;
-					object item = frames.item(ref o);
+					object index = n;
+					object item = frames.item(ref index);
 					mshtml.HTMLWindow2 window = (mshtml.HTMLWindow2)item;
 					innerText += window.document.body.innerText;
 				}
@@ -576,8 +576,8 @@ namespace Sollanor.Internet
 
 						for (int n=0; n<frames.length; n++)
 						{
-							object o = n;
-							object item = frames.item(ref o);
+							object index = n;
+							object item = frames.item(ref index);
 							mshtml.HTMLWindow2 window = (mshtml.HTMLWindow2)item;
 							innerText += window.document.body.innerText;
 						}
@@ -699,8 +699,8 @@ namespace Sollanor.Internet
 
 				for (int n=0; n<frames.length; n++)
 				{
-					object o = n;
-					object item = frames.item(ref o);
+					object index = n;
+					object item = frames.item(ref index);
 					mshtml.HTMLWindow2 window = (mshtml.HTMLWindow2)item;
 					mshtml.IHTMLElementCollection col2 = 
 						(mshtml.IHTMLElementCollection)window.document.all.tags("a");  // anchors only
@@ -776,8 +776,8 @@ namespace Sollanor.Internet
 
 				for (int n=0; n<frames.length; n++)
 				{
-					object o = n;
-					object item = frames.item(ref o);
+					object index = n;
+					object item = frames.item(ref index);
 					mshtml.HTMLWindow2 window = (mshtml.HTMLWindow2)item;
 					mshtml.IHTMLElementCollection col2 = 
 						(mshtml.IHTMLElementCollection)window.document.all.tags("a");  // anchors only
@@ -861,8 +861,8 @@ namespace Sollanor.Internet
 
 					for (int n=0; n<frames.length; n++)
 					{
-						object o = n;
-						object item = frames.item(ref o);
+						object index = n;
+						object item = frames.item(ref index);
 						mshtml.HTMLWindow2 window = (mshtml.HTMLWindow2)item;
 						mshtml.IHTMLElementCollection col2 = 
 							(mshtml.IHTMLElementCollection)window.document.all.tags("a");  // anchors only
@@ -951,8 +951,8 @@ namespace Sollanor.Internet
 
 					for (int n=0; n<frames.length; n++)
 					{
-						object o = n;
-						object item = frames.item(ref o);
+						object index = n;
+						object item = frames.item(ref index);
 						mshtml.HTMLWindow2 window = (mshtml.HTMLWindow2)item;
 						mshtml.IHTMLElementCollection col2 = 
 							(mshtml.IHTMLElementCollection)window.document.all.tags("a");  // anchors only
