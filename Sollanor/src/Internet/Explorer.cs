@@ -561,8 +561,7 @@ namespace Sollanor.Internet
 				// control's thread has produced it.
 				if (axBrowser.InvokeRequired)
 				{
-					string res = (string)axBrowser.Invoke(new GetTextDelegate(this.GetInnerTextInvoker));
-					return res;
+					return (string)axBrowser.Invoke(new GetTextDelegate(this.GetInnerTextInvoker));
 				}
 				else
 				{
@@ -640,8 +639,7 @@ namespace Sollanor.Internet
 
 				if (axBrowser.InvokeRequired)
 				{
-					string res = (string)axBrowser.Invoke(new GetTextDelegate(this.GetInnerHtmlInvoker));
-					return res;
+					return (string)axBrowser.Invoke(new GetTextDelegate(this.GetInnerHtmlInvoker));
 				}
 				else
 				{
@@ -816,9 +814,7 @@ namespace Sollanor.Internet
 			// the live document even while a cached page is selected.
 			if (axBrowser.InvokeRequired)
 			{
-				AnchorCollection result = 
-					(AnchorCollection)axBrowser.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvokerEx));
-				return result;
+				return (AnchorCollection)axBrowser.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvokerEx));
 			}
 			else
 			{
@@ -909,9 +905,7 @@ namespace Sollanor.Internet
 			// first.
 			if (axBrowser.InvokeRequired)
 			{
-				AnchorCollection result = 
-					(AnchorCollection)axBrowser.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvoker));
-				return result;
+				return (AnchorCollection)axBrowser.Invoke(new GetAnchorsDelegate(this.GetAnchorsInvoker));
 			}
 			else
 			{
