@@ -420,8 +420,7 @@ namespace Sollanor.Internet
 				// return at once, without waiting for the navigation to start.
 				if (axBrowser.InvokeRequired)
 				{
-					object[] param = new object[]{url};
-					axBrowser.BeginInvoke(new NavigateDelegate(this.NavigateInvoker), param);
+					axBrowser.BeginInvoke(new NavigateDelegate(this.NavigateInvoker), new object[]{url});
 				}
 				else
 				{
@@ -1025,8 +1024,7 @@ namespace Sollanor.Internet
 		{
 			if (axBrowser.InvokeRequired)
 			{
-				object[] param = new object[]{body};
-				axBrowser.Invoke(new NavigateDelegate(this.SetHtmlBodyInvoker), param);
+				axBrowser.Invoke(new NavigateDelegate(this.SetHtmlBodyInvoker), new object[]{body});
 			}
 			else
 			{
@@ -1045,10 +1043,9 @@ namespace Sollanor.Internet
 		{
 			if (axBrowser.InvokeRequired)
 			{
-				object[] param = new object[]{html};
 				// Re-enters this method on the UI thread, where the else branch does the append
 				// and updates the cached HTML.
-				axBrowser.Invoke(new NavigateDelegate(this.AppendHtmlToBody), param);
+				axBrowser.Invoke(new NavigateDelegate(this.AppendHtmlToBody), new object[]{html});
 			}
 			else
 			{
