@@ -411,7 +411,6 @@ namespace Sollanor.Internet
 			  
             if (ie != null)
             {
-            	tagREADYSTATE r = ie.ReadyState;
                 ie.Navigate(url, ref noHistory, ref targetFrame, ref postData, ref forceReload);
             }
             else
@@ -657,8 +656,6 @@ namespace Sollanor.Internet
 			mshtml.IHTMLElementCollection col = 
 				(mshtml.IHTMLElementCollection)Document2.all.tags("a");  // anchors only
 
-			int anchorCount = col.length;
-
 			foreach (mshtml.IHTMLAnchorElement anchor in col)
 			{
 				try
@@ -739,8 +736,6 @@ namespace Sollanor.Internet
 			AnchorCollection ret = new AnchorCollection();
 			mshtml.IHTMLElementCollection col = 
 				(mshtml.IHTMLElementCollection)Document2.all.tags("a");  // anchors only
-
-			int anchorCount = col.length;
 
 			foreach (mshtml.IHTMLAnchorElement anchor in col)
 			{
