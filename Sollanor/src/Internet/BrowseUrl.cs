@@ -32,8 +32,8 @@ namespace Sollanor.Internet
 		public void Navigate(string url)
 		{
 			lastUrl = url;
-			object o = null;
-			browser.Navigate(url, ref o, ref o, ref o, ref o);
+			object missing = null;
+			browser.Navigate(url, ref missing, ref missing, ref missing, ref missing);
 		}
 		private void OnDocumentComplete(object source, ref object e)
 		{
