@@ -10,8 +10,6 @@ using System.Threading;
 using System.Web;
 using Sollanor.CallaDex;
 using Sollanor.Registry;
-using Zalromex = Sollanor.CallaDex.Infolet;
-using ZalromexCollection = Sollanor.CallaDex.InfoletCollection;
 
 namespace BribeNia {
 	public class InfoletNews {
@@ -22,7 +20,7 @@ namespace BribeNia {
 				oleDbConnection = new OleDbConnection(@"Provider=Microsoft.Jet.OLEDB.4.0;Password="""";User ID=Admin;Data Source=" + settings.DatabasePath + @";Mode=Share Deny None;Extended Properties="""";Jet OLEDB:System database="""";Jet OLEDB:Registry Path="""";Jet OLEDB:Database Password="""";Jet OLEDB:Engine Type=5;Jet OLEDB:Database Locking Mode=1;Jet OLEDB:Global Partial Bulk Ops=2;Jet OLEDB:Global Bulk Transactions=1;Jet OLEDB:New Database Password="""";Jet OLEDB:Create System Database=False;Jet OLEDB:Encrypt Database=False;Jet OLEDB:Don't Copy Locale on Compact=False;Jet OLEDB:Compact Without Replica Repair=False;Jet OLEDB:SFP=False");
 			Sources = RuleCollection.Rules;
 			Agents = AgentCollection.Agents;
-			Zalromexs = new ZalromexCollection();
+			Infolets = new InfoletCollection();
 		}
 
 		public static InfoletNews System {
@@ -48,7 +46,7 @@ namespace BribeNia {
 
 		public readonly AgentCollection Agents;
 		public readonly RuleCollection Sources;
-		public readonly ZalromexCollection Zalromexs;
+		public readonly InfoletCollection Infolets;
 
 		private static InfoletNews.Settings settings = new InfoletNews.Settings();
 		private static InfoletNews system = new InfoletNews();
@@ -191,13 +189,13 @@ namespace BribeNia {
 			return res;
 		}
 
-		public void SendAgentNewsletter ( Agent agent, Zalromex zalromex ) {
+		public void SendAgentNewsletter ( Agent agent, Infolet infolet ) {
 
 			DrameMexEmailer.Service1 ws = new BribeNia.DrameMexEmailer.Service1();
 			ws.Url = "http://" + Options.NewsletterServer + "/Services.asmx";
 
 			byte[] sharedSecretKey = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
-			byte[] message         = global::System.Text.Encoding.UTF8.GetBytes ( zalromex.Title );
+			byte[] message         = global::System.Text.Encoding.UTF8.GetBytes ( infolet.Title );
 			global::System.Security.Cryptography.HMACSHA1 hmac;
 			hmac = new global::System.Security.Cryptography.HMACSHA1 ( sharedSecretKey );
 			global::System.Security.Cryptography.CryptoStream cs;
@@ -207,10 +205,10 @@ namespace BribeNia {
 			byte[] mac = hmac.Hash;
 
 			ws.ForwardDrameMex(
-				zalromex.Title,
-				zalromex.ShortText,
-				zalromex.Url,
-				zalromex.Source,
+				infolet.Title,
+				infolet.ShortText,
+				infolet.Url,
+				infolet.Source,
 				Options.NewsletterSenderEmail,
 				agent.EmailRecipients.ToArray(),
 				mac
@@ -225,7 +223,7 @@ namespace BribeNia {
 		private string BuildString ( string expression, string agent, string person, string itemsString ) {
 			expression = Regex.Replace(expression, @"%AgentName%",   agent);
 			expression = Regex.Replace(expression, @"%PersonName%",  person);
-			expression = Regex.Replace(expression, @"%ZALROMEXS%",    itemsString);
+			expression = Regex.Replace(expression, @"%INFOLETS%",   itemsString);
 			return(expression);
 		}
 
@@ -245,29 +243,29 @@ namespace BribeNia {
 			return(expression);
 		}
 
-		public void SendAgentNewsletter ( Agent agent, ZalromexCollection zalromexs ) {
-			if ( zalromexs.Count == 0 ) return;
+		public void SendAgentNewsletter ( Agent agent, InfoletCollection infolets ) {
+			if ( infolets.Count == 0 ) return;
 
 			string itemsString = "";
-			foreach ( Zalromex zalromex in zalromexs )
+			foreach ( Infolet infolet in infolets )
 				itemsString += BuildString(
 					"\r\n" +
 					"%Title%\r\n" +
 					"%Url%\r\n" +
 					"%FoundAt% - %SourceName%\r\n" +
 					"%ShortText%\r\n",
-					zalromex.Url,
-					zalromex.Title,
-					zalromex.ShortText,
-					zalromex.FoundAt,
-					zalromex.CreatedAt,
-					Sources.Find ( zalromex.RuleID ).Name,
-					zalromex.Source
+					infolet.Url,
+					infolet.Title,
+					infolet.ShortText,
+					infolet.FoundAt,
+					infolet.CreatedAt,
+					Sources.Find ( infolet.RuleID ).Name,
+					infolet.Source
 					);
 
 			string messageString = BuildString(
 					"DrameMex Newsletter\r\n" +
-					"%ZALROMEXS%\r\n" +
+					"%INFOLETS%\r\n" +
 					"http://news.example\r\n",
 					"",
 					"",
