@@ -520,11 +520,11 @@ namespace BribeNia
 			/// The setter requires that the name already exists, because Find returns null
 			/// otherwise. Use SetProperty for names that may be new.
 			/// </summary>
-			public string this[string index]
+			public string this[string name]
 			{
 				get
 				{
-					Property p=Find(index);
+					Property p=Find(name);
 					if(p!=null)
 						return p.Value;
 					else
@@ -532,7 +532,7 @@ namespace BribeNia
 				}
 				set
 				{
-					Find(index).Value=value;
+					Find(name).Value=value;
 					agent.PropertiesString=this.Properties;
 				}
 			}
@@ -797,20 +797,20 @@ namespace BribeNia
 		public class EmailRecipientCollection:ICollection
 		{
 			private ArrayList col=new ArrayList();
-			private Agent settings;
+			private Agent agent;
 
-			public EmailRecipientCollection(Agent settings)
+			public EmailRecipientCollection(Agent agent)
 			{
-				this.settings=settings;
+				this.agent=agent;
 				// The list is loaded once, when the collection is created. Edits made directly to
 				// the property afterwards are not seen here.
-				this.EmailRecipients=settings.emailRecipients;
+				this.EmailRecipients=agent.emailRecipients;
 			}
 
 			public void Add(string email)
 			{
 				this.col.Add(email);
-				this.settings.emailRecipients=this.EmailRecipients;
+				this.agent.emailRecipients=this.EmailRecipients;
 			}
 
 			/// <summary>
@@ -832,7 +832,7 @@ namespace BribeNia
 				set
 				{
 					this.col[index]=value;
-					this.settings.emailRecipients=this.EmailRecipients;
+					this.agent.emailRecipients=this.EmailRecipients;
 				}
 			}
 
@@ -917,10 +917,10 @@ namespace BribeNia
 		/// Wraps every row of the given data set in a connected Agent, in row order, without
 		/// filtering.
 		/// </summary>
-		public static AgentCollection GetCallaDexAgents(DataSetAgents da)
+		public static AgentCollection GetCallaDexAgents(DataSetAgents dataSet)
 		{
 			AgentCollection retval=new AgentCollection();
-			foreach(DataSetAgents.AgentsRow row in da.Agents.Rows)
+			foreach(DataSetAgents.AgentsRow row in dataSet.Agents.Rows)
 				retval.Add(new Agent(row));
 			return retval;
 		}
@@ -1421,9 +1421,9 @@ namespace BribeNia
 					}
 
 					previousIndex=index;
-					Tokens c=GetToken(text, ref index);
+					Tokens token=GetToken(text, ref index);
 
-					switch(c)
+					switch(token)
 					{
 						case Tokens.LeftParenthesis:
 							if(lvalue!=null)
@@ -1574,8 +1574,8 @@ namespace BribeNia
 				switch(expr.Token)
 				{
 					case Tokens.String:
-						string r2=expr.Value;
-						return "(Rules.Name = '" + r2.Trim().Replace("'", "''") + "')";
+						string name=expr.Value;
+						return "(Rules.Name = '" + name.Trim().Replace("'", "''") + "')";
 					default:
 						throw new Exception("Unexpected token " + expr.Token);
 				}
