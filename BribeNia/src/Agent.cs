@@ -98,9 +98,9 @@ namespace BribeNia
 						list.Add(language);
 				}
 
-				Languages[] temp=new Languages[list.Count];
-				list.CopyTo(temp);
-				return temp;
+				Languages[] result=new Languages[list.Count];
+				list.CopyTo(result);
+				return result;
 			}
 		}
 

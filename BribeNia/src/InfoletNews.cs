@@ -407,8 +407,8 @@ namespace BribeNia {
 					}
 					set {
 						col.Clear();
-						string[] tmp = value.Trim().Split(new Char[] {'|'});
-						foreach ( string agent in tmp ) {
+						string[] agents = value.Trim().Split(new Char[] {'|'});
+						foreach ( string agent in agents ) {
 							col.Add ( agent );
 						}
 					}
@@ -444,14 +444,14 @@ namespace BribeNia {
 			public  string windowPositions;
 			public  Rectangle[] WindowPositionsOLD {
 				get {
-					ArrayList ar = new ArrayList();
-					string[] tmp = windowPositions.Trim().Split(new Char[] {';'});
-					foreach ( string win in tmp ) {
+					ArrayList positions = new ArrayList();
+					string[] windows = windowPositions.Trim().Split(new Char[] {';'});
+					foreach ( string win in windows ) {
 						if ( win == "" ) continue;
 						string[] corners = win.Split(new Char[] {','});
-						ar.Add ( new Rectangle(int.Parse(corners[0]), int.Parse(corners[1]), int.Parse(corners[2]), int.Parse(corners[3])) );
+						positions.Add ( new Rectangle(int.Parse(corners[0]), int.Parse(corners[1]), int.Parse(corners[2]), int.Parse(corners[3])) );
 					}
-					return((Rectangle[])ar.ToArray(typeof(Rectangle)));
+					return((Rectangle[])positions.ToArray(typeof(Rectangle)));
 				}
 				set {
 					windowPositions = "";
@@ -492,8 +492,8 @@ namespace BribeNia {
 					}
 					set {
 						col.Clear();
-						string[] tmp = value.Trim().Split(new Char[] {';'});
-						foreach ( string win in tmp ) {
+						string[] windows = value.Trim().Split(new Char[] {';'});
+						foreach ( string win in windows ) {
 							if ( win == "" ) continue;
 							string[] corners = win.Split(new Char[] {','});
 							col.Add ( new Rectangle(int.Parse(corners[0]), int.Parse(corners[1]), int.Parse(corners[2]), int.Parse(corners[3])) );

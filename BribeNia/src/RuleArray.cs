@@ -65,13 +65,13 @@ namespace BribeNia
 		{
 			// Collects the matches first because Remove changes the list, and changing it during
 			// the foreach would make the enumerator throw.
-			ArrayList a = new ArrayList();
+			ArrayList matches = new ArrayList();
 			foreach(Rule r in col)
 			{
 				if(r.IsInternetNewsSearch)
-					a.Add(r);
+					matches.Add(r);
 			}
-			foreach(Rule r in a)
+			foreach(Rule r in matches)
 			{
 				Remove(r);
 			}
