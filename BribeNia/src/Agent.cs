@@ -140,10 +140,10 @@ namespace BribeNia
 				Property p=Properties.Find("PreferredSearchLanguage");
 
 				if(p!=null)
-					Properties["PreferredSearchLanguage"]=((Agent.Language)value).ToString();
+					Properties["PreferredSearchLanguage"]=value.ToString();
 				else
 				{
-					p=new Property("PreferredSearchLanguage", ((Agent.Language) value).ToString());
+					p=new Property("PreferredSearchLanguage", value.ToString());
 					Properties.Add(p);
 				}
 

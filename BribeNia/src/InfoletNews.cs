@@ -325,9 +325,9 @@ namespace BribeNia {
 			}
 
 			[RegistryAttribute("ConnectionString", "")]           public             string ConnectionString;
-			[RegistryAttribute("AlertLocation", (int) 3)]         public             int    AlertLocation;
+			[RegistryAttribute("AlertLocation", 3)]               public             int    AlertLocation;
 			[RegistryAttribute("CurrentAgent", "")]               public             string CurrentAgent;
-			[RegistryAttribute("EventLevel", (int) 2)]            public             int    EventLevel;
+			[RegistryAttribute("EventLevel", 2)]                  public             int    EventLevel;
 			[RegistryAttribute("InstallPath", "")]                 public            string InstallPath;
 			[RegistryAttribute("LicenseKey", "")]                 public             string LicenseKey;
 			[RegistryAttribute("LicenseServer", "license.example")]    public        string LicenseServer;
@@ -339,8 +339,8 @@ namespace BribeNia {
 					if ( value ) playSound = "1"; else playSound = "0";
 				}
 			}
-			[RegistryAttribute("RemotingPort", (int) 0)]          public             int    RemotingPort;
-			[RegistryAttribute("Running", (int) 1)]               int                bRunning;
+			[RegistryAttribute("RemotingPort", 0)]                public             int    RemotingPort;
+			[RegistryAttribute("Running", 1)]                     int                bRunning;
 			  public bool IsRunning {
 				get { return bRunning != 0; }
 				set {
@@ -354,7 +354,7 @@ namespace BribeNia {
 					if ( value ) bShowAlerts = "1"; else bShowAlerts = "0";
 				}
 			}
-			[RegistryAttribute("ShowUrl", (int) 0)]               int                bShowUrl;
+			[RegistryAttribute("ShowUrl", 0)]                     int                bShowUrl;
 			  public bool ShowUrl {
 				get { return bShowUrl != 0; }
 				set {
@@ -527,7 +527,7 @@ namespace BribeNia {
 				#endregion
 			}
 
-			[RegistryAttribute("Classic", (int) 1)]
+			[RegistryAttribute("Classic", 1)]
 			int   bClassic;
 			public  bool   Classic {
 				get { return bClassic != 0; }
@@ -536,10 +536,10 @@ namespace BribeNia {
 				}
 			}
 
-			[RegistryAttribute("NewsLimit", (int) 1000)]
+			[RegistryAttribute("NewsLimit", 1000)]
 			public  int    NewsLimit;
 
-			[RegistryAttribute("Newsletter", (int) 0)]
+			[RegistryAttribute("Newsletter", 0)]
 			int   bNewsletter;
 			public  bool   Newsletter {
 				get { return bNewsletter != 0; }
@@ -551,13 +551,13 @@ namespace BribeNia {
 			[RegistryAttribute("NewsletterSenderEmail", "info@news.example")]
 			public  string NewsletterSenderEmail;
 
-			[RegistryAttribute("WizardIndex", (int) 0)]
+			[RegistryAttribute("WizardIndex", 0)]
 			public  int    WizardIndex;
 
 			[RegistryAttribute("WizardAgent", "")]
 			public  string WizardAgent;
 
-			[RegistryAttribute("PushNews", (bool) false)]
+			[RegistryAttribute("PushNews", false)]
 			public  bool   PushNews;
 
 			[RegistryAttribute("PushAccount", "")]
