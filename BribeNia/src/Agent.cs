@@ -73,8 +73,7 @@ namespace BribeNia
 		public int SearchLanguages
 		{
 			get{
-				int j=Properties.GetProperty("SearchLanguages",0);
-				return j;
+				return Properties.GetProperty("SearchLanguages",0);
 			}
 			set
 			{
@@ -1401,8 +1400,7 @@ namespace BribeNia
 			public static Expression Parse(string text)
 			{
 				int index=0;
-				Expression retval=Parse(text, ref index, null);
-				return retval;
+				return Parse(text, ref index, null);
 			}
 
 			/// <summary>

@@ -216,8 +216,7 @@ namespace BribeNia {
 		}
 
 		private string BuildString() {
-			string res = @"";
-			return( res );
+			return( @"" );
 		}
 
 		private string BuildString ( string expression, string agent, string person, string itemsString ) {

@@ -280,8 +280,7 @@ namespace BribeNia
 			public static Expression Parse(string text)
 			{
 				int index = 0;
-				Expression expr= Parse(text,ref index,null,false);
-				return expr;
+				return Parse(text,ref index,null,false);
 			}
 
 			/// <summary>
