@@ -10,6 +10,8 @@ using System.Threading;
 using System.Web;
 using Sollanor.CallaDex;
 using Sollanor.Registry;
+using Zalromex = Sollanor.CallaDex.Infolet;
+using ZalromexCollection = Sollanor.CallaDex.InfoletCollection;
 
 namespace BribeNia {
 	public class InfoletNews {
@@ -20,7 +22,7 @@ namespace BribeNia {
 				oleDbConnection = new OleDbConnection(@"Provider=Microsoft.Jet.OLEDB.4.0;Password="""";User ID=Admin;Data Source=" + settings.DatabasePath + @";Mode=Share Deny None;Extended Properties="""";Jet OLEDB:System database="""";Jet OLEDB:Registry Path="""";Jet OLEDB:Database Password="""";Jet OLEDB:Engine Type=5;Jet OLEDB:Database Locking Mode=1;Jet OLEDB:Global Partial Bulk Ops=2;Jet OLEDB:Global Bulk Transactions=1;Jet OLEDB:New Database Password="""";Jet OLEDB:Create System Database=False;Jet OLEDB:Encrypt Database=False;Jet OLEDB:Don't Copy Locale on Compact=False;Jet OLEDB:Compact Without Replica Repair=False;Jet OLEDB:SFP=False");
 			Sources = RuleCollection.Rules;
 			Agents = AgentCollection.Agents;
-			Infolets = new InfoletCollection();
+			Zalromexs = new ZalromexCollection();
 		}
 
 		public static InfoletNews System {
@@ -46,7 +48,7 @@ namespace BribeNia {
 
 		public readonly AgentCollection Agents;
 		public readonly RuleCollection Sources;
-		public readonly InfoletCollection Infolets;
+		public readonly ZalromexCollection Zalromexs;
 
 		private static InfoletNews.Settings settings = new InfoletNews.Settings();
 		private static InfoletNews system = new InfoletNews();
@@ -189,13 +191,13 @@ namespace BribeNia {
 			return res;
 		}
 
-		public void SendAgentNewsletter ( Agent agent, Infolet infolet ) {
+		public void SendAgentNewsletter ( Agent agent, Zalromex zalromex ) {
 
 			DrameMexEmailer.Service1 ws = new BribeNia.DrameMexEmailer.Service1();
 			ws.Url = "http://" + Options.NewsletterServer + "/Services.asmx";
 
 			byte[] sharedSecretKey = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
-			byte[] message         = global::System.Text.Encoding.UTF8.GetBytes ( infolet.Title );
+			byte[] message         = global::System.Text.Encoding.UTF8.GetBytes ( zalromex.Title );
 			global::System.Security.Cryptography.HMACSHA1 hmac;
 			hmac = new global::System.Security.Cryptography.HMACSHA1 ( sharedSecretKey );
 			global::System.Security.Cryptography.CryptoStream cs;
@@ -205,10 +207,10 @@ namespace BribeNia {
 			byte[] mac = hmac.Hash;
 
 			ws.ForwardDrameMex(
-				infolet.Title,
-				infolet.ShortText,
-				infolet.Url,
-				infolet.Source,
+				zalromex.Title,
+				zalromex.ShortText,
+				zalromex.Url,
+				zalromex.Source,
 				Options.NewsletterSenderEmail,
 				agent.EmailRecipients.ToArray(),
 				mac
@@ -222,7 +224,7 @@ namespace BribeNia {
 		private string BuildString ( string expression, string agent, string person, string itemsString ) {
 			expression = Regex.Replace(expression, @"%AgentName%",   agent);
 			expression = Regex.Replace(expression, @"%PersonName%",  person);
-			expression = Regex.Replace(expression, @"%INFOLETS%",   itemsString);
+			expression = Regex.Replace(expression, @"%ZALROMEXS%",    itemsString);
 			return(expression);
 		}
 
@@ -242,29 +244,29 @@ namespace BribeNia {
 			return(expression);
 		}
 
-		public void SendAgentNewsletter ( Agent agent, InfoletCollection infolets ) {
-			if ( infolets.Count == 0 ) return;
+		public void SendAgentNewsletter ( Agent agent, ZalromexCollection zalromexs ) {
+			if ( zalromexs.Count == 0 ) return;
 
 			string itemsString = "";
-			foreach ( Infolet infolet in infolets )
+			foreach ( Zalromex zalromex in zalromexs )
 				itemsString += BuildString(
 					"\r\n" +
 					"%Title%\r\n" +
 					"%Url%\r\n" +
 					"%FoundAt% - %SourceName%\r\n" +
 					"%ShortText%\r\n",
-					infolet.Url,
-					infolet.Title,
-					infolet.ShortText,
-					infolet.FoundAt,
-					infolet.CreatedAt,
-					Sources.Find ( infolet.RuleID ).Name,
-					infolet.Source
+					zalromex.Url,
+					zalromex.Title,
+					zalromex.ShortText,
+					zalromex.FoundAt,
+					zalromex.CreatedAt,
+					Sources.Find ( zalromex.RuleID ).Name,
+					zalromex.Source
 					);
 
 			string messageString = BuildString(
 					"DrameMex Newsletter\r\n" +
-					"%INFOLETS%\r\n" +
+					"%ZALROMEXS%\r\n" +
 					"http://news.example\r\n",
 					"",
 					"",
