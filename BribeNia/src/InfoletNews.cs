@@ -218,8 +218,7 @@ namespace BribeNia {
 		}
 
 		private string BuildString() {
-			string res = @"";
-			return( res );
+			return( @"" );
 		}
 
 		private string BuildString ( string expression, string agent, string person, string itemsString ) {
@@ -327,9 +326,9 @@ namespace BribeNia {
 			}
 
 			[RegistryAttribute("ConnectionString", "")]           public             string ConnectionString;
-			[RegistryAttribute("AlertLocation", (int) 3)]         public             int    AlertLocation;
+			[RegistryAttribute("AlertLocation", 3)]               public             int    AlertLocation;
 			[RegistryAttribute("CurrentAgent", "")]               public             string CurrentAgent;
-			[RegistryAttribute("EventLevel", (int) 2)]            public             int    EventLevel;
+			[RegistryAttribute("EventLevel", 2)]                  public             int    EventLevel;
 			[RegistryAttribute("InstallPath", "")]                 public            string InstallPath;
 			[RegistryAttribute("LicenseKey", "")]                 public             string LicenseKey;
 			[RegistryAttribute("LicenseServer", "license.example")]    public        string LicenseServer;
@@ -341,8 +340,8 @@ namespace BribeNia {
 					if ( value ) playSound = "1"; else playSound = "0";
 				}
 			}
-			[RegistryAttribute("RemotingPort", (int) 0)]          public             int    RemotingPort;
-			[RegistryAttribute("Running", (int) 1)]               int                bRunning;
+			[RegistryAttribute("RemotingPort", 0)]                public             int    RemotingPort;
+			[RegistryAttribute("Running", 1)]                     int                bRunning;
 			  public bool IsRunning {
 				get { return bRunning != 0; }
 				set {
@@ -356,7 +355,7 @@ namespace BribeNia {
 					if ( value ) bShowAlerts = "1"; else bShowAlerts = "0";
 				}
 			}
-			[RegistryAttribute("ShowUrl", (int) 0)]               int                bShowUrl;
+			[RegistryAttribute("ShowUrl", 0)]                     int                bShowUrl;
 			  public bool ShowUrl {
 				get { return bShowUrl != 0; }
 				set {
@@ -409,8 +408,8 @@ namespace BribeNia {
 					}
 					set {
 						col.Clear();
-						string[] tmp = value.Trim().Split(new Char[] {'|'});
-						foreach ( string agent in tmp ) {
+						string[] agents = value.Trim().Split(new Char[] {'|'});
+						foreach ( string agent in agents ) {
 							col.Add ( agent );
 						}
 					}
@@ -446,14 +445,14 @@ namespace BribeNia {
 			public  string windowPositions;
 			public  Rectangle[] WindowPositionsOLD {
 				get {
-					ArrayList ar = new ArrayList();
-					string[] tmp = windowPositions.Trim().Split(new Char[] {';'});
-					foreach ( string win in tmp ) {
+					ArrayList positions = new ArrayList();
+					string[] windows = windowPositions.Trim().Split(new Char[] {';'});
+					foreach ( string win in windows ) {
 						if ( win == "" ) continue;
 						string[] corners = win.Split(new Char[] {','});
-						ar.Add ( new Rectangle(int.Parse(corners[0]), int.Parse(corners[1]), int.Parse(corners[2]), int.Parse(corners[3])) );
+						positions.Add ( new Rectangle(int.Parse(corners[0]), int.Parse(corners[1]), int.Parse(corners[2]), int.Parse(corners[3])) );
 					}
-					return((Rectangle[])ar.ToArray(typeof(Rectangle)));
+					return((Rectangle[])positions.ToArray(typeof(Rectangle)));
 				}
 				set {
 					windowPositions = "";
@@ -494,8 +493,8 @@ namespace BribeNia {
 					}
 					set {
 						col.Clear();
-						string[] tmp = value.Trim().Split(new Char[] {';'});
-						foreach ( string win in tmp ) {
+						string[] windows = value.Trim().Split(new Char[] {';'});
+						foreach ( string win in windows ) {
 							if ( win == "" ) continue;
 							string[] corners = win.Split(new Char[] {','});
 							col.Add ( new Rectangle(int.Parse(corners[0]), int.Parse(corners[1]), int.Parse(corners[2]), int.Parse(corners[3])) );
@@ -529,7 +528,7 @@ namespace BribeNia {
 				#endregion
 			}
 
-			[RegistryAttribute("Classic", (int) 1)]
+			[RegistryAttribute("Classic", 1)]
 			int   bClassic;
 			public  bool   Classic {
 				get { return bClassic != 0; }
@@ -538,10 +537,10 @@ namespace BribeNia {
 				}
 			}
 
-			[RegistryAttribute("NewsLimit", (int) 1000)]
+			[RegistryAttribute("NewsLimit", 1000)]
 			public  int    NewsLimit;
 
-			[RegistryAttribute("Newsletter", (int) 0)]
+			[RegistryAttribute("Newsletter", 0)]
 			int   bNewsletter;
 			public  bool   Newsletter {
 				get { return bNewsletter != 0; }
@@ -553,13 +552,13 @@ namespace BribeNia {
 			[RegistryAttribute("NewsletterSenderEmail", "info@news.example")]
 			public  string NewsletterSenderEmail;
 
-			[RegistryAttribute("WizardIndex", (int) 0)]
+			[RegistryAttribute("WizardIndex", 0)]
 			public  int    WizardIndex;
 
 			[RegistryAttribute("WizardAgent", "")]
 			public  string WizardAgent;
 
-			[RegistryAttribute("PushNews", (bool) false)]
+			[RegistryAttribute("PushNews", false)]
 			public  bool   PushNews;
 
 			[RegistryAttribute("PushAccount", "")]
