@@ -320,7 +320,7 @@ namespace Sollanor.CallaDex
 		/// </summary>
 		private void Parse_RSS_091(XmlNode node)
 		{
-			string db, time, des, url;
+			string title, time, desc, url;
 			foreach (XmlNode node0 in node.ChildNodes)
 			{
 				if (node0.Name == "channel")
@@ -329,26 +329,26 @@ namespace Sollanor.CallaDex
 					{
 						if (node1.Name == "item")
 						{
-							url = time = des = db = "";
+							url = time = desc = title = "";
 							foreach (XmlNode node2 in node1.ChildNodes)
 							{
 								switch (node2.Name)
 								{
 									case "title":
-										db = node2.InnerText;
+										title = node2.InnerText;
 										break;
 									case "link":
 										url = node2.InnerText;
 										break;
 									case "description":
-										des = node2.InnerText;
+										desc = node2.InnerText;
 										break;
 									case "pubDate":
 										time = node2.InnerText;
 										break;
 								}
 							}
-							AddInfolet(db, des, time, url);
+							AddInfolet(title, desc, time, url);
 						}
 						else if (node1.Name == "title")
 						{
@@ -364,7 +364,7 @@ namespace Sollanor.CallaDex
 		/// </summary>
 		private void Parse_RSS_092(XmlNode node)
 		{
-			string db, time, des, url;
+			string title, time, desc, url;
 			foreach (XmlNode node0 in node.ChildNodes)
 			{
 				if (node0.Name == "channel")
@@ -373,13 +373,13 @@ namespace Sollanor.CallaDex
 					{
 						if (node1.Name == "item")
 						{
-							url = time = des = db = "";
+							url = time = desc = title = "";
 							foreach (XmlNode node2 in node1.ChildNodes)
 							{
 								switch (node2.Name)
 								{
 									case "title":
-										db = node2.InnerText;
+										title = node2.InnerText;
 										break;
 									case "link":
 										url = node2.InnerText;
@@ -393,7 +393,7 @@ namespace Sollanor.CallaDex
 										}
 										break;
 									case "description":
-										des = node2.InnerText;
+										desc = node2.InnerText;
 										break;
 									case "enclosure":
 										if (url == "")
@@ -403,7 +403,7 @@ namespace Sollanor.CallaDex
 										break;
 								}
 							}
-							AddInfolet(db, des, time, url);
+							AddInfolet(title, desc, time, url);
 						}
 						else if (node1.Name == "title")
 						{
@@ -419,7 +419,7 @@ namespace Sollanor.CallaDex
 		/// </summary>
 		private void Parse_RSS_100(XmlNode node)
 		{
-			string db, time, des, url;
+			string title, time, desc, url;
 			foreach (XmlNode node0 in node.ChildNodes)
 			{
 				if (node0.Name == "channel")
@@ -434,16 +434,16 @@ namespace Sollanor.CallaDex
 				}
 				else if (node0.Name == "item")
 				{
-					url = time = des = db = "";
+					url = time = desc = title = "";
 					foreach (XmlNode node1 in node0.ChildNodes)
 					{
 						switch (node1.Name)
 						{
 							case "title":
-								db = node1.InnerText;
+								title = node1.InnerText;
 								break;
 							case "description":
-								des = node1.InnerText;
+								desc = node1.InnerText;
 								break;
 							case "link":
 								url = node1.InnerText;
@@ -455,7 +455,7 @@ namespace Sollanor.CallaDex
 								break;
 						}
 					}
-					AddInfolet(db, des, time, url);
+					AddInfolet(title, desc, time, url);
 				}
 			}
 		}
@@ -466,7 +466,7 @@ namespace Sollanor.CallaDex
 		/// </summary>
 		private void Parse_Atom_03(XmlNode node)
 		{
-			string db, time, des, url;
+			string title, time, desc, url;
 			foreach (XmlNode node0 in node.ChildNodes)
 			{
 				if (node0.Name == "title")
@@ -475,16 +475,16 @@ namespace Sollanor.CallaDex
 				}
 				else if (node0.Name == "entry")
 				{
-					url = time = des = db = "";
+					url = time = desc = title = "";
 					foreach (XmlNode node1 in node0.ChildNodes)
 					{
 						switch (node1.Name)
 						{
 							case "title":
-								db = node1.InnerText;
+								title = node1.InnerText;
 								break;
 							case "content":
-								des = node1.InnerText;
+								desc = node1.InnerText;
 								break;
 							case "link":
 								url = node1.Attributes["href"].InnerText;
@@ -494,14 +494,14 @@ namespace Sollanor.CallaDex
 								break;
 						}
 					}
-					AddInfolet(db, des, time, url);
+					AddInfolet(title, desc, time, url);
 				}
 			}
 		}
 
 		private void Parse_RSS_200(XmlNode node)
 		{
-			string db, time, des, url;
+			string title, time, desc, url;
 			foreach (XmlNode node0 in node.ChildNodes)
 			{
 				if (node0.Name == "channel")
@@ -510,13 +510,13 @@ namespace Sollanor.CallaDex
 					{
 						if (node1.Name == "item")
 						{
-							url = time = des = db = "";
+							url = time = desc = title = "";
 							foreach (XmlNode node2 in node1.ChildNodes)
 							{
 								switch (node2.Name)
 								{
 									case "title":
-										db = node2.InnerText;
+										title = node2.InnerText;
 										break;
 									case "link":
 									case "guid":
@@ -525,14 +525,14 @@ namespace Sollanor.CallaDex
 										if (url == "") url = node2.InnerText;
 										break;
 									case "description":
-										des = node2.InnerText;
+										desc = node2.InnerText;
 										break;
 									case "pubDate":
 										time = node2.InnerText;
 										break;
 								}
 							}
-							AddInfolet(db, des, time, url);
+							AddInfolet(title, desc, time, url);
 						}
 						else if (node1.Name == "title")
 						{
