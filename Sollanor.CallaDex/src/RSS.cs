@@ -64,21 +64,21 @@ namespace Sollanor.CallaDex
 		/// Escapes the text between a '&gt;' and a '&lt;' so stray markup characters in pasted text
 		/// do not break LoadXml.
 		/// </summary>
-		private string FixIEXML(Match match)
+		private string FixIEXMLText(Match match)
 		{
 			string result = match.Groups["result"].Value;
 			result = HttpUtility.HtmlEncode(result);
 			return ">" + result + "<";
 		}
 
-		private string FixIEXML2(Match match)
+		private string FixIEXMLHref(Match match)
 		{
 			string result = match.Groups["result"].Value;
 			result = HttpUtility.HtmlEncode(result);
 			return "href=\"" + result + "\"";
 		}
 
-		private string FixIEXML3(Match match)
+		private string FixIEXMLAttribute(Match match)
 		{
 			string result = match.Groups["result"].Value;
 			result = HttpUtility.HtmlEncode(result);
@@ -101,11 +101,11 @@ namespace Sollanor.CallaDex
 			// The greedy ".*" without Singleline runs from the first '>' to the last '<' on each
 			// line, so a single-line document is escaped as one block.
 			Regex r = new Regex(">(?<result>.*)<");
-			s = r.Replace(s, new MatchEvaluator(FixIEXML));
+			s = r.Replace(s, new MatchEvaluator(FixIEXMLText));
 			r = new Regex("href\\s*=\\s*\"(?<result>http://.*?)\"");
-			s = r.Replace(s, new MatchEvaluator(FixIEXML2));
+			s = r.Replace(s, new MatchEvaluator(FixIEXMLHref));
 			r = new Regex("(?<!href\\s*)=\\s*\"(?<result>http://.*?)\"");
-			s = r.Replace(s, new MatchEvaluator(FixIEXML3));
+			s = r.Replace(s, new MatchEvaluator(FixIEXMLAttribute));
 			// Stripping the prefix lets "dc:date" match the plain "date" case in Parse_RSS_100.
 			s = s.Replace("<dc:", "<");
 			s = s.Replace("</dc:", "</");
