@@ -23,7 +23,7 @@ namespace Sollanor.CallaDex
 		/// <summary>
 		/// Stored by the FullText event, but nothing in this class ever calls it.
 		/// </summary>
-		private FullTextHandler listener;
+		private FullTextHandler fullText;
 
 		public InfoletCollection Infolets;
 		public string Version = "0.0";
@@ -43,8 +43,8 @@ namespace Sollanor.CallaDex
 
 		public event FullTextHandler FullText
 		{
-			add {listener += value;}
-			remove {listener -= value;}
+			add {fullText += value;}
+			remove {fullText -= value;}
 		}
 
 		public RSS()
