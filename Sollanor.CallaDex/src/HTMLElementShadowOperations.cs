@@ -27,17 +27,17 @@ namespace Sollanor.CallaDex
 		{
 			child1 = new HTMLElementShadow(s1);				//clone of parent 1 shadow
 			child2 = new HTMLElementShadow(s2);				//clone of parent 2 shadow
-			ArrayList c1GoodBoys = GetCrossoverCandidates(child1);
-			ArrayList c2GoodBoys = GetCrossoverCandidates(child2);
-			if(c1GoodBoys.Count < 2 || c2GoodBoys.Count < 2) return;
+			ArrayList c1Candidates = GetCrossoverCandidates(child1);
+			ArrayList c2Candidates = GetCrossoverCandidates(child2);
+			if(c1Candidates.Count < 2 || c2Candidates.Count < 2) return;
 
 			// Lower bound 1 skips index 0, the root, so a root is never swapped. For 5 candidates
 			// the index falls in 1 to 4.
-			int c1RandIndex = (rand.Next(1, c1GoodBoys.Count));
-			int c2RandIndex = (rand.Next(1, c2GoodBoys.Count));
+			int c1RandIndex = (rand.Next(1, c1Candidates.Count));
+			int c2RandIndex = (rand.Next(1, c2Candidates.Count));
 
-			HTMLElementShadow c1Mutator = (HTMLElementShadow)c1GoodBoys[c1RandIndex];
-			HTMLElementShadow c2Mutator = (HTMLElementShadow)c2GoodBoys[c2RandIndex];
+			HTMLElementShadow c1Mutator = (HTMLElementShadow)c1Candidates[c1RandIndex];
+			HTMLElementShadow c2Mutator = (HTMLElementShadow)c2Candidates[c2RandIndex];
 
 			HTMLElementShadow c1ParentOfMutator = c1Mutator.Parent;
 			HTMLElementShadow c2ParentOfMutator = c2Mutator.Parent;
@@ -55,9 +55,9 @@ namespace Sollanor.CallaDex
 		// removing frames and tables
 		private static ArrayList GetMutationCandidates(HTMLElementShadow s)
 		{
-			ArrayList mGoodBoys = new ArrayList();
-			Process1(s, ref mGoodBoys);
-			return mGoodBoys;
+			ArrayList candidates = new ArrayList();
+			Process1(s, ref candidates);
+			return candidates;
 		}
 
 		private static void Process1(HTMLElementShadow s, ref ArrayList candidates)
@@ -82,9 +82,9 @@ namespace Sollanor.CallaDex
 
 		private static ArrayList GetCrossoverCandidates(HTMLElementShadow s)
 		{
-			ArrayList coGoodBoys = new ArrayList();
-			Process2(s, ref coGoodBoys);
-			return coGoodBoys;
+			ArrayList candidates = new ArrayList();
+			Process2(s, ref candidates);
+			return candidates;
 		}
 
 		/// <summary>
