@@ -56,11 +56,11 @@ namespace Sollanor.CallaDex
 		private static ArrayList GetMutationCandidates(HTMLElementShadow s)
 		{
 			ArrayList candidates = new ArrayList();
-			Process1(s, ref candidates);
+			AddMutationCandidates(s, ref candidates);
 			return candidates;
 		}
 
-		private static void Process1(HTMLElementShadow s, ref ArrayList candidates)
+		private static void AddMutationCandidates(HTMLElementShadow s, ref ArrayList candidates)
 		{
 			if(s.Hidden) return;
 
@@ -76,14 +76,14 @@ namespace Sollanor.CallaDex
 
 			foreach(HTMLElementShadow child in s.Children)
 			{
-				Process1(child, ref candidates);
+				AddMutationCandidates(child, ref candidates);
 			}
 		}
 
 		private static ArrayList GetCrossoverCandidates(HTMLElementShadow s)
 		{
 			ArrayList candidates = new ArrayList();
-			Process2(s, ref candidates);
+			AddCrossoverCandidates(s, ref candidates);
 			return candidates;
 		}
 
@@ -91,7 +91,7 @@ namespace Sollanor.CallaDex
 		/// Collects visible nodes in preorder, root first; an invisible node and its whole subtree
 		/// are left out.
 		/// </summary>
-		private static void Process2(HTMLElementShadow s, ref ArrayList candidates)
+		private static void AddCrossoverCandidates(HTMLElementShadow s, ref ArrayList candidates)
 		{
 			if(s.Visible == false) return;
 
@@ -99,7 +99,7 @@ namespace Sollanor.CallaDex
 			
 			foreach(HTMLElementShadow child in s.Children)
 			{
-				Process2(child, ref candidates);
+				AddCrossoverCandidates(child, ref candidates);
 			}
 		}
 	}
