@@ -18,16 +18,16 @@ namespace Sollanor.CallaDex
 		/// The shadow is not taken out of its previous collection, so remove it there first to keep
 		/// a single parent.
 		/// </summary>
-		public void Add(HTMLElementShadow company)
+		public void Add(HTMLElementShadow shadow)
 		{
-			company.Parent = parent;
-			col.Add(company);
+			shadow.Parent = parent;
+			col.Add(shadow);
 		}
 
-		public void Remove(HTMLElementShadow company)
+		public void Remove(HTMLElementShadow shadow)
 		{
-			company.Parent = null;
-			col.Remove(company);
+			shadow.Parent = null;
+			col.Remove(shadow);
 		}
 
 		public int Count
