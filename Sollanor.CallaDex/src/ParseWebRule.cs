@@ -152,9 +152,9 @@ namespace Sollanor.CallaDex
 			if (skipurl != null && skipurl != "")
 				while (iterateAnchor < anchors.Count)
 				{
-					string text2 = anchors[iterateAnchor].Text;
+					string anchorText = anchors[iterateAnchor].Text;
 
-					if (text2 != null && text2.Length > 0 && ( text2 == skipurl || skipurl.EndsWith(text2) || skipurl.StartsWith(text2) ))
+					if (anchorText != null && anchorText.Length > 0 && ( anchorText == skipurl || skipurl.EndsWith(anchorText) || skipurl.StartsWith(anchorText) ))
 						{ iterateAnchor++; break; }
 
 					iterateAnchor++;
@@ -207,11 +207,11 @@ namespace Sollanor.CallaDex
 
 					while (iterateAnchor < anchors.Count)
 					{
-						string text2 = anchors[iterateAnchor].Text;
+						string anchorText = anchors[iterateAnchor].Text;
 
 						// An anchor matches if its text equals the item text or is a prefix or
 						// suffix of it, e.g. anchor "Budget" matches "Budget talks resume".
-						if (text2 != null && text2.Length > 0 && ( text2 == url || url.EndsWith(text2) || url.StartsWith(text2) ))
+						if (anchorText != null && anchorText.Length > 0 && ( anchorText == url || url.EndsWith(anchorText) || url.StartsWith(anchorText) ))
 						{
 							info.Url = anchors[iterateAnchor].Url;
 							foundLink = true;
