@@ -250,8 +250,7 @@ namespace Sollanor.CallaDex
 								Match match = Regex.Match(explorer.InnerText, ExtractFilter.Replace("\"title\"", Regex.Escape(info.Title.Trim())));
 								if (!shortTextMissing)
 								{
-									string cont = match.Groups["contents"].Value;
-									info.ShortText = cont;
+									info.ShortText = match.Groups["contents"].Value;
 									// Parse FullText...
 									if (FullText_ != null)
 										FullText_(explorer.InnerText);
@@ -260,8 +259,7 @@ namespace Sollanor.CallaDex
 								{
 									if (info.ShortText == "")
 									{
-										string shortText = match.Groups["shorttext"].Value;
-										info.ShortText = shortText;
+										info.ShortText = match.Groups["shorttext"].Value;
 									}
 									string fullText = match.Groups["fulltext"].Value;
 									// Parse FullText...
