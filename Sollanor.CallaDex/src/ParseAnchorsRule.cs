@@ -218,7 +218,7 @@ namespace Sollanor.CallaDex
 					continue;
 				}
 
-				string dateTimeRegExp = null;
+				string dateTimeFormat = null;
 				Match match;
 
 				try
@@ -227,7 +227,7 @@ namespace Sollanor.CallaDex
 						Algorithms.FilterTimeTag(ExtractFilter.Replace("\"title\"", Regex.Escape(info.Title))));
 					// The time format is read from the unfiltered extract filter while the regex
 					// uses the filtered one.
-					dateTimeRegExp = Algorithms.ExtractDateTimeFormat(ExtractFilter);
+					dateTimeFormat = Algorithms.ExtractDateTimeFormat(ExtractFilter);
 				}
 				catch
 				{
@@ -259,14 +259,14 @@ namespace Sollanor.CallaDex
 				// DateTime from ExtractFilter?
 				try
 				{
-					if (dateTimeRegExp != null)
+					if (dateTimeFormat != null)
 					{
 						try 
 						{
 							info.CreatedAt = 
 								Algorithms.ParseDateTimeExact(
 								match.Groups["time"].Value, 
-								dateTimeRegExp);
+								dateTimeFormat);
 						}
 						catch 
 						{ 
