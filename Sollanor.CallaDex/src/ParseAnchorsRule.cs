@@ -183,11 +183,11 @@ namespace Sollanor.CallaDex
 
 				bool foundUrl = false;
 				// Anchors sharing a URL give one item; a later anchor only fills a blank title.
-				foreach (Infolet i in result)
-					if (i.Url == info.Url)
+				foreach (Infolet existing in result)
+					if (existing.Url == info.Url)
 					{ 
-						if (i.Title == null ||i.Title.Trim() == "") 
-							i.Title = info.Title; 
+						if (existing.Title == null ||existing.Title.Trim() == "") 
+							existing.Title = info.Title; 
 						foundUrl = true; break; 
 					}
 
@@ -299,8 +299,8 @@ namespace Sollanor.CallaDex
 				// Don't add duplicates
 				bool isDuplicate = false;
 				// Titles are unique in the output; the first one processed wins.
-				foreach (Infolet ii in newResult)
-					if (ii.Title == info.Title)
+				foreach (Infolet added in newResult)
+					if (added.Title == info.Title)
 					{ isDuplicate = true; break; }
 
 				if (isDuplicate)
