@@ -17,9 +17,9 @@ namespace Sollanor.CallaDex
 				if(element is IHTMLFormElement)
 				{
 					m_browser = browser;
-					IHTMLFormElement result = (IHTMLFormElement)element;
+					IHTMLFormElement form = (IHTMLFormElement)element;
 					browser.NavigateOk += new CallaDexExplorer.CallaDexExplorerEvent(this.NavigateOk);
-					result.submit();
+					form.submit();
 					break;
 				}
 			}

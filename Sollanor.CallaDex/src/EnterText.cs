@@ -26,20 +26,20 @@ namespace Sollanor.CallaDex
 			{
 				if(element is IHTMLInputElement)
 				{
-					IHTMLInputElement result = (IHTMLInputElement)element;
-					if(result.name.Equals(name))
+					IHTMLInputElement input = (IHTMLInputElement)element;
+					if(input.name.Equals(name))
 					{
-						result.value = text;
+						input.value = text;
 					}
 				}
 				else
 					if(element is IHTMLTextAreaElement)
 				{
 					
-					IHTMLTextAreaElement result = (IHTMLTextAreaElement)element;
-					if(result.name.Equals(name))
+					IHTMLTextAreaElement textArea = (IHTMLTextAreaElement)element;
+					if(textArea.name.Equals(name))
 					{
-						result.value = text;
+						textArea.value = text;
 					}
 				}
 			}

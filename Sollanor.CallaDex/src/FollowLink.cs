@@ -27,11 +27,11 @@ namespace Sollanor.CallaDex
 			{
 				if(element is IHTMLAnchorElement)
 				{
-					IHTMLAnchorElement result = (IHTMLAnchorElement)element;
+					IHTMLAnchorElement anchor = (IHTMLAnchorElement)element;
 					if(element.innerText == m_linkText)
 					{
 						browser.NavigateOk += new CallaDexExplorer.CallaDexExplorerEvent(this.NavigateOk);
-						browser.Navigate(result.@href);
+						browser.Navigate(anchor.@href);
 						break;
 					}
 				}

@@ -27,10 +27,10 @@ namespace Sollanor.CallaDex
 			{
 				if(element is IHTMLInputElement)
 				{
-					IHTMLInputElement result = (IHTMLInputElement)element;
-					if(result.name == m_buttonName)
+					IHTMLInputElement input = (IHTMLInputElement)element;
+					if(input.name == m_buttonName)
 					{
-						if(result.type == "submit")
+						if(input.type == "submit")
 						{
 							browser.NavigateOk += new CallaDexExplorer.CallaDexExplorerEvent(this.NavigateOk);
 							element.click();
