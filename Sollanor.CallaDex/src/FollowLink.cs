@@ -31,7 +31,7 @@ namespace Sollanor.CallaDex
 					if(element.innerText == m_linkText)
 					{
 						browser.NavigateOk += new CallaDexExplorer.CallaDexExplorerEvent(this.NavigateOk);
-						browser.Navigate(anchor.@href);
+						browser.Navigate(anchor.href);
 						break;
 					}
 				}
