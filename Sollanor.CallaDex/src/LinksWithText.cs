@@ -33,9 +33,9 @@ namespace Sollanor.CallaDex
 			{
 				if(elem is IHTMLAnchorElement)
 				{
-					IHTMLAnchorElement myElem = (IHTMLAnchorElement)elem;
+					IHTMLAnchorElement anchor = (IHTMLAnchorElement)elem;
 					// Match is a substring test on href; anchors with empty text are skipped.
-					if(myElem.href.IndexOf(text) != -1)
+					if(anchor.href.IndexOf(text) != -1)
 					{
 						string content = (elem as IHTMLElement).innerText;
 						if(content != null && content.Length > 0)
