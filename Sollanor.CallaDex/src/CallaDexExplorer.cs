@@ -39,9 +39,9 @@ namespace Sollanor.CallaDex
 		public void Navigate(string url)
 		{
 			// Unused optional navigation arguments are passed by reference as null.
-			object[] obj = new Object[4];
+			object[] optionalArgs = new Object[4];
 
-			m_browser.Navigate(url, ref obj[0], ref obj[1], ref obj[2], ref obj[3]);
+			m_browser.Navigate(url, ref optionalArgs[0], ref optionalArgs[1], ref optionalArgs[2], ref optionalArgs[3]);
 		}
 
 		public HTMLDocument Document
