@@ -7,7 +7,7 @@ namespace Sollanor.CallaDex
 		private CallaDexExplorer m_browser;
 		private System.Collections.ArrayList m_set = new System.Collections.ArrayList();
 
-		private int count;
+		private int position;
 
 		~WebAgentCollection()
 		{
@@ -69,7 +69,7 @@ namespace Sollanor.CallaDex
 		public void Act()
 		{
 			// Restarting resets the position to the first agent.
-			count = 0;
+			position = 0;
 			Next();
 		}
 
@@ -79,9 +79,9 @@ namespace Sollanor.CallaDex
 		/// </summary>
 		private void Next()
 		{
-			if(count < this.Count)
+			if(position < this.Count)
 			{
-				this[count++].Act(this.Browser);
+				this[position++].Act(this.Browser);
 			}
 		}
 	}
