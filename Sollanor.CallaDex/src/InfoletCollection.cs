@@ -56,17 +56,17 @@ namespace Sollanor.CallaDex
 		{
 			get
 			{
-				int test = 0;
+				int checksum = 0;
 			
 				// Title
 				foreach (char c in this.Title)
-					test += c;
+					checksum += c;
 
 				// Text
 				foreach (char c in this.ShortText)
-					test += c;
+					checksum += c;
 
-				return test;
+				return checksum;
 			}
 		}
 
