@@ -301,9 +301,7 @@ namespace Sollanor.CallaDex
 			//Try english time format	
 			try
 			{
-				DateTime dt;
-				dt = DateTime.Parse(text);
-				return dt;
+				return DateTime.Parse(text);
 			}
 			catch { }
 			

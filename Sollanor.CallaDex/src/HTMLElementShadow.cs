@@ -157,8 +157,7 @@ namespace Sollanor.CallaDex
 		/// </summary>
 		public IHTMLDocument2 BuildHTMLDocument()
 		{
-			HTMLDocumentClass htmlDoc = new HTMLDocumentClass();
-			IHTMLDocument2 doc2 = htmlDoc;
+			IHTMLDocument2 doc2 = new HTMLDocumentClass();
 			doc2.write(this.Element.outerHTML);
 			doc2.close();
 
