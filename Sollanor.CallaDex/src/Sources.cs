@@ -145,14 +145,14 @@ namespace Sollanor.CallaDex
 			return col;
 		}
 
-		public void Add(Rule Rule)
+		public void Add(Rule rule)
 		{
-			col.Add(Rule);
+			col.Add(rule);
 		}
 
-		public void Remove(Rule Rule)
+		public void Remove(Rule rule)
 		{
-			col.Remove(Rule);
+			col.Remove(rule);
 		}
 
 		public int Count
@@ -172,12 +172,12 @@ namespace Sollanor.CallaDex
 
 		public Rule[] GetRules()
 		{
-			Rule[] Rules = new Rule[Count];
+			Rule[] rules = new Rule[Count];
 			for (int i = 0; i < Count; i++)
 			{
-				Rules[i] = this[i];
+				rules[i] = this[i];
 			}
-			return Rules;
+			return rules;
 		}
 
 		public void CopyTo(Array array, int index)
