@@ -27,17 +27,17 @@ namespace Sollanor.CallaDex
 		{
 			child1 = new HTMLElementShadow(s1);				//clone of parent 1 shadow
 			child2 = new HTMLElementShadow(s2);				//clone of parent 2 shadow
-			ArrayList c1GoodBoys = GetCrossoverCandidates(child1);
-			ArrayList c2GoodBoys = GetCrossoverCandidates(child2);
-			if(c1GoodBoys.Count < 2 || c2GoodBoys.Count < 2) return;
+			ArrayList c1Candidates = GetCrossoverCandidates(child1);
+			ArrayList c2Candidates = GetCrossoverCandidates(child2);
+			if(c1Candidates.Count < 2 || c2Candidates.Count < 2) return;
 
 			// Lower bound 1 skips index 0, the root, so a root is never swapped. For 5 candidates
 			// the index falls in 1 to 4.
-			int c1RandIndex = (rand.Next(1, c1GoodBoys.Count));
-			int c2RandIndex = (rand.Next(1, c2GoodBoys.Count));
+			int c1RandIndex = (rand.Next(1, c1Candidates.Count));
+			int c2RandIndex = (rand.Next(1, c2Candidates.Count));
 
-			HTMLElementShadow c1Mutator = (HTMLElementShadow)c1GoodBoys[c1RandIndex];
-			HTMLElementShadow c2Mutator = (HTMLElementShadow)c2GoodBoys[c2RandIndex];
+			HTMLElementShadow c1Mutator = (HTMLElementShadow)c1Candidates[c1RandIndex];
+			HTMLElementShadow c2Mutator = (HTMLElementShadow)c2Candidates[c2RandIndex];
 
 			HTMLElementShadow c1ParentOfMutator = c1Mutator.Parent;
 			HTMLElementShadow c2ParentOfMutator = c2Mutator.Parent;
@@ -55,12 +55,12 @@ namespace Sollanor.CallaDex
 		// removing frames and tables
 		private static ArrayList GetMutationCandidates(HTMLElementShadow s)
 		{
-			ArrayList mGoodBoys = new ArrayList();
-			Process1(s, ref mGoodBoys);
-			return mGoodBoys;
+			ArrayList candidates = new ArrayList();
+			AddMutationCandidates(s, ref candidates);
+			return candidates;
 		}
 
-		private static void Process1(HTMLElementShadow s, ref ArrayList candidates)
+		private static void AddMutationCandidates(HTMLElementShadow s, ref ArrayList candidates)
 		{
 			if(s.Hidden) return;
 
@@ -76,22 +76,22 @@ namespace Sollanor.CallaDex
 
 			foreach(HTMLElementShadow child in s.Children)
 			{
-				Process1(child, ref candidates);
+				AddMutationCandidates(child, ref candidates);
 			}
 		}
 
 		private static ArrayList GetCrossoverCandidates(HTMLElementShadow s)
 		{
-			ArrayList coGoodBoys = new ArrayList();
-			Process2(s, ref coGoodBoys);
-			return coGoodBoys;
+			ArrayList candidates = new ArrayList();
+			AddCrossoverCandidates(s, ref candidates);
+			return candidates;
 		}
 
 		/// <summary>
 		/// Collects visible nodes in preorder, root first; an invisible node and its whole subtree
 		/// are left out.
 		/// </summary>
-		private static void Process2(HTMLElementShadow s, ref ArrayList candidates)
+		private static void AddCrossoverCandidates(HTMLElementShadow s, ref ArrayList candidates)
 		{
 			if(s.Visible == false) return;
 
@@ -99,7 +99,7 @@ namespace Sollanor.CallaDex
 			
 			foreach(HTMLElementShadow child in s.Children)
 			{
-				Process2(child, ref candidates);
+				AddCrossoverCandidates(child, ref candidates);
 			}
 		}
 	}

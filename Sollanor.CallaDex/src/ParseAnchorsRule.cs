@@ -183,11 +183,11 @@ namespace Sollanor.CallaDex
 
 				bool foundUrl = false;
 				// Anchors sharing a URL give one item; a later anchor only fills a blank title.
-				foreach (Infolet i in result)
-					if (i.Url == info.Url)
+				foreach (Infolet existing in result)
+					if (existing.Url == info.Url)
 					{ 
-						if (i.Title == null ||i.Title.Trim() == "") 
-							i.Title = info.Title; 
+						if (existing.Title == null ||existing.Title.Trim() == "") 
+							existing.Title = info.Title; 
 						foundUrl = true; break; 
 					}
 
@@ -218,7 +218,7 @@ namespace Sollanor.CallaDex
 					continue;
 				}
 
-				string dateTimeRegExp = null;
+				string dateTimeFormat = null;
 				Match match;
 
 				try
@@ -227,7 +227,7 @@ namespace Sollanor.CallaDex
 						Algorithms.FilterTimeTag(ExtractFilter.Replace("\"title\"", Regex.Escape(info.Title))));
 					// The time format is read from the unfiltered extract filter while the regex
 					// uses the filtered one.
-					dateTimeRegExp = Algorithms.ExtractDateTimeFormat(ExtractFilter);
+					dateTimeFormat = Algorithms.ExtractDateTimeFormat(ExtractFilter);
 				}
 				catch
 				{
@@ -259,14 +259,14 @@ namespace Sollanor.CallaDex
 				// DateTime from ExtractFilter?
 				try
 				{
-					if (dateTimeRegExp != null)
+					if (dateTimeFormat != null)
 					{
 						try 
 						{
 							info.CreatedAt = 
 								Algorithms.ParseDateTimeExact(
 								match.Groups["time"].Value, 
-								dateTimeRegExp);
+								dateTimeFormat);
 						}
 						catch 
 						{ 
@@ -299,8 +299,8 @@ namespace Sollanor.CallaDex
 				// Don't add duplicates
 				bool isDuplicate = false;
 				// Titles are unique in the output; the first one processed wins.
-				foreach (Infolet ii in newResult)
-					if (ii.Title == info.Title)
+				foreach (Infolet added in newResult)
+					if (added.Title == info.Title)
 					{ isDuplicate = true; break; }
 
 				if (isDuplicate)
