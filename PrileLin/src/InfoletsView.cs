@@ -161,7 +161,7 @@ namespace PrileLin
 			InitializeAgentsCombo();
 
 			explorer = new Sollanor.Internet.Explorer(axWebBrowser1);
-			explorer.DocumentComplete += new Sollanor.Internet.Explorer.ExplorerEventHandler(InitializeInfolets4);
+			explorer.DocumentComplete += new Sollanor.Internet.Explorer.ExplorerEventHandler(InitializeInfoletsThread);
 		}
 
 		/// <summary>
@@ -234,7 +234,7 @@ namespace PrileLin
 		{
 			if (SourcesNavigation) return;
 
-			this.thread = new Thread(new ThreadStart(InitializeInfolets3));
+			this.thread = new Thread(new ThreadStart(InitializeInfolets));
 			thread.Start();
 		}
 
@@ -265,11 +265,11 @@ namespace PrileLin
 		/// `about:blank`, and this handler then starts a render thread. When `SourcesNavigation` is
 		/// set, a help or download page is showing and must not be overwritten.
 		/// </summary>
-		private void InitializeInfolets4()
+		private void InitializeInfoletsThread()
 		{
 			if (SourcesNavigation) return;
 
-			this.thread = new Thread(new ThreadStart(InitializeInfolets3));
+			this.thread = new Thread(new ThreadStart(InitializeInfolets));
 			thread.Start();
 		}
 
@@ -278,7 +278,7 @@ namespace PrileLin
 		/// same `#` to quote fallback and adds an extra repaint at 200 items. Nothing shown here
 		/// starts it.
 		/// </summary>
-		private void InitializeInfolets2()
+		private void InitializeInfoletsFromDataSet()
 		{
 			mutex.WaitOne();
 			try
@@ -368,7 +368,7 @@ namespace PrileLin
 		/// new worker waits until the previous one has released its connection and reader. A
 		/// non-null `thread` means "keep going". `StopUpdateThread` nulls it to end the loop early.
 		/// </summary>
-		private void InitializeInfolets3() 
+		private void InitializeInfolets() 
 		{
 			mutex.WaitOne();
 			OleDbDataReader dataReader = null;
@@ -559,7 +559,7 @@ namespace PrileLin
 			if( disposing )
 			{
 				this.timerIdle.Stop();
-				explorer.DocumentComplete -= new Sollanor.Internet.Explorer.ExplorerEventHandler(InitializeInfolets4);
+				explorer.DocumentComplete -= new Sollanor.Internet.Explorer.ExplorerEventHandler(InitializeInfoletsThread);
 				explorer = null;
 				if(components != null)
 				{
@@ -2172,7 +2172,7 @@ namespace PrileLin
 		}
 
 		/// <summary>
-		/// Cancels the worker by nulling `thread` and aborting it. `InitializeInfolets3` reads a
+		/// Cancels the worker by nulling `thread` and aborting it. `InitializeInfolets` reads a
 		/// null `thread` as "cancelled": it stops its read loop, skips the final paint and sets
 		/// `updateAborted`. The wait is capped at 500 ms so the UI thread never blocks longer than
 		/// that. The final `Reset` makes the next wait start unsignalled. Clearing

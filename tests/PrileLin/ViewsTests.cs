@@ -79,7 +79,7 @@ namespace Tests
 		// Starts a render as a loaded page does; it then waits for the window to draw its first page.
 		static void Rendering(Form view)
 		{
-			ViewerTests.Call(view, "InitializeInfolets4");
+			ViewerTests.Call(view, "InitializeInfoletsThread");
 			Thread.Sleep(200);
 		}
 
