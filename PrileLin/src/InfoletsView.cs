@@ -300,7 +300,7 @@ namespace PrileLin
 				}
 
 				StringBuilder values = new StringBuilder();
-				int cc = 0;
+				int count = 0;
 				explorer.SetHtmlBody("<BODY><FONT face=Arial size=2></FONT></BODY>");
 				values.Append("<a name=\"top\"></a>");
 				
@@ -333,8 +333,8 @@ namespace PrileLin
 
 						values.Append("<BR><BR>");
 
-						cc++;
-						if (cc == 20 || cc == 100 || cc == 200)
+						count++;
+						if (count == 20 || count == 100 || count == 200)
 							explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>" + values.ToString() + "</FONT></BODY>");
 
 						UpdateDateTime();
@@ -344,7 +344,7 @@ namespace PrileLin
 				{
 					try
 					{
-						object[] z = new object[1] {cc};
+						object[] z = new object[1] {count};
 						statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z);
 					}
 					catch (System.Exception) {}
@@ -402,7 +402,7 @@ namespace PrileLin
 				}
 
 				StringBuilder values = new StringBuilder();
-				int cc = 0;
+				int count = 0;
 				explorer.SetHtmlBody("<BODY><FONT face=Arial size=2></FONT></BODY>");
 				values.Append("<a name=\"top\"></a>");
 
@@ -419,7 +419,7 @@ namespace PrileLin
 					DateTime createdAt = dataReader.GetDateTime(1);
 					DateTime foundAt = dataReader.GetDateTime(2);
 
-					// Rows with an empty title are skipped entirely and do not count toward `cc`.
+					// Rows with an empty title are skipped entirely and are not counted in `count`.
 					if (!title.Equals(""))
 					{
 						if (url.StartsWith("http://") || url.StartsWith("ftp://"))
@@ -453,11 +453,11 @@ namespace PrileLin
 
 						values.Append("<BR><BR>");
 
-						cc++;
+						count++;
 						// The page is repainted after 20 and after 100 items so early results
 						// appear while the rest are still loading. The full page is painted once
 						// more after the loop.
-						if (cc == 20 || cc == 100)
+						if (count == 20 || count == 100)
 							explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>" + values.ToString() + "</FONT></BODY>");
 
 						BeginInvoke(new MethodInvoker(UpdateDateTime));
@@ -470,7 +470,7 @@ namespace PrileLin
 
 				if (thread != null) 
 				{
-					object[] z = new object[1] {cc};
+					object[] z = new object[1] {count};
 					statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z);
 				}
 			}
@@ -528,10 +528,10 @@ namespace PrileLin
 		/// </summary>
 		public string GetInterval(DateTime t)
 		{
-		TimeSpan x = System.DateTime.Now - t;
-		int hours = (int) x.TotalHours;
-		int minutes = (int) x.TotalMinutes;
-		int days = (int) x.TotalDays;
+		TimeSpan span = System.DateTime.Now - t;
+		int hours = (int) span.TotalHours;
+		int minutes = (int) span.TotalMinutes;
+		int days = (int) span.TotalDays;
 
 		if (hours == 0)
 		{
