@@ -194,10 +194,10 @@ namespace PrileLin
 		{
 			// Encodes as Latin-1 bytes before URL-encoding, so each character becomes a single %XX
 			// byte, for example "é" becomes "%E9".
-			byte[] ret = Encoding.GetEncoding("iso-8859-1").GetBytes(text); 
+			byte[] bytes = Encoding.GetEncoding("iso-8859-1").GetBytes(text); 
 			// UrlEncode turns spaces into "+", which a mailto client would show as a literal plus.
 			// Replacing it gives "a b" becoming "a%20b".
-			return HttpUtility.UrlEncode(ret).Replace("+", "%20");
+			return HttpUtility.UrlEncode(bytes).Replace("+", "%20");
 		}
 
 		private void InitializeInfoletsThread()
@@ -253,45 +253,45 @@ namespace PrileLin
 				StringBuilder html = new StringBuilder(coll.Count * 300);
 				html.Append("<a name=\"top\"></a>");
 
-				foreach (Infolet infolets in coll)
+				foreach (Infolet infolet in coll)
 				{
 					if (bThreadPendingAbort)
 						break;
 
 					// Items with a blank title are skipped and not counted in n.
-					if (infolets.Title.Trim() != "")
+					if (infolet.Title.Trim() != "")
 					{
-						if (infolets.Url.StartsWith("http://") || infolets.Url.StartsWith("ftp://"))
+						if (infolet.Url.StartsWith("http://") || infolet.Url.StartsWith("ftp://"))
 						{
 							html.Append("<B><A target=_blank href=\"");
-							html.Append(HttpUtility.HtmlAttributeEncode(infolets.Url));
+							html.Append(HttpUtility.HtmlAttributeEncode(infolet.Url));
 							html.Append("\">");
-							html.Append(HttpUtility.HtmlEncode(infolets.Title.Trim()));
+							html.Append(HttpUtility.HtmlEncode(infolet.Title.Trim()));
 							html.Append("</A></B>");
 						}
 						else
 						{
 							html.Append("<B>");
-							html.Append(HttpUtility.HtmlEncode(infolets.Title.Trim()));
+							html.Append(HttpUtility.HtmlEncode(infolet.Title.Trim()));
 							html.Append("</B>");
 						}
 
 						// Use mailto to send the processed infolet
 						html.Append("&nbsp;&nbsp;&nbsp;<a href=\"mailto:?subject=");
-						html.Append(EncodeText(infolets.Title.Trim()));
+						html.Append(EncodeText(infolet.Title.Trim()));
 						html.Append("&body=");
-						html.Append(EncodeText(infolets.Title.Trim()));
+						html.Append(EncodeText(infolet.Title.Trim()));
 						html.Append("%0d%0a%0d%0a");
-						html.Append(EncodeText(infolets.ShortText.Trim()));
+						html.Append(EncodeText(infolet.ShortText.Trim()));
 						html.Append("%0d%0a%0d%0a");
 						// The URL is encoded with UrlEncode alone, so any space in it stays as
 						// "+".
-						html.Append(HttpUtility.UrlEncode(infolets.Url));
+						html.Append(HttpUtility.UrlEncode(infolet.Url));
 						html.Append("%0d%0a%0d%0a");
 						html.Append(EncodeText("Source: InfoletNews - "));
-						html.Append(EncodeText(infolets.Source));
+						html.Append(EncodeText(infolet.Source));
 						html.Append(EncodeText(" - "));
-						html.Append(EncodeText(infolets.FoundAt.ToShortTimeString()));
+						html.Append(EncodeText(infolet.FoundAt.ToShortTimeString()));
 						html.Append("\"");
 						html.Append("><img border=0 src='file://");
 						html.Append(installPath);
@@ -303,38 +303,38 @@ namespace PrileLin
 						html.Append("<I>");
 						// A zero time of day is taken to mean only the date is known, so no
 						// creation time is shown.
-						if (infolets.CreatedAt.TimeOfDay.Ticks == 0)
+						if (infolet.CreatedAt.TimeOfDay.Ticks == 0)
 						{
-							html.Append(GetInterval(infolets.FoundAt));
+							html.Append(GetInterval(infolet.FoundAt));
 							html.Append(" - ");
-							html.Append(HttpUtility.HtmlEncode(infolets.Source));
+							html.Append(HttpUtility.HtmlEncode(infolet.Source));
 						}
 						else
 						{
-							html.Append(GetInterval(infolets.FoundAt));
+							html.Append(GetInterval(infolet.FoundAt));
 							html.Append(" - ");
-							html.Append(HttpUtility.HtmlEncode(infolets.Source));
+							html.Append(HttpUtility.HtmlEncode(infolet.Source));
 							html.Append(" - ");
-							html.Append(infolets.CreatedAt.ToShortTimeString());
+							html.Append(infolet.CreatedAt.ToShortTimeString());
 						}
 						html.Append("</I>");
 
 						// Text
-						if (infolets.ShortText.Length > 0)
+						if (infolet.ShortText.Length > 0)
 						{
 							html.Append("<BR>");
 							// Text longer than 250 characters is cut to its first 250 before
 							// HTML-encoding, so no entity is split.
-							if (infolets.ShortText.Length > 250)
-								html.Append(HttpUtility.HtmlEncode(infolets.ShortText.Substring(0, 250)));
+							if (infolet.ShortText.Length > 250)
+								html.Append(HttpUtility.HtmlEncode(infolet.ShortText.Substring(0, 250)));
 							else
-								html.Append(HttpUtility.HtmlEncode(infolets.ShortText));
+								html.Append(HttpUtility.HtmlEncode(infolet.ShortText));
 						}
 
 						if (bShowUrl)
 						{
 							html.Append("<BR><font color=\"#909090\">");
-							html.Append(HttpUtility.HtmlEncode(infolets.Url));
+							html.Append(HttpUtility.HtmlEncode(infolet.Url));
 							html.Append("</font>");
 						}
 
@@ -1081,9 +1081,9 @@ namespace PrileLin
 
 			ArrayList newList = new ArrayList();
 
-			foreach (Agent page in BribeNia.InfoletNews.System.Agents)
-				if (!page.Hidden)
-					newList.Add(page.Name);
+			foreach (Agent agent in BribeNia.InfoletNews.System.Agents)
+				if (!agent.Hidden)
+					newList.Add(agent.Name);
 
 			// Tabs show visible topics sorted by name, not in stored order.
 			newList.Sort();
@@ -1339,10 +1339,10 @@ namespace PrileLin
 
 		private void menuItemWizard_Click(object sender, System.EventArgs e)
 		{
-			InfoletNewsWizard.Wizard worker = new InfoletNewsWizard.Wizard();
-			worker.ShowDialog();	
+			InfoletNewsWizard.Wizard wizard = new InfoletNewsWizard.Wizard();
+			wizard.ShowDialog();	
 
-			if (worker.IsDirty)
+			if (wizard.IsDirty)
 			{
 				// Clearing the selection before rebuilding means that setting the index again
 				// always raises SelectedIndexChanged and reloads, even for the same index.
@@ -1440,21 +1440,21 @@ namespace PrileLin
 					}
 
 					text += "<b>Sources</b><br>";
-					foreach (BribeNia.Rule res in BribeNia.InfoletNews.System.Sources)
+					foreach (BribeNia.Rule source in BribeNia.InfoletNews.System.Sources)
 					{
-						if (res.IsRunning)
+						if (source.IsRunning)
 						{
-							DateTime checkTime = res.RefreshedAt;
-							if (checkTime.AddMinutes(res.RefreshInterval) < DateTime.Now)
+							DateTime checkTime = source.RefreshedAt;
+							if (checkTime.AddMinutes(source.RefreshInterval) < DateTime.Now)
 							{
 								text += "<i>";
-								text += res.RefreshedAt + " - " + (res.IsRunning ? "1" : "0") + " - " + res.Name + "<br>";
+								text += source.RefreshedAt + " - " + (source.IsRunning ? "1" : "0") + " - " + source.Name + "<br>";
 								text += "</i>";
 								continue;
 							}
 						}
 						
-						text += res.RefreshedAt + " - " + (res.IsRunning ? "1" : "0") + " - " + res.Name + "<br>";
+						text += source.RefreshedAt + " - " + (source.IsRunning ? "1" : "0") + " - " + source.Name + "<br>";
 					}
 				}
 				catch (Exception x)
