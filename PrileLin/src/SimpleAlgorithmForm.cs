@@ -106,7 +106,7 @@ namespace PrileLin
 			finished.Reset();
 			switch (rule.SourceTypeID)
 			{
-				case 3:
+				case InfoletNewsWizard.NewSourceForm.RssSourceType:
 					ParseRssRule rss = new ParseRssRule(rule.SourceName);
 					rss.Finished += new ParseRssRule.FinishedHandler(rule_Finished);
 					abort = new MethodInvoker(rss.Abort);
