@@ -136,20 +136,17 @@ namespace PrileLin
 
 		private void SetNumberOfInfolets(int n)
 		{
-			object[] parameters = new object[] {n};
-			statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), parameters);
+			statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[] {n});
 		}
 
 		private void SetProgressBarValue(int n)
 		{
-			object[] parameters = new object[] {-n};
-			statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), parameters);
+			statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[] {-n});
 		}
 
 		private void SetProgressBarMaximum(int max)
 		{
-			object[] parameters = new object[] {max};
-			statusBar.BeginInvoke(new StatusBarDelegate(ProgressBarSizeInvoker), parameters);
+			statusBar.BeginInvoke(new StatusBarDelegate(ProgressBarSizeInvoker), new object[] {max});
 		}
 
 		/// <summary>

@@ -377,9 +377,7 @@ namespace PrileLin
 					PopupPackage i=(PopupPackage)queue.Dequeue();
 					if(InvokeRequired)
 					{
-						object[] args=new object[1];
-						args[0]=i;
-						this.Invoke(new UpdatePopupDelegate(UpdatePopup), args);
+						this.Invoke(new UpdatePopupDelegate(UpdatePopup), new object[] {i});
 						this.Invoke(new UpdateLocationDelegate(ShowUp));
 					}
 					else

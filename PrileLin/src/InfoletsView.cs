@@ -220,13 +220,11 @@ namespace PrileLin
 				}
 			}
 
-			TabPage tab = new TabPage(showAllTxt);
-			tabControlAgents.TabPages.Add(tab);
+			tabControlAgents.TabPages.Add(new TabPage(showAllTxt));
 
 			foreach (DataSetAgents.AgentsRow a in dataSetAgents.Agents.Rows)
 			{
-				TabPage t = new TabPage(a.Name);
-				tabControlAgents.TabPages.Add(t);
+				tabControlAgents.TabPages.Add(new TabPage(a.Name));
 			}
 		}
 
@@ -285,8 +283,7 @@ namespace PrileLin
 			{
 				explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>...</FONT></BODY>");
 
-				object[] z2 = new object[1] {0};
-				statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z2);
+				statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[1] {0});
 
 				dataSetInfolets.Clear();
 				try
@@ -344,8 +341,7 @@ namespace PrileLin
 				{
 					try
 					{
-						object[] z = new object[1] {count};
-						statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z);
+						statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[1] {count});
 					}
 					catch (System.Exception) {}
 					dataSetInfolets.Clear();
@@ -376,8 +372,7 @@ namespace PrileLin
 			{
 				explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>...</FONT></BODY>");
 
-				object[] z2 = new object[1] { 0 };
-				statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z2);
+				statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[1] { 0 });
 
 				// The shared connection may already be open if another caller left it that way. It
 				// is opened only when closed, and it is always closed again in the `finally`
@@ -470,8 +465,7 @@ namespace PrileLin
 
 				if (thread != null) 
 				{
-					object[] z = new object[1] {count};
-					statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z);
+					statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[1] {count});
 				}
 			}
 			catch (System.Exception ex)
