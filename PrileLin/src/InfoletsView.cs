@@ -158,7 +158,7 @@ namespace PrileLin
 
 			oleDbDataAdapterRules.Fill(dataSetRuleNames);
 			
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			explorer = new Sollanor.Internet.Explorer(axWebBrowser1);
 			explorer.DocumentComplete += new Sollanor.Internet.Explorer.ExplorerEventHandler(InitializeInfoletsThread);
@@ -183,7 +183,7 @@ namespace PrileLin
 		/// created and the fill is retried. If that also fails, the form closes and no tabs are
 		/// added.
 		/// </summary>
-		private void InitializeAgentsCombo()
+		private void InitializeAgentTabs()
 		{
 			// The selection is reset before the tabs are cleared so the index-changed handler does
 			// not look up a tab that no longer exists.
@@ -2345,7 +2345,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 				tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
@@ -2448,7 +2448,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 			tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
@@ -2501,7 +2501,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 				tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
@@ -2530,7 +2530,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 			tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
@@ -2541,7 +2541,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent, true);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 			tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
