@@ -158,10 +158,10 @@ namespace PrileLin
 
 			oleDbDataAdapterRules.Fill(dataSetRuleNames);
 			
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			explorer = new Sollanor.Internet.Explorer(axWebBrowser1);
-			explorer.DocumentComplete += new Sollanor.Internet.Explorer.ExplorerEventHandler(InitializeInfolets4);
+			explorer.DocumentComplete += new Sollanor.Internet.Explorer.ExplorerEventHandler(InitializeInfoletsThread);
 		}
 
 		/// <summary>
@@ -183,7 +183,7 @@ namespace PrileLin
 		/// created and the fill is retried. If that also fails, the form closes and no tabs are
 		/// added.
 		/// </summary>
-		private void InitializeAgentsCombo()
+		private void InitializeAgentTabs()
 		{
 			// The selection is reset before the tabs are cleared so the index-changed handler does
 			// not look up a tab that no longer exists.
@@ -220,13 +220,11 @@ namespace PrileLin
 				}
 			}
 
-			TabPage tab = new TabPage(showAllTxt);
-			tabControlAgents.TabPages.Add(tab);
+			tabControlAgents.TabPages.Add(new TabPage(showAllTxt));
 
 			foreach (DataSetAgents.AgentsRow a in dataSetAgents.Agents.Rows)
 			{
-				TabPage t = new TabPage(a.Name);
-				tabControlAgents.TabPages.Add(t);
+				tabControlAgents.TabPages.Add(new TabPage(a.Name));
 			}
 		}
 
@@ -234,7 +232,7 @@ namespace PrileLin
 		{
 			if (SourcesNavigation) return;
 
-			this.thread = new Thread(new ThreadStart(InitializeInfolets3));
+			this.thread = new Thread(new ThreadStart(InitializeInfolets));
 			thread.Start();
 		}
 
@@ -265,11 +263,11 @@ namespace PrileLin
 		/// `about:blank`, and this handler then starts a render thread. When `SourcesNavigation` is
 		/// set, a help or download page is showing and must not be overwritten.
 		/// </summary>
-		private void InitializeInfolets4()
+		private void InitializeInfoletsThread()
 		{
 			if (SourcesNavigation) return;
 
-			this.thread = new Thread(new ThreadStart(InitializeInfolets3));
+			this.thread = new Thread(new ThreadStart(InitializeInfolets));
 			thread.Start();
 		}
 
@@ -278,15 +276,14 @@ namespace PrileLin
 		/// same `#` to quote fallback and adds an extra repaint at 200 items. Nothing shown here
 		/// starts it.
 		/// </summary>
-		private void InitializeInfolets2()
+		private void InitializeInfoletsFromDataSet()
 		{
 			mutex.WaitOne();
 			try
 			{
 				explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>...</FONT></BODY>");
 
-				object[] z2 = new object[1] {0};
-				statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z2);
+				statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[1] {0});
 
 				dataSetInfolets.Clear();
 				try
@@ -300,7 +297,7 @@ namespace PrileLin
 				}
 
 				StringBuilder values = new StringBuilder();
-				int cc = 0;
+				int count = 0;
 				explorer.SetHtmlBody("<BODY><FONT face=Arial size=2></FONT></BODY>");
 				values.Append("<a name=\"top\"></a>");
 				
@@ -333,8 +330,8 @@ namespace PrileLin
 
 						values.Append("<BR><BR>");
 
-						cc++;
-						if (cc == 20 || cc == 100 || cc == 200)
+						count++;
+						if (count == 20 || count == 100 || count == 200)
 							explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>" + values.ToString() + "</FONT></BODY>");
 
 						UpdateDateTime();
@@ -344,8 +341,7 @@ namespace PrileLin
 				{
 					try
 					{
-						object[] z = new object[1] {cc};
-						statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z);
+						statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[1] {count});
 					}
 					catch (System.Exception) {}
 					dataSetInfolets.Clear();
@@ -368,7 +364,7 @@ namespace PrileLin
 		/// new worker waits until the previous one has released its connection and reader. A
 		/// non-null `thread` means "keep going". `StopUpdateThread` nulls it to end the loop early.
 		/// </summary>
-		private void InitializeInfolets3() 
+		private void InitializeInfolets() 
 		{
 			mutex.WaitOne();
 			OleDbDataReader dataReader = null;
@@ -376,8 +372,7 @@ namespace PrileLin
 			{
 				explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>...</FONT></BODY>");
 
-				object[] z2 = new object[1] { 0 };
-				statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z2);
+				statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[1] { 0 });
 
 				// The shared connection may already be open if another caller left it that way. It
 				// is opened only when closed, and it is always closed again in the `finally`
@@ -402,7 +397,7 @@ namespace PrileLin
 				}
 
 				StringBuilder values = new StringBuilder();
-				int cc = 0;
+				int count = 0;
 				explorer.SetHtmlBody("<BODY><FONT face=Arial size=2></FONT></BODY>");
 				values.Append("<a name=\"top\"></a>");
 
@@ -419,7 +414,7 @@ namespace PrileLin
 					DateTime createdAt = dataReader.GetDateTime(1);
 					DateTime foundAt = dataReader.GetDateTime(2);
 
-					// Rows with an empty title are skipped entirely and do not count toward `cc`.
+					// Rows with an empty title are skipped entirely and are not counted in `count`.
 					if (!title.Equals(""))
 					{
 						if (url.StartsWith("http://") || url.StartsWith("ftp://"))
@@ -453,11 +448,11 @@ namespace PrileLin
 
 						values.Append("<BR><BR>");
 
-						cc++;
+						count++;
 						// The page is repainted after 20 and after 100 items so early results
 						// appear while the rest are still loading. The full page is painted once
 						// more after the loop.
-						if (cc == 20 || cc == 100)
+						if (count == 20 || count == 100)
 							explorer.SetHtmlBody("<BODY><FONT face=Arial size=2>" + values.ToString() + "</FONT></BODY>");
 
 						BeginInvoke(new MethodInvoker(UpdateDateTime));
@@ -470,8 +465,7 @@ namespace PrileLin
 
 				if (thread != null) 
 				{
-					object[] z = new object[1] {cc};
-					statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), z);
+					statusBar.BeginInvoke(new StatusBarDelegate(StatusBarInvoker), new object[1] {count});
 				}
 			}
 			catch (System.Exception ex)
@@ -528,10 +522,10 @@ namespace PrileLin
 		/// </summary>
 		public string GetInterval(DateTime t)
 		{
-		TimeSpan x = System.DateTime.Now - t;
-		int hours = (int) x.TotalHours;
-		int minutes = (int) x.TotalMinutes;
-		int days = (int) x.TotalDays;
+		TimeSpan span = System.DateTime.Now - t;
+		int hours = (int) span.TotalHours;
+		int minutes = (int) span.TotalMinutes;
+		int days = (int) span.TotalDays;
 
 		if (hours == 0)
 		{
@@ -559,7 +553,7 @@ namespace PrileLin
 			if( disposing )
 			{
 				this.timerIdle.Stop();
-				explorer.DocumentComplete -= new Sollanor.Internet.Explorer.ExplorerEventHandler(InitializeInfolets4);
+				explorer.DocumentComplete -= new Sollanor.Internet.Explorer.ExplorerEventHandler(InitializeInfoletsThread);
 				explorer = null;
 				if(components != null)
 				{
@@ -2172,7 +2166,7 @@ namespace PrileLin
 		}
 
 		/// <summary>
-		/// Cancels the worker by nulling `thread` and aborting it. `InitializeInfolets3` reads a
+		/// Cancels the worker by nulling `thread` and aborting it. `InitializeInfolets` reads a
 		/// null `thread` as "cancelled": it stops its read loop, skips the final paint and sets
 		/// `updateAborted`. The wait is capped at 500 ms so the UI thread never blocks longer than
 		/// that. The final `Reset` makes the next wait start unsignalled. Clearing
@@ -2351,7 +2345,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 				tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
@@ -2454,7 +2448,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 			tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
@@ -2507,7 +2501,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 				tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
@@ -2536,7 +2530,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 			tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
@@ -2547,7 +2541,7 @@ namespace PrileLin
 			AgentsForm agentsForm = new AgentsForm(currentAgent, true);
 			agentsForm.ShowDialog();
 
-			InitializeAgentsCombo();
+			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
 			tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
