@@ -255,8 +255,8 @@ namespace InfoletNewsWizard
 			this.MinimizeBox = false;
 			this.StartPosition = FormStartPosition.CenterParent;
 			this.Text = "InfoletNews Wizard";
-			this.Load += new EventHandler(this.Form1_Load);
-			this.Closing += new System.ComponentModel.CancelEventHandler(this.Form1_Closing);
+			this.Load += new EventHandler(this.Wizard_Load);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.Wizard_Closing);
 			this.ResumeLayout(false);
 		}
 	}

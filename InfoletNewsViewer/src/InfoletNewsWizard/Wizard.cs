@@ -259,7 +259,7 @@ namespace InfoletNewsWizard
 			UpdateControls();
 		}
 
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void Wizard_Load(object sender, System.EventArgs e)
 		{
 			InfoletNews.System.Sources.Refresh();
 			InfoletNews.System.Agents.Refresh();
@@ -674,7 +674,7 @@ namespace InfoletNewsWizard
 			}
 		}
 
-		private void Form1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		private void Wizard_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// Runs on every close. Save and Remove call Agents.Update before Close, so only their
 			// changes are kept.
