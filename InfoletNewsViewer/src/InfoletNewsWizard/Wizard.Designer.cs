@@ -161,7 +161,7 @@ namespace InfoletNewsWizard
 			this.labelSources.Location = new Point(36, 76);
 			this.labelSources.Size = new Size(400, 100);
 			this.tabPage3.Controls.AddRange(new Control[] {this.checkBoxSearch, this.checkBoxSources, this.labelSources});
-			this.buttonEditSources = AddButton(tabPage3, "Select sources...", 36, 184, 140, new EventHandler(this.button1_Click));
+			this.buttonEditSources = AddButton(tabPage3, "Select sources...", 36, 184, 140, new EventHandler(this.buttonEditSources_Click));
 			this.buttonRequest = AddButton(tabPage3, "Request a source...", 184, 184, 140, new EventHandler(this.buttonRequest_Click));
 			this.tabPage3.Enter += new EventHandler(this.tabPage3_Enter);
 

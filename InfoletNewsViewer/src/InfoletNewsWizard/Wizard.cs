@@ -413,7 +413,7 @@ namespace InfoletNewsWizard
 			new SourceApplyForm().ShowDialog();
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void buttonEditSources_Click(object sender, System.EventArgs e)
 		{
 			SelectRulesForm FORM = new SelectRulesForm(currentAgent);
 			if(FORM.ShowDialog() == DialogResult.OK)
