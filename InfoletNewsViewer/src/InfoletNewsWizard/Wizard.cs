@@ -395,16 +395,16 @@ namespace InfoletNewsWizard
 		
 		private void buttonAdvanced_Click(object sender, System.EventArgs e)
 		{
-			AdvancedSettingsForm FORM = new AdvancedSettingsForm(currentAgent);
+			AdvancedSettingsForm form = new AdvancedSettingsForm(currentAgent);
 
-			if(FORM.ShowDialog() == DialogResult.OK)
+			if(form.ShowDialog() == DialogResult.OK)
 			{
-				if(FORM.IsDirty)
+				if(form.IsDirty)
 				{
 					bDirty = true;
 				}
 			}
-			FORM.Dispose();
+			form.Dispose();
 		}
 
 
@@ -415,16 +415,16 @@ namespace InfoletNewsWizard
 
 		private void buttonEditSources_Click(object sender, System.EventArgs e)
 		{
-			SelectRulesForm FORM = new SelectRulesForm(currentAgent);
-			if(FORM.ShowDialog() == DialogResult.OK)
+			SelectRulesForm form = new SelectRulesForm(currentAgent);
+			if(form.ShowDialog() == DialogResult.OK)
 			{
-				if(FORM.IsDirty)
+				if(form.IsDirty)
 				{
 					bDirty = true;
 				}
 
 			}
-			FORM.Dispose();
+			form.Dispose();
 			
 			tabPage3_Enter(sender, e);
 		}
