@@ -29,22 +29,22 @@ namespace InfoletNewsWizard
 			string[]	sKeyWords4NotArray = sKeyWords4.Split(' ');
 		
 			string		sFilter = "";
-			string		sTmp = "";
+			string		sGroup = "";
 
 			foreach(string sKey in sKeyWords1AndArray)
 			{
 				// Split(' ') yields empty entries for repeated spaces, so they are skipped here.
 				if(sKey!="")
 				{
-					if(sTmp.Length>0)
-						sTmp += " AND \"" + sKey + "\"";
+					if(sGroup.Length>0)
+						sGroup += " AND \"" + sKey + "\"";
 					else
-						sTmp += "\"" + sKey + "\"";
+						sGroup += "\"" + sKey + "\"";
 				}
 			}
 
-			if(sTmp!="")
-				sFilter += "(" + sTmp + ")";
+			if(sGroup!="")
+				sFilter += "(" + sGroup + ")";
 			else
 				sFilter += "(*)";
 
@@ -58,45 +58,45 @@ namespace InfoletNewsWizard
 				sFilter += " AND (*)";
 
 
-			sTmp = "";
+			sGroup = "";
 
 			foreach(string sKey in sKeyWords3OrArray)
 			{
 				if(sKey!="")
 				{
-					if(sTmp.Length>0)
-						sTmp += " OR \"" + sKey + "\"";
+					if(sGroup.Length>0)
+						sGroup += " OR \"" + sKey + "\"";
 					else
-						sTmp += "\"" + sKey + "\"";
+						sGroup += "\"" + sKey + "\"";
 				}
 			}
 
-			if(sTmp!="")
+			if(sGroup!="")
 			{
 				sFilter += " AND ";
 				// tabPage2_Enter removes this exact INTERNET_SEARCH_* text when reading the filter
 				// back, so the two strings must stay identical.
-				sFilter += "((\"INTERNET_SEARCH_*\" WITH *) OR (" + sTmp + "))";
+				sFilter += "((\"INTERNET_SEARCH_*\" WITH *) OR (" + sGroup + "))";
 			}
 			else
 				sFilter += " AND (*)";
 
-			sTmp = "";
+			sGroup = "";
 
 			foreach(string sKey in sKeyWords4NotArray)
 			{
 				if(sKey!="")
 				{
-					if(sTmp.Length>0)
-						sTmp += " AND ";
-					sTmp += "(NOT \"" + sKey + "\")";
+					if(sGroup.Length>0)
+						sGroup += " AND ";
+					sGroup += "(NOT \"" + sKey + "\")";
 				}
 			}
 
-			if(sTmp!="")
+			if(sGroup!="")
 			{
 				sFilter += " AND";
-				sFilter += " (" + sTmp + ")";
+				sFilter += " (" + sGroup + ")";
 			}
 			else
 				sFilter += " AND (*)";
