@@ -541,10 +541,10 @@ namespace InfoletNewsWizard
 
 			// Bits 1, 2, 4 and 8 (InfoletNews.Languages English, French, German, Swedish) map to
 			// list items 0 to 3. The items come from labelLanguages in that order.
-			checkedListBoxLanguage.SetItemChecked(0, (currentAgent.SearchLanguages & 1) > 0);
-			checkedListBoxLanguage.SetItemChecked(1, (currentAgent.SearchLanguages & 2) > 0);
-			checkedListBoxLanguage.SetItemChecked(2, (currentAgent.SearchLanguages & 4) > 0);
-			checkedListBoxLanguage.SetItemChecked(3, (currentAgent.SearchLanguages & 8) > 0);
+			checkedListBoxLanguage.SetItemChecked(0, (currentAgent.SearchLanguages & (int)InfoletNews.Languages.English) > 0);
+			checkedListBoxLanguage.SetItemChecked(1, (currentAgent.SearchLanguages & (int)InfoletNews.Languages.French) > 0);
+			checkedListBoxLanguage.SetItemChecked(2, (currentAgent.SearchLanguages & (int)InfoletNews.Languages.German) > 0);
+			checkedListBoxLanguage.SetItemChecked(3, (currentAgent.SearchLanguages & (int)InfoletNews.Languages.Swedish) > 0);
 
 			// If no bit is set while web search is active, only the agent's preferred language is
 			// checked.
@@ -862,16 +862,16 @@ namespace InfoletNewsWizard
 				switch(currIndex)
 				{
 					case 0:
-						searchLanguages |= 1;
+						searchLanguages |= (int)InfoletNews.Languages.English;
 						break;
 					case 1:
-						searchLanguages |= 2;
+						searchLanguages |= (int)InfoletNews.Languages.French;
 						break;
 					case 2:
-						searchLanguages |= 4;
+						searchLanguages |= (int)InfoletNews.Languages.German;
 						break;
 					case 3:
-						searchLanguages |= 8;
+						searchLanguages |= (int)InfoletNews.Languages.Swedish;
 						break;
 				}
 			}
