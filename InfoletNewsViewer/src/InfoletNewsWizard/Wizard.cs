@@ -266,8 +266,7 @@ namespace InfoletNewsWizard
 
 			// Values 0 to 2 are written by tabPage1_Leave. Any other value leaves no radio button
 			// checked.
-			int index = InfoletNews.Options.WizardIndex;
-			switch(index)
+			switch(InfoletNews.Options.WizardIndex)
 			{
 				case 0:
 					radioButtonNew.Checked = true;
@@ -283,10 +282,9 @@ namespace InfoletNewsWizard
 
 			// The "|"-separated order must match the bit order used in tabPage3_Enter and
 			// checkedListBoxLanguage_SelectedIndexChanged.
-			string s = labelLanguages.Text;
-			foreach(string s0 in s.Split('|'))
+			foreach(string language in labelLanguages.Text.Split('|'))
 			{
-				checkedListBoxLanguage.Items.Add(s0);
+				checkedListBoxLanguage.Items.Add(language);
 			}
 		}
 
@@ -586,8 +584,7 @@ namespace InfoletNewsWizard
 				}
 
 				rule.RefreshInterval = currentAgent.RefreshInterval;
-				AgentRefCollection refs = InfoletNews.System.FindAgentsUsingSource(rule);
-				foreach(Agent agent in refs)
+				foreach(Agent agent in InfoletNews.System.FindAgentsUsingSource(rule))
 				{
 					if(agent.RefreshInterval < rule.RefreshInterval)
 					{
