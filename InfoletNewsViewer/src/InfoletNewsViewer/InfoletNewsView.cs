@@ -863,7 +863,7 @@ namespace InfoletNewsViewer
           // 
           this.menuItemPrint.Index = 1;
           resources.ApplyResources(this.menuItemPrint, "menuItemPrint");
-          this.menuItemPrint.Click += new System.EventHandler(this.menuItem1_Click);
+          this.menuItemPrint.Click += new System.EventHandler(this.menuItemPrint_Click);
           // 
           // menuItemSend
           // 
@@ -1396,7 +1396,7 @@ namespace InfoletNewsViewer
         }
 
 
-        private void menuItem1_Click(object sender, System.EventArgs e)
+        private void menuItemPrint_Click(object sender, System.EventArgs e)
         {
             webBrowser.ShowPrintPreviewDialog();
         }
