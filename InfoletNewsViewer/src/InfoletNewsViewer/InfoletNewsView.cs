@@ -1040,10 +1040,10 @@ namespace InfoletNewsViewer
           this.Menu = this.mainMenu1;
           this.Name = "InfoletNewsView";
           this.Resize += new System.EventHandler(this.InfoletNewsView_Resize);
-          this.Enter += new System.EventHandler(this.InfoletsView_Enter);
-          this.Closing += new System.ComponentModel.CancelEventHandler(this.InfoletsView_Closing);
-          this.Leave += new System.EventHandler(this.InfoletsView_Leave);
-          this.Load += new System.EventHandler(this.InfoletsView_Load);
+          this.Enter += new System.EventHandler(this.InfoletNewsView_Enter);
+          this.Closing += new System.ComponentModel.CancelEventHandler(this.InfoletNewsView_Closing);
+          this.Leave += new System.EventHandler(this.InfoletNewsView_Leave);
+          this.Load += new System.EventHandler(this.InfoletNewsView_Load);
           ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
           ((System.ComponentModel.ISupportInitialize)(this.statusBarPanelText)).EndInit();
           ((System.ComponentModel.ISupportInitialize)(this.statusBarPanelProgress)).EndInit();
@@ -1065,7 +1065,7 @@ namespace InfoletNewsViewer
         }
 
 
-        private void InfoletsView_Load(object sender, System.EventArgs e)
+        private void InfoletNewsView_Load(object sender, System.EventArgs e)
         {
             installPath = InfoletNews.Options.InstallPath;
             if (installPath == "")
@@ -1260,7 +1260,7 @@ namespace InfoletNewsViewer
         }
 
 
-        private void InfoletsView_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void InfoletNewsView_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             webBrowser.DocumentCompleted -= new WebBrowserDocumentCompletedEventHandler(webBrowser_DocumentCompleted);
             timerIdle.Stop();
@@ -1285,13 +1285,13 @@ namespace InfoletNewsViewer
         }
 
 
-        private void InfoletsView_Leave(object sender, System.EventArgs e)
+        private void InfoletNewsView_Leave(object sender, System.EventArgs e)
         {
             UpdateTitle();
         }
 
 
-        private void InfoletsView_Enter(object sender, System.EventArgs e)
+        private void InfoletNewsView_Enter(object sender, System.EventArgs e)
         {
             UpdateTitle();
         }
