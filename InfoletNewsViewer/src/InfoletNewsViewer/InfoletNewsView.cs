@@ -56,7 +56,7 @@ namespace InfoletNewsViewer
         private AutoResetEvent updateAborted = new AutoResetEvent(false);
         private string searchExpr = "";
         private static int counter = 0;
-        private int myCounter;
+        private int windowSlot;
         private System.Windows.Forms.MainMenu mainMenu1;
         private System.Windows.Forms.MenuItem menuItemFile;
         private System.Windows.Forms.MenuItem menuItemPrint;
@@ -1084,14 +1084,14 @@ namespace InfoletNewsViewer
             InstanceControl ic = new InstanceControl("InfoletNewsViewer");
             // The window's slot in the saved position and topic lists is its 0-based rank among
             // this user's running viewer instances.
-            myCounter = ic.GetInstancesExistSameUser() - 1;
-            if (InfoletNews.Options.WindowPositions.Count > myCounter)
+            windowSlot = ic.GetInstancesExistSameUser() - 1;
+            if (InfoletNews.Options.WindowPositions.Count > windowSlot)
             {
                 int left, top, width, height;
-                left = InfoletNews.Options.WindowPositions[myCounter].X;
-                top = InfoletNews.Options.WindowPositions[myCounter].Y;
-                width = InfoletNews.Options.WindowPositions[myCounter].Width;
-                height = InfoletNews.Options.WindowPositions[myCounter].Height;
+                left = InfoletNews.Options.WindowPositions[windowSlot].X;
+                top = InfoletNews.Options.WindowPositions[windowSlot].Y;
+                width = InfoletNews.Options.WindowPositions[windowSlot].Width;
+                height = InfoletNews.Options.WindowPositions[windowSlot].Height;
                 // A saved position is used only if its top-left corner is inside the primary work
                 // area's width and height. This stops a window from being restored off screen
                 // after a screen change.
@@ -1106,9 +1106,9 @@ namespace InfoletNewsViewer
                     }
                 }
             }
-            if (InfoletNews.Options.WindowAgents.Count > myCounter)
+            if (InfoletNews.Options.WindowAgents.Count > windowSlot)
             {
-                currentAgent = InfoletNews.Options.WindowAgents[myCounter];
+                currentAgent = InfoletNews.Options.WindowAgents[windowSlot];
                 // The saved topic for this window slot wins over the first tab. Unknown names fall
                 // back to index 0.
                 tabControlAgents.SelectedIndex = GetCurrentAgent(currentAgent);
@@ -1146,9 +1146,9 @@ namespace InfoletNewsViewer
                     return;
                 }
             }
-            if (InfoletNews.Options.WindowPositions.Count > myCounter)
+            if (InfoletNews.Options.WindowPositions.Count > windowSlot)
             {
-                InfoletNews.Options.WindowPositions[myCounter] =
+                InfoletNews.Options.WindowPositions[windowSlot] =
                     new System.Drawing.Rectangle(r.X, r.Y, r.Width, r.Height);
                 InfoletNews.Options.Save();
             }
@@ -1172,9 +1172,9 @@ namespace InfoletNewsViewer
                     return;
                 }
             }
-            if (InfoletNews.Options.WindowAgents.Count > myCounter)
+            if (InfoletNews.Options.WindowAgents.Count > windowSlot)
             {
-                InfoletNews.Options.WindowAgents[myCounter] = currentAgent;
+                InfoletNews.Options.WindowAgents[windowSlot] = currentAgent;
                 InfoletNews.Options.Save();
             }
             else
