@@ -1580,66 +1580,66 @@ namespace InfoletNewsViewer
             // together; the keys held at the click are read as well.
             if (bButtonDebug || (Control.ModifierKeys & (Keys.Control | Keys.Alt)) == (Keys.Control | Keys.Alt))
             {
-                string keyValue = "";
+                string diagnostics = "";
                 try
                 {
                     StopUpdateThread();
                     InfoletNews.System.Agents.Refresh();
                     InfoletNews.System.Sources.Refresh();
-                    keyValue += "<b>Information</b><br>";
-                    keyValue += "Application: " + InfoletNews.System.ApplicationName + "<br>";
-                    keyValue += "Version: " + InfoletNews.System.VersionString + "<br>";
-                    keyValue += "Language: " + InfoletNews.System.CurrentLanguage + "<br>";
-                    keyValue += "Database: " + InfoletNews.Options.DatabasePath + "<br>";
+                    diagnostics += "<b>Information</b><br>";
+                    diagnostics += "Application: " + InfoletNews.System.ApplicationName + "<br>";
+                    diagnostics += "Version: " + InfoletNews.System.VersionString + "<br>";
+                    diagnostics += "Language: " + InfoletNews.System.CurrentLanguage + "<br>";
+                    diagnostics += "Database: " + InfoletNews.Options.DatabasePath + "<br>";
                     try
                     {
-                        keyValue += "License: " + Sollanor.Licensing.ClientLicense.LoadFromRegistry().LicenseKey + "<br>";
-                        keyValue += "Expires: " + Sollanor.Licensing.ClientLicense.LicenseDaysLeft + "<br>";
+                        diagnostics += "License: " + Sollanor.Licensing.ClientLicense.LoadFromRegistry().LicenseKey + "<br>";
+                        diagnostics += "Expires: " + Sollanor.Licensing.ClientLicense.LicenseDaysLeft + "<br>";
                     }
                     catch
                     {
-                        keyValue += "License: <font color=red>empty</font><br>";
-                        keyValue += "Expires: <font color=red>invalid</font><br>";
+                        diagnostics += "License: <font color=red>empty</font><br>";
+                        diagnostics += "Expires: <font color=red>invalid</font><br>";
                     }
 
-                    keyValue += "<br>";
+                    diagnostics += "<br>";
                     SetProgressBarMaximum(InfoletNews.System.Agents.Count);
                     int progress = 0;
                     foreach (Agent agent in InfoletNews.System.Agents)
                     {
                         SetProgressBarValue(progress++);
-                        keyValue += "<b>" + agent.Name + "</b><br>";
-                        keyValue += "News count: " + agent.GetInfolets().Count.ToString() + "<br>";
-                        keyValue += "Rules: <i>";
+                        diagnostics += "<b>" + agent.Name + "</b><br>";
+                        diagnostics += "News count: " + agent.GetInfolets().Count.ToString() + "<br>";
+                        diagnostics += "Rules: <i>";
                         foreach (Rule rule in agent.Sources)
                         {
                             if (rule.IsRunning)
                             {
-                                keyValue += rule.Name + ", ";
+                                diagnostics += rule.Name + ", ";
                             }
                             else
                             {
                                 // An asterisk marks rules that are not running.
-                                keyValue += rule.Name + "<b>*</b>, ";
+                                diagnostics += rule.Name + "<b>*</b>, ";
                             }
                         }
-                        keyValue += "</i><br>";
-                        keyValue += "Languages: " + agent.SearchLanguages.ToString() + "<br>";
-                        keyValue += "All rules: " + agent.UseAllRules.ToString() + "<br>";
-                        keyValue += "Source search: " + agent.IsSourceSearch.ToString() + "<br>";
-                        keyValue += "Internet search: " + agent.IsInternetNewSearch.ToString() + "<br>";
-                        keyValue += "Search: " + agent.Filter + "<br>";
-                        keyValue += "Alert: " + agent.DisplayPopup.ToString() + "<br>";
-                        keyValue += "Sound: " + agent.PlayAudio.ToString() + "<br>";
-                        keyValue += "Interval: " + agent.RefreshInterval.ToString() + "<br>";
-                        keyValue += "Hidden: " + agent.Hidden.ToString() + "<br>";
-                        keyValue += "Newsletter: " + agent.Newsletter.ToString() + "<br>";
-                        keyValue += "<br>";
+                        diagnostics += "</i><br>";
+                        diagnostics += "Languages: " + agent.SearchLanguages.ToString() + "<br>";
+                        diagnostics += "All rules: " + agent.UseAllRules.ToString() + "<br>";
+                        diagnostics += "Source search: " + agent.IsSourceSearch.ToString() + "<br>";
+                        diagnostics += "Internet search: " + agent.IsInternetNewSearch.ToString() + "<br>";
+                        diagnostics += "Search: " + agent.Filter + "<br>";
+                        diagnostics += "Alert: " + agent.DisplayPopup.ToString() + "<br>";
+                        diagnostics += "Sound: " + agent.PlayAudio.ToString() + "<br>";
+                        diagnostics += "Interval: " + agent.RefreshInterval.ToString() + "<br>";
+                        diagnostics += "Hidden: " + agent.Hidden.ToString() + "<br>";
+                        diagnostics += "Newsletter: " + agent.Newsletter.ToString() + "<br>";
+                        diagnostics += "<br>";
                     }
                     // Same double negation as after the list render: a positive progress ends up
                     // shown as a count and rewinds the bar.
                     SetProgressBarValue(-progress);
-                    keyValue += "<b>Sources</b><br>";
+                    diagnostics += "<b>Sources</b><br>";
                     foreach (Rule rule in InfoletNews.System.Sources)
                     {
                         if (rule.IsRunning)
@@ -1648,22 +1648,22 @@ namespace InfoletNewsViewer
                             // past is shown in italics.
                             if (rule.RefreshedAt.AddMinutes(rule.RefreshInterval) < DateTime.Now)
                             {
-                                keyValue += "<i>";
-                                keyValue += rule.RefreshedAt + " - " +
+                                diagnostics += "<i>";
+                                diagnostics += rule.RefreshedAt + " - " +
                                     (rule.IsRunning ? "1" : "0") + " - " +
                                     rule.Name + "<br>";
-                                keyValue += "</i>";
+                                diagnostics += "</i>";
                             }
                             else
                             {
-                                keyValue += rule.RefreshedAt + " - " +
+                                diagnostics += rule.RefreshedAt + " - " +
                                     (rule.IsRunning ? "1" : "0") + " - " +
                                     rule.Name + "<br>";
                             }
                         }
                         else
                         {
-                            keyValue += rule.RefreshedAt + " - " +
+                            diagnostics += rule.RefreshedAt + " - " +
                                 (rule.IsRunning ? "1" : "0") + " - " +
                                 rule.Name + "<br>";
                         }
@@ -1671,13 +1671,13 @@ namespace InfoletNewsViewer
                 }
                 catch(Exception err)
                 {
-                    keyValue = err.Message;
+                    diagnostics = err.Message;
                 }
                 // SourcesNavigation is set so that a later page load does not replace the
                 // diagnostics text. The text is not HTML-encoded.
                 SourcesNavigation = true;
                 SetHtmlBody("<BODY><FONT face=Arial size=2>" + 
-                    keyValue + 
+                    diagnostics + 
                     "</FONT></BODY>");
             }
         }
