@@ -1111,7 +1111,7 @@ namespace InfoletNewsViewer
                 currentAgent = InfoletNews.Options.WindowAgents[windowSlot];
                 // The saved topic for this window slot wins over the first tab. Unknown names fall
                 // back to index 0.
-                tabControlAgents.SelectedIndex = GetCurrentAgent(currentAgent);
+                tabControlAgents.SelectedIndex = GetAgentTabIndex(currentAgent);
             }
             // Only the first tab navigates here. Other indexes already navigated through
             // SelectedIndexChanged when SelectedIndex was set.
@@ -1211,12 +1211,12 @@ namespace InfoletNewsViewer
         /// Returns the tab index with that exact title, or 0 if none matches, so unknown or null
         /// names select the first tab.
         /// </summary>
-        private int GetCurrentAgent(string current)
+        private int GetAgentTabIndex(string agentName)
         {
             int i = 0;
             foreach (TabPage tabPage in tabControlAgents.TabPages)
             {
-                if (tabPage.Text == current)
+                if (tabPage.Text == agentName)
                 {
                     return i;
                 }
@@ -1528,7 +1528,7 @@ namespace InfoletNewsViewer
                 // raises SelectedIndexChanged and reloads, even at the same index.
                 tabControlAgents.SelectedIndex = -1;
                 FillTabControl();
-                tabControlAgents.SelectedIndex = GetCurrentAgent(currentAgent);
+                tabControlAgents.SelectedIndex = GetAgentTabIndex(currentAgent);
             }
         }
 
