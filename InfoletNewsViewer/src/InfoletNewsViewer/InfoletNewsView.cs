@@ -103,7 +103,7 @@ namespace InfoletNewsViewer
         private string installPath;
         private bool bSearch = false;
         private bool bSourcesNavigation = false;
-        private bool bButtonDebug = false;
+        private bool bCtrlAltHeld = false;
 
 
         public InfoletNewsView(string databasePath, bool bConnectionString)
@@ -1564,13 +1564,13 @@ namespace InfoletNewsViewer
         {
             // Both key events store whether Ctrl and Alt are held, so a click on the tabs while
             // they are held opens the diagnostics page.
-            bButtonDebug = e.Control && e.Alt;
+            bCtrlAltHeld = e.Control && e.Alt;
         }
 
 
         private void tabControlAgents_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            bButtonDebug = e.Control && e.Alt;
+            bCtrlAltHeld = e.Control && e.Alt;
         }
 
 
@@ -1578,7 +1578,7 @@ namespace InfoletNewsViewer
         {
             // Under Mono the main menu takes the Alt key, so the key events never see Ctrl and Alt
             // together; the keys held at the click are read as well.
-            if (bButtonDebug || (Control.ModifierKeys & (Keys.Control | Keys.Alt)) == (Keys.Control | Keys.Alt))
+            if (bCtrlAltHeld || (Control.ModifierKeys & (Keys.Control | Keys.Alt)) == (Keys.Control | Keys.Alt))
             {
                 string diagnostics = "";
                 try
