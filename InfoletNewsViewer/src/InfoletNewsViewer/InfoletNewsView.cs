@@ -1491,8 +1491,7 @@ namespace InfoletNewsViewer
 
         private void menuItemVisitUs_Click(object sender, System.EventArgs e)
         {
-            string lng = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
-            switch (lng)
+            switch (Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName)
             {
                 case "sv":
                     System.Diagnostics.Process.Start("http://www.newsportal-sv.example");
