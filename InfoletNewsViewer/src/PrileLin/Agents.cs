@@ -117,16 +117,16 @@ namespace PrileLin
 		/// XmlSerializer needs this public single-argument Add and the int indexer to treat the
 		/// class as a collection, both when saving and when loading.
 		/// </summary>
-		public void Add(Agent Agent)
+		public void Add(Agent agent)
 		{
-			col.Add(Agent);
+			col.Add(agent);
 		}
 
-		public void Remove(Agent Agent)
+		public void Remove(Agent agent)
 		{
 			// Removes only the first match, by reference since Agent does not override Equals;
 			// does nothing if the agent is absent.
-			col.Remove(Agent);
+			col.Remove(agent);
 		}
 		#endregion Public Methods
 
@@ -151,11 +151,11 @@ namespace PrileLin
 		{
 			// Returns a new array, but its elements are the same Agent objects, so editing them
 			// changes the collection.
-			Agent[] a = new Agent[Count];
+			Agent[] agents = new Agent[Count];
 			for(int i=0;i<Count;i++) {
-				a[i] = this[i];
+				agents[i] = this[i];
 			}
-			return a;
+			return agents;
 		}
 
 		#region ICollection Members
