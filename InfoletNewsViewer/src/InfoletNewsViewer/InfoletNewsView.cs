@@ -56,7 +56,7 @@ namespace InfoletNewsViewer
         private AutoResetEvent updateAborted = new AutoResetEvent(false);
         private string searchExpr = "";
         private static int counter = 0;
-        private int myCounter;
+        private int windowSlot;
         private System.Windows.Forms.MainMenu mainMenu1;
         private System.Windows.Forms.MenuItem menuItemFile;
         private System.Windows.Forms.MenuItem menuItemPrint;
@@ -103,7 +103,7 @@ namespace InfoletNewsViewer
         private string installPath;
         private bool bSearch = false;
         private bool bSourcesNavigation = false;
-        private bool bButtonDebug = false;
+        private bool bCtrlAltHeld = false;
 
 
         public InfoletNewsView(string databasePath, bool bConnectionString)
@@ -863,7 +863,7 @@ namespace InfoletNewsViewer
           // 
           this.menuItemPrint.Index = 1;
           resources.ApplyResources(this.menuItemPrint, "menuItemPrint");
-          this.menuItemPrint.Click += new System.EventHandler(this.menuItem1_Click);
+          this.menuItemPrint.Click += new System.EventHandler(this.menuItemPrint_Click);
           // 
           // menuItemSend
           // 
@@ -1040,10 +1040,10 @@ namespace InfoletNewsViewer
           this.Menu = this.mainMenu1;
           this.Name = "InfoletNewsView";
           this.Resize += new System.EventHandler(this.InfoletNewsView_Resize);
-          this.Enter += new System.EventHandler(this.InfoletsView_Enter);
-          this.Closing += new System.ComponentModel.CancelEventHandler(this.InfoletsView_Closing);
-          this.Leave += new System.EventHandler(this.InfoletsView_Leave);
-          this.Load += new System.EventHandler(this.InfoletsView_Load);
+          this.Enter += new System.EventHandler(this.InfoletNewsView_Enter);
+          this.Closing += new System.ComponentModel.CancelEventHandler(this.InfoletNewsView_Closing);
+          this.Leave += new System.EventHandler(this.InfoletNewsView_Leave);
+          this.Load += new System.EventHandler(this.InfoletNewsView_Load);
           ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
           ((System.ComponentModel.ISupportInitialize)(this.statusBarPanelText)).EndInit();
           ((System.ComponentModel.ISupportInitialize)(this.statusBarPanelProgress)).EndInit();
@@ -1065,7 +1065,7 @@ namespace InfoletNewsViewer
         }
 
 
-        private void InfoletsView_Load(object sender, System.EventArgs e)
+        private void InfoletNewsView_Load(object sender, System.EventArgs e)
         {
             installPath = InfoletNews.Options.InstallPath;
             if (installPath == "")
@@ -1084,14 +1084,14 @@ namespace InfoletNewsViewer
             InstanceControl ic = new InstanceControl("InfoletNewsViewer");
             // The window's slot in the saved position and topic lists is its 0-based rank among
             // this user's running viewer instances.
-            myCounter = ic.GetInstancesExistSameUser() - 1;
-            if (InfoletNews.Options.WindowPositions.Count > myCounter)
+            windowSlot = ic.GetInstancesExistSameUser() - 1;
+            if (InfoletNews.Options.WindowPositions.Count > windowSlot)
             {
                 int left, top, width, height;
-                left = InfoletNews.Options.WindowPositions[myCounter].X;
-                top = InfoletNews.Options.WindowPositions[myCounter].Y;
-                width = InfoletNews.Options.WindowPositions[myCounter].Width;
-                height = InfoletNews.Options.WindowPositions[myCounter].Height;
+                left = InfoletNews.Options.WindowPositions[windowSlot].X;
+                top = InfoletNews.Options.WindowPositions[windowSlot].Y;
+                width = InfoletNews.Options.WindowPositions[windowSlot].Width;
+                height = InfoletNews.Options.WindowPositions[windowSlot].Height;
                 // A saved position is used only if its top-left corner is inside the primary work
                 // area's width and height. This stops a window from being restored off screen
                 // after a screen change.
@@ -1106,12 +1106,12 @@ namespace InfoletNewsViewer
                     }
                 }
             }
-            if (InfoletNews.Options.WindowAgents.Count > myCounter)
+            if (InfoletNews.Options.WindowAgents.Count > windowSlot)
             {
-                currentAgent = InfoletNews.Options.WindowAgents[myCounter];
+                currentAgent = InfoletNews.Options.WindowAgents[windowSlot];
                 // The saved topic for this window slot wins over the first tab. Unknown names fall
                 // back to index 0.
-                tabControlAgents.SelectedIndex = GetCurrentAgent(currentAgent);
+                tabControlAgents.SelectedIndex = GetAgentTabIndex(currentAgent);
             }
             // Only the first tab navigates here. Other indexes already navigated through
             // SelectedIndexChanged when SelectedIndex was set.
@@ -1146,9 +1146,9 @@ namespace InfoletNewsViewer
                     return;
                 }
             }
-            if (InfoletNews.Options.WindowPositions.Count > myCounter)
+            if (InfoletNews.Options.WindowPositions.Count > windowSlot)
             {
-                InfoletNews.Options.WindowPositions[myCounter] =
+                InfoletNews.Options.WindowPositions[windowSlot] =
                     new System.Drawing.Rectangle(r.X, r.Y, r.Width, r.Height);
                 InfoletNews.Options.Save();
             }
@@ -1172,9 +1172,9 @@ namespace InfoletNewsViewer
                     return;
                 }
             }
-            if (InfoletNews.Options.WindowAgents.Count > myCounter)
+            if (InfoletNews.Options.WindowAgents.Count > windowSlot)
             {
-                InfoletNews.Options.WindowAgents[myCounter] = currentAgent;
+                InfoletNews.Options.WindowAgents[windowSlot] = currentAgent;
                 InfoletNews.Options.Save();
             }
             else
@@ -1211,12 +1211,12 @@ namespace InfoletNewsViewer
         /// Returns the tab index with that exact title, or 0 if none matches, so unknown or null
         /// names select the first tab.
         /// </summary>
-        private int GetCurrentAgent(string current)
+        private int GetAgentTabIndex(string agentName)
         {
             int i = 0;
             foreach (TabPage tabPage in tabControlAgents.TabPages)
             {
-                if (tabPage.Text == current)
+                if (tabPage.Text == agentName)
                 {
                     return i;
                 }
@@ -1260,7 +1260,7 @@ namespace InfoletNewsViewer
         }
 
 
-        private void InfoletsView_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void InfoletNewsView_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             webBrowser.DocumentCompleted -= new WebBrowserDocumentCompletedEventHandler(webBrowser_DocumentCompleted);
             timerIdle.Stop();
@@ -1285,13 +1285,13 @@ namespace InfoletNewsViewer
         }
 
 
-        private void InfoletsView_Leave(object sender, System.EventArgs e)
+        private void InfoletNewsView_Leave(object sender, System.EventArgs e)
         {
             UpdateTitle();
         }
 
 
-        private void InfoletsView_Enter(object sender, System.EventArgs e)
+        private void InfoletNewsView_Enter(object sender, System.EventArgs e)
         {
             UpdateTitle();
         }
@@ -1396,7 +1396,7 @@ namespace InfoletNewsViewer
         }
 
 
-        private void menuItem1_Click(object sender, System.EventArgs e)
+        private void menuItemPrint_Click(object sender, System.EventArgs e)
         {
             webBrowser.ShowPrintPreviewDialog();
         }
@@ -1491,8 +1491,7 @@ namespace InfoletNewsViewer
 
         private void menuItemVisitUs_Click(object sender, System.EventArgs e)
         {
-            string lng = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
-            switch (lng)
+            switch (Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName)
             {
                 case "sv":
                     System.Diagnostics.Process.Start("http://www.newsportal-sv.example");
@@ -1528,7 +1527,7 @@ namespace InfoletNewsViewer
                 // raises SelectedIndexChanged and reloads, even at the same index.
                 tabControlAgents.SelectedIndex = -1;
                 FillTabControl();
-                tabControlAgents.SelectedIndex = GetCurrentAgent(currentAgent);
+                tabControlAgents.SelectedIndex = GetAgentTabIndex(currentAgent);
             }
         }
 
@@ -1564,13 +1563,13 @@ namespace InfoletNewsViewer
         {
             // Both key events store whether Ctrl and Alt are held, so a click on the tabs while
             // they are held opens the diagnostics page.
-            bButtonDebug = e.Control && e.Alt;
+            bCtrlAltHeld = e.Control && e.Alt;
         }
 
 
         private void tabControlAgents_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            bButtonDebug = e.Control && e.Alt;
+            bCtrlAltHeld = e.Control && e.Alt;
         }
 
 
@@ -1578,68 +1577,68 @@ namespace InfoletNewsViewer
         {
             // Under Mono the main menu takes the Alt key, so the key events never see Ctrl and Alt
             // together; the keys held at the click are read as well.
-            if (bButtonDebug || (Control.ModifierKeys & (Keys.Control | Keys.Alt)) == (Keys.Control | Keys.Alt))
+            if (bCtrlAltHeld || (Control.ModifierKeys & (Keys.Control | Keys.Alt)) == (Keys.Control | Keys.Alt))
             {
-                string keyValue = "";
+                string diagnostics = "";
                 try
                 {
                     StopUpdateThread();
                     InfoletNews.System.Agents.Refresh();
                     InfoletNews.System.Sources.Refresh();
-                    keyValue += "<b>Information</b><br>";
-                    keyValue += "Application: " + InfoletNews.System.ApplicationName + "<br>";
-                    keyValue += "Version: " + InfoletNews.System.VersionString + "<br>";
-                    keyValue += "Language: " + InfoletNews.System.CurrentLanguage + "<br>";
-                    keyValue += "Database: " + InfoletNews.Options.DatabasePath + "<br>";
+                    diagnostics += "<b>Information</b><br>";
+                    diagnostics += "Application: " + InfoletNews.System.ApplicationName + "<br>";
+                    diagnostics += "Version: " + InfoletNews.System.VersionString + "<br>";
+                    diagnostics += "Language: " + InfoletNews.System.CurrentLanguage + "<br>";
+                    diagnostics += "Database: " + InfoletNews.Options.DatabasePath + "<br>";
                     try
                     {
-                        keyValue += "License: " + Sollanor.Licensing.ClientLicense.LoadFromRegistry().LicenseKey + "<br>";
-                        keyValue += "Expires: " + Sollanor.Licensing.ClientLicense.LicenseDaysLeft + "<br>";
+                        diagnostics += "License: " + Sollanor.Licensing.ClientLicense.LoadFromRegistry().LicenseKey + "<br>";
+                        diagnostics += "Expires: " + Sollanor.Licensing.ClientLicense.LicenseDaysLeft + "<br>";
                     }
                     catch
                     {
-                        keyValue += "License: <font color=red>empty</font><br>";
-                        keyValue += "Expires: <font color=red>invalid</font><br>";
+                        diagnostics += "License: <font color=red>empty</font><br>";
+                        diagnostics += "Expires: <font color=red>invalid</font><br>";
                     }
 
-                    keyValue += "<br>";
+                    diagnostics += "<br>";
                     SetProgressBarMaximum(InfoletNews.System.Agents.Count);
                     int progress = 0;
                     foreach (Agent agent in InfoletNews.System.Agents)
                     {
                         SetProgressBarValue(progress++);
-                        keyValue += "<b>" + agent.Name + "</b><br>";
-                        keyValue += "News count: " + agent.GetInfolets().Count.ToString() + "<br>";
-                        keyValue += "Rules: <i>";
+                        diagnostics += "<b>" + agent.Name + "</b><br>";
+                        diagnostics += "News count: " + agent.GetInfolets().Count.ToString() + "<br>";
+                        diagnostics += "Rules: <i>";
                         foreach (Rule rule in agent.Sources)
                         {
                             if (rule.IsRunning)
                             {
-                                keyValue += rule.Name + ", ";
+                                diagnostics += rule.Name + ", ";
                             }
                             else
                             {
                                 // An asterisk marks rules that are not running.
-                                keyValue += rule.Name + "<b>*</b>, ";
+                                diagnostics += rule.Name + "<b>*</b>, ";
                             }
                         }
-                        keyValue += "</i><br>";
-                        keyValue += "Languages: " + agent.SearchLanguages.ToString() + "<br>";
-                        keyValue += "All rules: " + agent.UseAllRules.ToString() + "<br>";
-                        keyValue += "Source search: " + agent.IsSourceSearch.ToString() + "<br>";
-                        keyValue += "Internet search: " + agent.IsInternetNewSearch.ToString() + "<br>";
-                        keyValue += "Search: " + agent.Filter + "<br>";
-                        keyValue += "Alert: " + agent.DisplayPopup.ToString() + "<br>";
-                        keyValue += "Sound: " + agent.PlayAudio.ToString() + "<br>";
-                        keyValue += "Interval: " + agent.RefreshInterval.ToString() + "<br>";
-                        keyValue += "Hidden: " + agent.Hidden.ToString() + "<br>";
-                        keyValue += "Newsletter: " + agent.Newsletter.ToString() + "<br>";
-                        keyValue += "<br>";
+                        diagnostics += "</i><br>";
+                        diagnostics += "Languages: " + agent.SearchLanguages.ToString() + "<br>";
+                        diagnostics += "All rules: " + agent.UseAllRules.ToString() + "<br>";
+                        diagnostics += "Source search: " + agent.IsSourceSearch.ToString() + "<br>";
+                        diagnostics += "Internet search: " + agent.IsInternetNewSearch.ToString() + "<br>";
+                        diagnostics += "Search: " + agent.Filter + "<br>";
+                        diagnostics += "Alert: " + agent.DisplayPopup.ToString() + "<br>";
+                        diagnostics += "Sound: " + agent.PlayAudio.ToString() + "<br>";
+                        diagnostics += "Interval: " + agent.RefreshInterval.ToString() + "<br>";
+                        diagnostics += "Hidden: " + agent.Hidden.ToString() + "<br>";
+                        diagnostics += "Newsletter: " + agent.Newsletter.ToString() + "<br>";
+                        diagnostics += "<br>";
                     }
                     // Same double negation as after the list render: a positive progress ends up
                     // shown as a count and rewinds the bar.
                     SetProgressBarValue(-progress);
-                    keyValue += "<b>Sources</b><br>";
+                    diagnostics += "<b>Sources</b><br>";
                     foreach (Rule rule in InfoletNews.System.Sources)
                     {
                         if (rule.IsRunning)
@@ -1648,22 +1647,22 @@ namespace InfoletNewsViewer
                             // past is shown in italics.
                             if (rule.RefreshedAt.AddMinutes(rule.RefreshInterval) < DateTime.Now)
                             {
-                                keyValue += "<i>";
-                                keyValue += rule.RefreshedAt + " - " +
+                                diagnostics += "<i>";
+                                diagnostics += rule.RefreshedAt + " - " +
                                     (rule.IsRunning ? "1" : "0") + " - " +
                                     rule.Name + "<br>";
-                                keyValue += "</i>";
+                                diagnostics += "</i>";
                             }
                             else
                             {
-                                keyValue += rule.RefreshedAt + " - " +
+                                diagnostics += rule.RefreshedAt + " - " +
                                     (rule.IsRunning ? "1" : "0") + " - " +
                                     rule.Name + "<br>";
                             }
                         }
                         else
                         {
-                            keyValue += rule.RefreshedAt + " - " +
+                            diagnostics += rule.RefreshedAt + " - " +
                                 (rule.IsRunning ? "1" : "0") + " - " +
                                 rule.Name + "<br>";
                         }
@@ -1671,13 +1670,13 @@ namespace InfoletNewsViewer
                 }
                 catch(Exception err)
                 {
-                    keyValue = err.Message;
+                    diagnostics = err.Message;
                 }
                 // SourcesNavigation is set so that a later page load does not replace the
                 // diagnostics text. The text is not HTML-encoded.
                 SourcesNavigation = true;
                 SetHtmlBody("<BODY><FONT face=Arial size=2>" + 
-                    keyValue + 
+                    diagnostics + 
                     "</FONT></BODY>");
             }
         }

@@ -29,22 +29,22 @@ namespace InfoletNewsWizard
 			string[]	sKeyWords4NotArray = sKeyWords4.Split(' ');
 		
 			string		sFilter = "";
-			string		sTmp = "";
+			string		sGroup = "";
 
 			foreach(string sKey in sKeyWords1AndArray)
 			{
 				// Split(' ') yields empty entries for repeated spaces, so they are skipped here.
 				if(sKey!="")
 				{
-					if(sTmp.Length>0)
-						sTmp += " AND \"" + sKey + "\"";
+					if(sGroup.Length>0)
+						sGroup += " AND \"" + sKey + "\"";
 					else
-						sTmp += "\"" + sKey + "\"";
+						sGroup += "\"" + sKey + "\"";
 				}
 			}
 
-			if(sTmp!="")
-				sFilter += "(" + sTmp + ")";
+			if(sGroup!="")
+				sFilter += "(" + sGroup + ")";
 			else
 				sFilter += "(*)";
 
@@ -58,45 +58,45 @@ namespace InfoletNewsWizard
 				sFilter += " AND (*)";
 
 
-			sTmp = "";
+			sGroup = "";
 
 			foreach(string sKey in sKeyWords3OrArray)
 			{
 				if(sKey!="")
 				{
-					if(sTmp.Length>0)
-						sTmp += " OR \"" + sKey + "\"";
+					if(sGroup.Length>0)
+						sGroup += " OR \"" + sKey + "\"";
 					else
-						sTmp += "\"" + sKey + "\"";
+						sGroup += "\"" + sKey + "\"";
 				}
 			}
 
-			if(sTmp!="")
+			if(sGroup!="")
 			{
 				sFilter += " AND ";
 				// tabPage2_Enter removes this exact INTERNET_SEARCH_* text when reading the filter
 				// back, so the two strings must stay identical.
-				sFilter += "((\"INTERNET_SEARCH_*\" WITH *) OR (" + sTmp + "))";
+				sFilter += "((\"INTERNET_SEARCH_*\" WITH *) OR (" + sGroup + "))";
 			}
 			else
 				sFilter += " AND (*)";
 
-			sTmp = "";
+			sGroup = "";
 
 			foreach(string sKey in sKeyWords4NotArray)
 			{
 				if(sKey!="")
 				{
-					if(sTmp.Length>0)
-						sTmp += " AND ";
-					sTmp += "(NOT \"" + sKey + "\")";
+					if(sGroup.Length>0)
+						sGroup += " AND ";
+					sGroup += "(NOT \"" + sKey + "\")";
 				}
 			}
 
-			if(sTmp!="")
+			if(sGroup!="")
 			{
 				sFilter += " AND";
-				sFilter += " (" + sTmp + ")";
+				sFilter += " (" + sGroup + ")";
 			}
 			else
 				sFilter += " AND (*)";
@@ -259,15 +259,14 @@ namespace InfoletNewsWizard
 			UpdateControls();
 		}
 
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void Wizard_Load(object sender, System.EventArgs e)
 		{
 			InfoletNews.System.Sources.Refresh();
 			InfoletNews.System.Agents.Refresh();
 
 			// Values 0 to 2 are written by tabPage1_Leave. Any other value leaves no radio button
 			// checked.
-			int index = InfoletNews.Options.WizardIndex;
-			switch(index)
+			switch(InfoletNews.Options.WizardIndex)
 			{
 				case 0:
 					radioButtonNew.Checked = true;
@@ -283,10 +282,9 @@ namespace InfoletNewsWizard
 
 			// The "|"-separated order must match the bit order used in tabPage3_Enter and
 			// checkedListBoxLanguage_SelectedIndexChanged.
-			string s = labelLanguages.Text;
-			foreach(string s0 in s.Split('|'))
+			foreach(string language in labelLanguages.Text.Split('|'))
 			{
-				checkedListBoxLanguage.Items.Add(s0);
+				checkedListBoxLanguage.Items.Add(language);
 			}
 		}
 
@@ -395,16 +393,16 @@ namespace InfoletNewsWizard
 		
 		private void buttonAdvanced_Click(object sender, System.EventArgs e)
 		{
-			AdvancedSettingsForm FORM = new AdvancedSettingsForm(currentAgent);
+			AdvancedSettingsForm form = new AdvancedSettingsForm(currentAgent);
 
-			if(FORM.ShowDialog() == DialogResult.OK)
+			if(form.ShowDialog() == DialogResult.OK)
 			{
-				if(FORM.IsDirty)
+				if(form.IsDirty)
 				{
 					bDirty = true;
 				}
 			}
-			FORM.Dispose();
+			form.Dispose();
 		}
 
 
@@ -413,18 +411,18 @@ namespace InfoletNewsWizard
 			new SourceApplyForm().ShowDialog();
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void buttonEditSources_Click(object sender, System.EventArgs e)
 		{
-			SelectRulesForm FORM = new SelectRulesForm(currentAgent);
-			if(FORM.ShowDialog() == DialogResult.OK)
+			SelectRulesForm form = new SelectRulesForm(currentAgent);
+			if(form.ShowDialog() == DialogResult.OK)
 			{
-				if(FORM.IsDirty)
+				if(form.IsDirty)
 				{
 					bDirty = true;
 				}
 
 			}
-			FORM.Dispose();
+			form.Dispose();
 			
 			tabPage3_Enter(sender, e);
 		}
@@ -541,10 +539,10 @@ namespace InfoletNewsWizard
 
 			// Bits 1, 2, 4 and 8 (InfoletNews.Languages English, French, German, Swedish) map to
 			// list items 0 to 3. The items come from labelLanguages in that order.
-			checkedListBoxLanguage.SetItemChecked(0, (currentAgent.SearchLanguages & 1) > 0);
-			checkedListBoxLanguage.SetItemChecked(1, (currentAgent.SearchLanguages & 2) > 0);
-			checkedListBoxLanguage.SetItemChecked(2, (currentAgent.SearchLanguages & 4) > 0);
-			checkedListBoxLanguage.SetItemChecked(3, (currentAgent.SearchLanguages & 8) > 0);
+			checkedListBoxLanguage.SetItemChecked(0, (currentAgent.SearchLanguages & (int)InfoletNews.Languages.English) > 0);
+			checkedListBoxLanguage.SetItemChecked(1, (currentAgent.SearchLanguages & (int)InfoletNews.Languages.French) > 0);
+			checkedListBoxLanguage.SetItemChecked(2, (currentAgent.SearchLanguages & (int)InfoletNews.Languages.German) > 0);
+			checkedListBoxLanguage.SetItemChecked(3, (currentAgent.SearchLanguages & (int)InfoletNews.Languages.Swedish) > 0);
 
 			// If no bit is set while web search is active, only the agent's preferred language is
 			// checked.
@@ -586,8 +584,7 @@ namespace InfoletNewsWizard
 				}
 
 				rule.RefreshInterval = currentAgent.RefreshInterval;
-				AgentRefCollection refs = InfoletNews.System.FindAgentsUsingSource(rule);
-				foreach(Agent agent in refs)
+				foreach(Agent agent in InfoletNews.System.FindAgentsUsingSource(rule))
 				{
 					if(agent.RefreshInterval < rule.RefreshInterval)
 					{
@@ -674,7 +671,7 @@ namespace InfoletNewsWizard
 			}
 		}
 
-		private void Form1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		private void Wizard_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// Runs on every close. Save and Remove call Agents.Update before Close, so only their
 			// changes are kept.
@@ -862,16 +859,16 @@ namespace InfoletNewsWizard
 				switch(currIndex)
 				{
 					case 0:
-						searchLanguages |= 1;
+						searchLanguages |= (int)InfoletNews.Languages.English;
 						break;
 					case 1:
-						searchLanguages |= 2;
+						searchLanguages |= (int)InfoletNews.Languages.French;
 						break;
 					case 2:
-						searchLanguages |= 4;
+						searchLanguages |= (int)InfoletNews.Languages.German;
 						break;
 					case 3:
-						searchLanguages |= 8;
+						searchLanguages |= (int)InfoletNews.Languages.Swedish;
 						break;
 				}
 			}
