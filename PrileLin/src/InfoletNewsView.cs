@@ -54,7 +54,7 @@ namespace PrileLin
 		private System.Windows.Forms.TextBox textBoxSearch;
 		private System.Windows.Forms.Button buttonSearch;
 		private static ArrayList slots = new ArrayList();
-		private int myCounter;
+		private int windowSlot;
 		private System.Windows.Forms.MainMenu mainMenu1;
 		private System.Windows.Forms.MenuItem menuItemFile;
 		private System.Windows.Forms.MenuItem menuItemPrint;
@@ -98,7 +98,7 @@ namespace PrileLin
 		private string installPath;
 		private bool bSearch;
 		private bool bSourcesNavigation;
-		private bool bButtonDebug;
+		private bool bCtrlAltHeld;
 
 		public InfoletNewsView(string databasePath, bool bConnectionString)
 		{
@@ -735,7 +735,7 @@ namespace PrileLin
 			// 
 			this.menuItemPrint.Index = 1;
 			resources.ApplyResources(this.menuItemPrint, "menuItemPrint");
-			this.menuItemPrint.Click += new System.EventHandler(this.menuItem1_Click);
+			this.menuItemPrint.Click += new System.EventHandler(this.menuItemPrint_Click);
 			// 
 			// menuItemSend
 			// 
@@ -892,10 +892,10 @@ namespace PrileLin
 			this.Menu = this.mainMenu1;
 			this.Name = "InfoletNewsView";
 			this.Resize += new System.EventHandler(this.InfoletNewsView_Resize);
-			this.Enter += new System.EventHandler(this.InfoletsView_Enter);
-			this.Closing += new System.ComponentModel.CancelEventHandler(this.InfoletsView_Closing);
-			this.Leave += new System.EventHandler(this.InfoletsView_Leave);
-			this.Load += new System.EventHandler(this.InfoletsView_Load);
+			this.Enter += new System.EventHandler(this.InfoletNewsView_Enter);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.InfoletNewsView_Closing);
+			this.Leave += new System.EventHandler(this.InfoletNewsView_Leave);
+			this.Load += new System.EventHandler(this.InfoletNewsView_Load);
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanelText)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanelProgress)).EndInit();
@@ -917,7 +917,7 @@ namespace PrileLin
 			{
 			}
 		}
-		private void InfoletsView_Load(object sender, System.EventArgs e)
+		private void InfoletNewsView_Load(object sender, System.EventArgs e)
 		{
 			installPath = BribeNia.InfoletNews.Options.InstallPath;
 
@@ -941,16 +941,16 @@ namespace PrileLin
 
 			// Each open window takes the first slot in the saved WindowPositions and WindowAgents
 			// lists that no other open window holds. It is taken here and given back on close.
-			myCounter = 0;
-			while (slots.Contains(myCounter))
-				myCounter ++;
+			windowSlot = 0;
+			while (slots.Contains(windowSlot))
+				windowSlot ++;
 
-			if (BribeNia.InfoletNews.Options.WindowPositions.Count > myCounter)
+			if (BribeNia.InfoletNews.Options.WindowPositions.Count > windowSlot)
 			{
-				int left = BribeNia.InfoletNews.Options.WindowPositions[myCounter].X;
-				int top = BribeNia.InfoletNews.Options.WindowPositions[myCounter].Y;
-				int width = BribeNia.InfoletNews.Options.WindowPositions[myCounter].Width;
-				int height = BribeNia.InfoletNews.Options.WindowPositions[myCounter].Height;
+				int left = BribeNia.InfoletNews.Options.WindowPositions[windowSlot].X;
+				int top = BribeNia.InfoletNews.Options.WindowPositions[windowSlot].Y;
+				int width = BribeNia.InfoletNews.Options.WindowPositions[windowSlot].Width;
+				int height = BribeNia.InfoletNews.Options.WindowPositions[windowSlot].Height;
 
 				// The saved position is restored only if its top-left corner lies within the
 				// primary screen's working area. A negative left or top still passes.
@@ -966,11 +966,11 @@ namespace PrileLin
 				}
 			}
 
-			if (BribeNia.InfoletNews.Options.WindowAgents.Count > myCounter)
+			if (BribeNia.InfoletNews.Options.WindowAgents.Count > windowSlot)
 			{
-				currentAgent = BribeNia.InfoletNews.Options.WindowAgents[myCounter];
+				currentAgent = BribeNia.InfoletNews.Options.WindowAgents[windowSlot];
 				// A saved topic that no longer exists falls back to tab 0.
-				tabControlAgents.SelectedIndex = GetCurrentAgent(currentAgent);
+				tabControlAgents.SelectedIndex = GetAgentTabIndex(currentAgent);
 			}
 
 			// Selecting index 0 when it is already selected raises no change event, so this starts
@@ -979,7 +979,7 @@ namespace PrileLin
 			if (tabControlAgents.SelectedIndex == 0)
 				explorer.Navigate("about:blank");
 
-			slots.Add(myCounter);
+			slots.Add(windowSlot);
 
 			// 12000 give us some speed-up at startup
 			timerIdle.Interval = 3000;
@@ -999,9 +999,9 @@ namespace PrileLin
 				if (rect == r)
 					return;
 
-			if (BribeNia.InfoletNews.Options.WindowPositions.Count > myCounter)
+			if (BribeNia.InfoletNews.Options.WindowPositions.Count > windowSlot)
 			{
-				BribeNia.InfoletNews.Options.WindowPositions[myCounter] = new System.Drawing.Rectangle(rect.X, rect.Y, rect.Width, rect.Height);
+				BribeNia.InfoletNews.Options.WindowPositions[windowSlot] = new System.Drawing.Rectangle(rect.X, rect.Y, rect.Width, rect.Height);
 				BribeNia.InfoletNews.Options.Save();
 			}
 			else
@@ -1019,9 +1019,9 @@ namespace PrileLin
 				if (currentAgent == name)
 					return;
 
-			if (BribeNia.InfoletNews.Options.WindowAgents.Count > myCounter)
+			if (BribeNia.InfoletNews.Options.WindowAgents.Count > windowSlot)
 			{
-				BribeNia.InfoletNews.Options.WindowAgents[myCounter] = currentAgent;
+				BribeNia.InfoletNews.Options.WindowAgents[windowSlot] = currentAgent;
 				BribeNia.InfoletNews.Options.Save();
 			}
 			else if (currentAgent != null)
@@ -1053,13 +1053,13 @@ namespace PrileLin
 		/// Returns the index of the first tab whose text matches. It returns 0 when nothing matches
 		/// or there are no tabs.
 		/// </summary>
-		private int GetCurrentAgent(string current)
+		private int GetAgentTabIndex(string agentName)
 		{
 			int n = 0;
 
 			foreach (TabPage page in tabControlAgents.TabPages)
 			{
-				if (page.Text == current)
+				if (page.Text == agentName)
 					return n;
 
 				n ++;
@@ -1099,7 +1099,7 @@ namespace PrileLin
 		/// The order matters. The reload hook is detached first, then the timer is stopped, and
 		/// then the running load is told to stop before positions are saved.
 		/// </summary>
-		private void InfoletsView_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		private void InfoletNewsView_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// Make sure we don't Navigate on the Explorer-control
 			explorer.DocumentComplete -= new Sollanor.Internet.Explorer.ExplorerEventHandler(this.InitializeInfoletsThread);
@@ -1112,7 +1112,7 @@ namespace PrileLin
 			UpdateWindowPosition();
 			UpdateWindowAgent();
 			// Releases this window's slot for the next window that opens.
-			slots.Remove(myCounter);
+			slots.Remove(windowSlot);
 		}
 
 		/// <summary>
@@ -1126,12 +1126,12 @@ namespace PrileLin
 			bThreadPendingAbort = true;
 		}
 
-		private void InfoletsView_Leave(object sender, System.EventArgs e)
+		private void InfoletNewsView_Leave(object sender, System.EventArgs e)
 		{
 			UpdateTitle();
 		}
 
-		private void InfoletsView_Enter(object sender, System.EventArgs e)
+		private void InfoletNewsView_Enter(object sender, System.EventArgs e)
 		{
 			UpdateTitle();
 		}
@@ -1225,7 +1225,7 @@ namespace PrileLin
 			}
 		}
 
-		private void menuItem1_Click(object sender, System.EventArgs e)
+		private void menuItemPrint_Click(object sender, System.EventArgs e)
 		{
 			object o = null;
 			// Uses no prompt, so the print preview opens directly.
@@ -1345,7 +1345,7 @@ namespace PrileLin
 				// always raises SelectedIndexChanged and reloads, even for the same index.
 				tabControlAgents.SelectedIndex = -1;
 				FillTabControl();
-				tabControlAgents.SelectedIndex = GetCurrentAgent(currentAgent);
+				tabControlAgents.SelectedIndex = GetAgentTabIndex(currentAgent);
 			}
 		}
 
@@ -1376,12 +1376,12 @@ namespace PrileLin
 		{
 			// Records whether Ctrl and Alt are held, which turns the next mouse release on the
 			// tabs into the diagnostic page.
-			bButtonDebug = e.Control & e.Alt;
+			bCtrlAltHeld = e.Control & e.Alt;
 		}
 
 		private void tabControlAgents_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			bButtonDebug = e.Control & e.Alt;
+			bCtrlAltHeld = e.Control & e.Alt;
 		}
 
 		private void tabControlAgents_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1389,7 +1389,7 @@ namespace PrileLin
 			// Builds a diagnostic page of application, topic and source details. Rule names marked
 			// with a bold asterisk are not running. Italic source lines are running sources whose
 			// refresh interval has passed since they were last refreshed.
-			if (bButtonDebug)
+			if (bCtrlAltHeld)
 			{
 				string text = "";
 

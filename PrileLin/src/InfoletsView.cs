@@ -68,7 +68,7 @@ namespace PrileLin
 		private System.Windows.Forms.CheckBox checkBoxAutoRefresh;
 		private System.Windows.Forms.Button buttonEditAgents;
 		private static System.Collections.ArrayList slots = new System.Collections.ArrayList();
-		private int myCounter;
+		private int windowSlot;
 		private System.Windows.Forms.Button buttonDownload;
 		private System.Windows.Forms.Button buttonHelp;
 		private System.Windows.Forms.MainMenu mainMenu1;
@@ -1555,7 +1555,7 @@ namespace PrileLin
 			this.menuItemPrint.ShowShortcut = ((bool)(resources.GetObject("menuItemPrint.ShowShortcut")));
 			this.menuItemPrint.Text = resources.GetString("menuItemPrint.Text");
 			this.menuItemPrint.Visible = ((bool)(resources.GetObject("menuItemPrint.Visible")));
-			this.menuItemPrint.Click += new System.EventHandler(this.menuItem1_Click);
+			this.menuItemPrint.Click += new System.EventHandler(this.menuItemPrint_Click);
 			// 
 			// menuItemSend
 			// 
@@ -1937,15 +1937,15 @@ namespace PrileLin
 
 			bShowUrl = InfoletNews.Options.ShowUrl;
 
-			myCounter = 0;
-			while (slots.Contains(myCounter)) myCounter++;
+			windowSlot = 0;
+			while (slots.Contains(windowSlot)) windowSlot++;
 
-			if (InfoletNews.Options.WindowPositions.Count > myCounter)
+			if (InfoletNews.Options.WindowPositions.Count > windowSlot)
 			{
-				int x = InfoletNews.Options.WindowPositions[myCounter].X;
-				int y = InfoletNews.Options.WindowPositions[myCounter].Y;
-				int width = InfoletNews.Options.WindowPositions[myCounter].Width;
-				int height = InfoletNews.Options.WindowPositions[myCounter].Height;
+				int x = InfoletNews.Options.WindowPositions[windowSlot].X;
+				int y = InfoletNews.Options.WindowPositions[windowSlot].Y;
+				int width = InfoletNews.Options.WindowPositions[windowSlot].Width;
+				int height = InfoletNews.Options.WindowPositions[windowSlot].Height;
 				if (x < System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width)
 					if (y < System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height)
 					{
@@ -1956,10 +1956,10 @@ namespace PrileLin
 					}
 			}
 
-			if (InfoletNews.Options.WindowAgents.Count > myCounter)
+			if (InfoletNews.Options.WindowAgents.Count > windowSlot)
 			{
-				currentAgent = InfoletNews.Options.WindowAgents[myCounter];
-				tabControlAgents.SelectedIndex = GetCurrentAgent(currentAgent);
+				currentAgent = InfoletNews.Options.WindowAgents[windowSlot];
+				tabControlAgents.SelectedIndex = GetAgentTabIndex(currentAgent);
 			}
 
 			// Selecting a saved agent tab already triggers a render through the tab handler. Tab 0
@@ -1967,7 +1967,7 @@ namespace PrileLin
 			// no change event.
 			if (tabControlAgents.SelectedIndex == 0) explorer.Navigate("about:blank");
 
-			slots.Add(myCounter);
+			slots.Add(windowSlot);
 			// After the first load, the idle timer is shortened from 12 s to 3 s.
 			timerIdle.Interval = 3000;
 		}
@@ -1996,7 +1996,7 @@ namespace PrileLin
 		/// <summary>
 		/// Nothing is saved if any window already has this exact rectangle. Otherwise this window's
 		/// slot is overwritten, or a new slot is appended when the list is shorter than
-		/// `myCounter`.
+		/// `windowSlot`.
 		/// </summary>
 		private void UpdateWindowPosition()
 		{
@@ -2007,9 +2007,9 @@ namespace PrileLin
 				if (rectangle == r) return;
 			}
 
-			if (InfoletNews.Options.WindowPositions.Count > myCounter)
+			if (InfoletNews.Options.WindowPositions.Count > windowSlot)
 			{
-				InfoletNews.Options.WindowPositions[myCounter] = new System.Drawing.Rectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
+				InfoletNews.Options.WindowPositions[windowSlot] = new System.Drawing.Rectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
 				InfoletNews.Options.Save();
 				return;
 			}
@@ -2027,9 +2027,9 @@ namespace PrileLin
 			foreach (string s in InfoletNews.Options.WindowAgents)
 				if (currentAgent == s) return;
 
-			if (InfoletNews.Options.WindowAgents.Count > myCounter)
+			if (InfoletNews.Options.WindowAgents.Count > windowSlot)
 			{
-				InfoletNews.Options.WindowAgents[myCounter] = currentAgent;
+				InfoletNews.Options.WindowAgents[windowSlot] = currentAgent;
 				InfoletNews.Options.Save();
 				return;
 			}
@@ -2126,16 +2126,16 @@ namespace PrileLin
 		}
 
 		/// <summary>
-		/// Returns the index of the tab whose text matches `current`. An unknown name, including
+		/// Returns the index of the tab whose text matches `agentName`. An unknown name, including
 		/// null, returns 0, the "show all" tab.
 		/// </summary>
-		private int GetCurrentAgent(string current)
+		private int GetAgentTabIndex(string agentName)
 		{
 			int counter = 0; 
 
 			foreach (TabPage tab in tabControlAgents.TabPages)
 			{
-				if (tab.Text == current) return counter;
+				if (tab.Text == agentName) return counter;
 				counter++;
 			}
 
@@ -2162,7 +2162,7 @@ namespace PrileLin
 
 			UpdateWindowAgent();
 
-			slots.Remove(myCounter);
+			slots.Remove(windowSlot);
 		}
 
 		/// <summary>
@@ -2348,7 +2348,7 @@ namespace PrileLin
 			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
-				tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
+				tabControlAgents.SelectedIndex = GetAgentTabIndex(agentsForm.SelectedAgent);
 		}
 
 		private bool bSourcesNavigation = false;
@@ -2404,7 +2404,7 @@ namespace PrileLin
 		/// <summary>
 		/// Opens the browser's print preview without a confirmation prompt.
 		/// </summary>
-		private void menuItem1_Click(object sender, System.EventArgs e)
+		private void menuItemPrint_Click(object sender, System.EventArgs e)
 		{
 			object missing = null;
 			axWebBrowser1.ExecWB(SHDocVw.OLECMDID.OLECMDID_PRINTPREVIEW, SHDocVw.OLECMDEXECOPT.OLECMDEXECOPT_DONTPROMPTUSER, ref missing, ref missing);
@@ -2451,7 +2451,7 @@ namespace PrileLin
 			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
-			tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
+			tabControlAgents.SelectedIndex = GetAgentTabIndex(agentsForm.SelectedAgent);
 		}
 
 		private void textBoxSearch_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -2504,7 +2504,7 @@ namespace PrileLin
 			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
-				tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
+				tabControlAgents.SelectedIndex = GetAgentTabIndex(agentsForm.SelectedAgent);
 		}
 
 		private void menuItemVisitUs_Click(object sender, System.EventArgs e)
@@ -2533,7 +2533,7 @@ namespace PrileLin
 			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
-			tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
+			tabControlAgents.SelectedIndex = GetAgentTabIndex(agentsForm.SelectedAgent);
 		}
 
 		private void menuItemNewFolder_Click(object sender, System.EventArgs e)
@@ -2544,7 +2544,7 @@ namespace PrileLin
 			InitializeAgentTabs();
 
 			if (dataSetAgents.Agents.Rows.Count == 0) return;
-			tabControlAgents.SelectedIndex = GetCurrentAgent(agentsForm.SelectedAgent);
+			tabControlAgents.SelectedIndex = GetAgentTabIndex(agentsForm.SelectedAgent);
 		}
 
 		private void menuItemOptions_Click(object sender, System.EventArgs e)
